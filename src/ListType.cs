@@ -1,0 +1,9 @@
+/// <summary>
+/// The reward kind of a gift-wheel entry.
+/// </summary>
+public enum ListType
+{
+	Ball,
+	Gold,
+	Cube,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How strong a stage's wind may be (StageInfo.limitWind).
+/// </summary>
+public enum WindLimit
+{
+	None,
+	Weak,
+	Strong,
+}

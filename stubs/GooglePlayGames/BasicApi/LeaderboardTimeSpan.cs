@@ -1,0 +1,8 @@
+// Stand-in for Google Play Games (GooglePlayGames.BasicApi.LeaderboardTimeSpan): the period a board covers.
+namespace GooglePlayGames.BasicApi
+{
+	public enum LeaderboardTimeSpan
+	{
+		AllTime = 3,
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for Google Play Games Nearby (GooglePlayGames.BasicApi.Nearby.EndpointDetails): a device found nearby.
+namespace GooglePlayGames.BasicApi.Nearby
+{
+	public struct EndpointDetails
+	{
+		public EndpointDetails(string endpointId, string name)
+		{
+			EndpointId = endpointId;
+			Name = name;
+		}
+
+		public string EndpointId { get; private set; }
+		public string Name { get; private set; }
+	}
+}

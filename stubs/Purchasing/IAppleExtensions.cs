@@ -1,0 +1,10 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing.IAppleExtensions): App Store features.
+using System;
+
+namespace UnityEngine.Purchasing
+{
+	public interface IAppleExtensions : IStoreExtension
+	{
+		void RestoreTransactions(Action<bool> callback);
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing.StandardPurchasingModule): the built-in stores module.
+namespace UnityEngine.Purchasing
+{
+	public class StandardPurchasingModule : IPurchasingModule
+	{
+		public static StandardPurchasingModule Instance()
+		{
+			return new StandardPurchasingModule();
+		}
+	}
+}

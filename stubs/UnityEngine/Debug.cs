@@ -1,0 +1,22 @@
+// Stand-in for Unity's engine (UnityEngine.Debug): the log, written to the console's error stream (stdout is the screen).
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static void Write(string kind, object message)
+        {
+            Console.Error.WriteLine(kind + (message == null ? "Null" : message.ToString()));
+        }
+
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogException(Exception exception) { Write("Exception: ", exception); }
+    }
+}

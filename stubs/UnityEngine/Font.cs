@@ -1,0 +1,10 @@
+// Stand-in for Unity's engine (UnityEngine.Font): a named font.
+namespace UnityEngine
+{
+    public sealed class Font : Object
+    {
+        public Font() { }
+
+        public Font(string name) { m_name = name; }
+    }
+}

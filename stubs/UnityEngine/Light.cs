@@ -1,0 +1,10 @@
+// Stand-in for Unity's engine (UnityEngine.Light): light settings, kept as values.
+namespace UnityEngine
+{
+    public sealed class Light : Behaviour
+    {
+        public LightShadows shadows { get; set; } = LightShadows.None;
+        public float intensity { get; set; } = 1f;
+        public Color color { get; set; } = Color.white;
+    }
+}

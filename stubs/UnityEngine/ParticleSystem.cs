@@ -1,0 +1,114 @@
+// Stand-in for Unity's engine (UnityEngine.ParticleSystem): play state, start speed, duration, emission rate and
+// bursts kept as values; no particles are simulated.
+using System;
+
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        float m_Duration = 5f;
+        bool m_Loop = true;
+        float m_StartSpeed = 5f;
+        float m_StartLifetime = 5f;
+        bool m_EmissionEnabled = true;
+        float m_Rate = 10f;
+        Burst[] m_Bursts = new Burst[0];
+        [NonSerialized] bool m_playing;
+        [NonSerialized] double m_start;
+
+        // Unity sets these in the inspector (duration is read-only to scripts there)
+        public float duration { get { return m_Duration; } set { m_Duration = value; } }
+        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
+        public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
+
+        // a one-shot system plays until its last particles have lived out after the duration
+        public bool isPlaying
+        {
+            get { return m_playing && (m_Loop || Time.s_time - m_start < m_Duration + m_StartLifetime - 1e-4); }
+        }
+
+        public bool isStopped { get { return !isPlaying; } }
+
+        public void Play() { Play(true); }
+
+        public void Play(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren))
+            {
+                ps.m_playing = true;
+                ps.m_start = Time.s_time;
+            }
+        }
+
+        public void Stop() { Stop(true); }
+
+        public void Stop(bool withChildren)
+        {
+            foreach (ParticleSystem ps in Systems(withChildren)) ps.m_playing = false;
+        }
+
+        ParticleSystem[] Systems(bool withChildren)
+        {
+            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+        }
+
+        public EmissionModule emission { get { return new EmissionModule(this); } }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem m_System;
+
+            internal EmissionModule(ParticleSystem system) { m_System = system; }
+
+            public bool enabled { get { return m_System.m_EmissionEnabled; } set { m_System.m_EmissionEnabled = value; } }
+
+            public MinMaxCurve rateOverTime { get { return m_System.m_Rate; } set { m_System.m_Rate = value.constant; } }
+
+            public MinMaxCurve rate { get { return rateOverTime; } set { rateOverTime = value; } }
+
+            public int burstCount { get { return m_System.m_Bursts.Length; } }
+
+            public void SetBursts(Burst[] bursts) { SetBursts(bursts, bursts.Length); }
+
+            public void SetBursts(Burst[] bursts, int size)
+            {
+                Burst[] copy = new Burst[size];
+                Array.Copy(bursts, copy, size);
+                m_System.m_Bursts = copy;
+            }
+
+            public int GetBursts(Burst[] bursts)
+            {
+                int n = Math.Min(bursts.Length, m_System.m_Bursts.Length);
+                Array.Copy(m_System.m_Bursts, bursts, n);
+                return n;
+            }
+        }
+
+        public struct Burst
+        {
+            public Burst(float time, short count) : this(time, count, count) { }
+
+            public Burst(float time, short minCount, short maxCount)
+            {
+                this.time = time;
+                this.minCount = minCount;
+                this.maxCount = maxCount;
+            }
+
+            public float time { get; set; }
+            public short minCount { get; set; }
+            public short maxCount { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public MinMaxCurve(float constant) { this.constant = constant; }
+
+            public float constant { get; set; }
+
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+        }
+    }
+}

@@ -26,6 +26,8 @@ public class DGWWW : DGSingleton<DGWWW>
 		{
 			if (watch.Elapsed.TotalSeconds >= timeout)
 			{
+				// The request is dropped so it does not linger in the background.
+				www.Dispose();
 				onDone(null);
 				yield break;
 			}

@@ -218,7 +218,8 @@ public class StageManager : MonoBehaviour
         if (isInfinite && ui.roundInfoText) ui.roundInfoText.text = number.ToString();
         if (!isInfinite && ui.stageInfoText) ui.stageInfoText.text = number.ToString();
 
-        // One empty flag per hole; the infinite mode has none.
+        // One flag per hole, empty (flagImages[0]) until CheckFlag gives it flagImages[1]; the
+        // infinite mode has none.
         if (ui.stageFlags != null)
         {
             for (int i = 0; i < ui.stageFlags.Length; i++)

@@ -317,6 +317,7 @@ public class TitleUI : MonoBehaviour
         GameCenterController.Instance.GetInfiniteScores(m_popupInfiniteRank.GetComponent<PopRanking>(), m_popupInfiniteRank.GetComponent<PopRanking>().m_rankList,
             () =>
             {
+                m_popupInfiniteRank.SetActive(true);
             }
             ,
             () =>
@@ -335,6 +336,7 @@ public class TitleUI : MonoBehaviour
         GameCenterController.Instance.GetPvpScores(m_popupPvpRank.GetComponent<PopRanking>(), m_popupPvpRank.GetComponent<PopRanking>().m_rankList,
             () =>
             {
+                m_popupPvpRank.SetActive(true);
             }
             ,
             () =>

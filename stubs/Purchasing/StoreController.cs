@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using Stubs;
 
@@ -9,6 +10,9 @@ namespace UnityEngine.Purchasing
 {
 	public class StoreController : IStoreController, IExtensionProvider, IAppleExtensions
 	{
+		// Quotes inside the nested JSON come out as \" as in Unity IAP's receipts.
+		static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
 		readonly IStoreListener m_listener;
 
 		public StoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
@@ -37,18 +41,18 @@ namespace UnityEngine.Purchasing
 				{ "orderId", orderId },
 				{ "productId", product.definition.id },
 				{ "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
-			});
+			}, s_json);
 			string payload = JsonSerializer.Serialize(new Dictionary<string, string>
 			{
 				{ "json", purchase },
 				{ "signature", string.Empty },
-			});
+			}, s_json);
 			product.receipt = JsonSerializer.Serialize(new Dictionary<string, string>
 			{
 				{ "Store", "GooglePlay" },
 				{ "TransactionID", orderId },
 				{ "Payload", payload },
-			});
+			}, s_json);
 			m_listener.ProcessPurchase(new PurchaseEventArgs(product));
 		}
 

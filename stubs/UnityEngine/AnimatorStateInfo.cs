@@ -1,21 +1,12 @@
-// Stand-in for Unity's engine (UnityEngine.AnimatorStateInfo): the Animator's current state (every state lasts 1s).
+// Stand-in for Unity's engine (UnityEngine.AnimatorStateInfo): which state an Animator is in.
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal const float Length = 1f;
-
         readonly string m_Name;
-        readonly float m_NormalizedTime;
 
-        internal AnimatorStateInfo(string name, float normalizedTime)
-        {
-            m_Name = name;
-            m_NormalizedTime = normalizedTime;
-        }
+        internal AnimatorStateInfo(string name) { m_Name = name; }
 
         public bool IsName(string name) { return m_Name == name; }
-        public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return Length; } }
     }
 }

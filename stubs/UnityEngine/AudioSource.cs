@@ -8,27 +8,14 @@ namespace UnityEngine
         [NonSerialized] double m_end = -1;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
 
         public void Play()
         {
             if (clip != null) m_end = Time.s_time + clip.length;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null) m_end = Math.Max(m_end, Time.s_time + clip.length);
-        }
-
         public void Stop() { m_end = -1; }
 
-        public bool isPlaying
-        {
-            get { return m_end >= 0 && isActiveAndEnabled && (loop || Time.s_time < m_end - 1e-4); }
-        }
+        public bool isPlaying { get { return isActiveAndEnabled && Time.s_time < m_end - 1e-4; } }
     }
 }

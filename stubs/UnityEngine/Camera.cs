@@ -8,11 +8,8 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         // the first live enabled camera tagged MainCamera, else the first live enabled camera
         public static Camera main
@@ -51,14 +48,14 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
+        Vector3 ViewportToScreenPoint(Vector3 position)
         {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
+            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        Vector3 ScreenToViewportPoint(Vector3 position)
         {
-            return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
+            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
@@ -66,13 +63,12 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
         // from the near plane, away from the camera
-        public Ray ViewportPointToRay(Vector3 position)
+        public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            Vector3 v = ScreenToViewportPoint(position);
+            Vector3 origin = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
             Vector3 direction = orthographic ? transform.forward : origin - transform.position;
             return new Ray(origin, direction);
         }
-
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 }

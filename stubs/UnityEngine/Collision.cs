@@ -10,14 +10,12 @@ namespace UnityEngine
         public Collision(GameObject other, Vector3 point)
         {
             m_other = other;
-            m_contacts = new[] { new ContactPoint(point, Vector3.zero, other.GetComponent<Collider>()) };
+            m_contacts = new[] { new ContactPoint(point, other.GetComponent<Collider>()) };
         }
 
         public GameObject gameObject { get { return m_other; } }
         public Transform transform { get { return m_other.transform; } }
         public Collider collider { get { return m_other.GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return m_other.GetComponent<Rigidbody>(); } }
         public ContactPoint[] contacts { get { return m_contacts; } }
-        public Vector3 relativeVelocity { get { return Vector3.zero; } }
     }
 }

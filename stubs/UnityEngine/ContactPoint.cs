@@ -4,18 +4,15 @@ namespace UnityEngine
     public struct ContactPoint
     {
         readonly Vector3 m_Point;
-        readonly Vector3 m_Normal;
         readonly Collider m_OtherCollider;
 
-        internal ContactPoint(Vector3 point, Vector3 normal, Collider otherCollider)
+        internal ContactPoint(Vector3 point, Collider otherCollider)
         {
             m_Point = point;
-            m_Normal = normal;
             m_OtherCollider = otherCollider;
         }
 
         public Vector3 point { get { return m_Point; } }
-        public Vector3 normal { get { return m_Normal; } }
         public Collider otherCollider { get { return m_OtherCollider; } }
     }
 }

@@ -277,7 +277,6 @@ namespace UnityEngine
             s_activeScene = "";
             s_deferring = s_inFrame = s_loading = false;
             s_prefabDepth = 0;
-            frameDeltaTime = 1f / 30f;
             Time.Reset();
             Input.Reset();
             Physics.gravity = Physics.DefaultGravity;

@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
 
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-
         public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
 
         public Vector2 GetTextureOffset(string name)

@@ -21,8 +21,6 @@ namespace UnityEngine
             Messages.Send(this, on ? "OnEnable" : "OnDisable");
         }
 
-        public static void print(object message) { Debug.Log(message); }
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -64,8 +62,6 @@ namespace UnityEngine
         public void CancelInvoke() { Coroutines.CancelInvokes(this, null); }
 
         public void CancelInvoke(string methodName) { Coroutines.CancelInvokes(this, methodName); }
-
-        public bool IsInvoking() { return Coroutines.IsInvoking(this, null); }
 
         public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
         float m_Duration = 5f;
         bool m_Loop = true;
         float m_StartSpeed = 5f;
-        float m_StartLifetime = 5f;
         bool m_EmissionEnabled = true;
         float m_Rate = 10f;
         Burst[] m_Bursts = new Burst[0];
@@ -20,37 +19,26 @@ namespace UnityEngine
         public float duration { get { return m_Duration; } set { m_Duration = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
-        public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
 
-        // a one-shot system plays until its last particles have lived out after the duration
+        // a looping system plays until stopped, a one-shot one for its duration
         public bool isPlaying
         {
-            get { return m_playing && (m_Loop || Time.s_time - m_start < m_Duration + m_StartLifetime - 1e-4); }
+            get { return m_playing && (m_Loop || Time.s_time - m_start < m_Duration - 1e-4); }
         }
 
-        public bool isStopped { get { return !isPlaying; } }
-
-        public void Play() { Play(true); }
-
-        public void Play(bool withChildren)
+        // with the systems below it, as Unity does
+        public void Play()
         {
-            foreach (ParticleSystem ps in Systems(withChildren))
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
             {
                 ps.m_playing = true;
                 ps.m_start = Time.s_time;
             }
         }
 
-        public void Stop() { Stop(true); }
-
-        public void Stop(bool withChildren)
+        public void Stop()
         {
-            foreach (ParticleSystem ps in Systems(withChildren)) ps.m_playing = false;
-        }
-
-        ParticleSystem[] Systems(bool withChildren)
-        {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) ps.m_playing = false;
         }
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -69,14 +57,7 @@ namespace UnityEngine
 
             public int burstCount { get { return m_System.m_Bursts.Length; } }
 
-            public void SetBursts(Burst[] bursts) { SetBursts(bursts, bursts.Length); }
-
-            public void SetBursts(Burst[] bursts, int size)
-            {
-                Burst[] copy = new Burst[size];
-                Array.Copy(bursts, copy, size);
-                m_System.m_Bursts = copy;
-            }
+            public void SetBursts(Burst[] bursts) { m_System.m_Bursts = (Burst[])bursts.Clone(); }
 
             public int GetBursts(Burst[] bursts)
             {
@@ -88,13 +69,10 @@ namespace UnityEngine
 
         public struct Burst
         {
-            public Burst(float time, short count) : this(time, count, count) { }
-
-            public Burst(float time, short minCount, short maxCount)
+            public Burst(float time, short count)
             {
                 this.time = time;
-                this.minCount = minCount;
-                this.maxCount = maxCount;
+                minCount = maxCount = count;
             }
 
             public float time { get; set; }

@@ -8,7 +8,7 @@ namespace UnityEngine
 
         protected Texture() { }
 
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public virtual int width { get { return m_Width; } }
+        public virtual int height { get { return m_Height; } }
     }
 }

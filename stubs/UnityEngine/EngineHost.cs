@@ -255,9 +255,12 @@ namespace UnityEngine
 
         // ---- reset ----
 
-        // destroys every object without messages, forgets scenes, prefabs, coroutines and timers, reloads PlayerPrefs
+        // destroys every object (live ones get OnDisable and OnDestroy, as when Unity unloads them), forgets
+        // scenes, prefabs, coroutines and timers, reloads PlayerPrefs
         public static void Reset()
         {
+            foreach (GameObject go in s_objects.ToArray())
+                if (!go.m_destroyed && go.transform.m_parent == null) DestroyNow(go);
             foreach (List<GameObject> list in new[] { s_objects, s_assets })
             {
                 foreach (GameObject go in list)

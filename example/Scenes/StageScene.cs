@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public static class StageScene
+{
+    public static void Prefabs()
+    {
+    }
+
+    public static void Build()
+    {
+    }
+}

@@ -513,7 +513,13 @@ public class PlayerController : MonoBehaviour
         {
             damage *= 0.5f;
         }
-        SetFillAmount(Mathf.Max(0f, health - damage) / m_maxHealth);
+        // What is left below a hundredth (a fill read back from a message) counts as nothing.
+        float left = health - damage;
+        if (left < 0.01f)
+        {
+            left = 0f;
+        }
+        SetFillAmount(left / m_maxHealth);
 
         if (health > 0f)
         {

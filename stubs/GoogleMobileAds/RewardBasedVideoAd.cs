@@ -1,6 +1,5 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api.RewardBasedVideoAd): a rewarded video that loads, shows, rewards and closes.
 using System;
-using Stubs;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -10,7 +9,7 @@ namespace GoogleMobileAds.Api
 	/// loaded video: OnAdOpening, OnAdRewarded (rewardType/rewardAmount, the ad unit's reward),
 	/// OnAdClosed; it then needs a new load. The instance and the show count clear on EngineHost.onReset.
 	/// </summary>
-	public class RewardBasedVideoAd
+	public class RewardBasedVideoAd : AdBase
 	{
 		static RewardBasedVideoAd s_instance;
 
@@ -20,13 +19,7 @@ namespace GoogleMobileAds.Api
 		public string rewardType = "reward";
 		public double rewardAmount = 1;
 
-		bool m_loaded;
-
-		public event EventHandler<EventArgs> OnAdLoaded;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<Reward> OnAdRewarded;
-		public event EventHandler<EventArgs> OnAdClosed;
 
 		static RewardBasedVideoAd()
 		{
@@ -55,44 +48,20 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
-			m_loaded = !ServiceSettings.adsFailToLoad;
-			if (m_loaded)
-			{
-				if (OnAdLoaded != null)
-				{
-					OnAdLoaded(this, EventArgs.Empty);
-				}
-			}
-			else if (OnAdFailedToLoad != null)
-			{
-				OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-			}
-		}
-
-		public bool IsLoaded()
-		{
-			return m_loaded;
+			Load();
 		}
 
 		public void Show()
 		{
-			if (!m_loaded)
+			if (Play(() =>
 			{
-				return;
-			}
-			m_loaded = false;
-			shownCount++;
-			if (OnAdOpening != null)
+				if (OnAdRewarded != null)
+				{
+					OnAdRewarded(this, new Reward { Type = rewardType, Amount = rewardAmount });
+				}
+			}))
 			{
-				OnAdOpening(this, EventArgs.Empty);
-			}
-			if (OnAdRewarded != null)
-			{
-				OnAdRewarded(this, new Reward { Type = rewardType, Amount = rewardAmount });
-			}
-			if (OnAdClosed != null)
-			{
-				OnAdClosed(this, EventArgs.Empty);
+				shownCount++;
 			}
 		}
 	}

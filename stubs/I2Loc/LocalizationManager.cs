@@ -11,24 +11,37 @@ namespace I2.Loc
 	{
 		private const string DefaultLanguage = "English";
 
-		private static string s_language = DefaultLanguage;
+		// The chosen language, kept in PlayerPrefs as I2 does; null until read from there.
+		private static string s_language;
 		// language -> term -> text, read from the terms file on first use.
 		private static Dictionary<string, Dictionary<string, string>> s_terms;
 
 		static LocalizationManager()
 		{
-			EngineHost.onReset += () => s_language = DefaultLanguage;
+			EngineHost.onReset += () => s_language = null;
 		}
 
-		/// <summary>A language that the terms file has no column for is ignored, as I2 does.</summary>
+		/// <summary>
+		/// Starts in the language saved under "I2 Language", else English. A language that the terms
+		/// file has no column for is ignored, as I2 does.
+		/// </summary>
 		public static string CurrentLanguage
 		{
-			get { return s_language; }
+			get
+			{
+				if (s_language == null)
+				{
+					string saved = PlayerPrefs.GetString("I2 Language", DefaultLanguage);
+					s_language = Terms.ContainsKey(saved) ? saved : DefaultLanguage;
+				}
+				return s_language;
+			}
 			set
 			{
 				if (value != null && Terms.ContainsKey(value))
 				{
 					s_language = value;
+					PlayerPrefs.SetString("I2 Language", value);
 				}
 			}
 		}
@@ -38,7 +51,7 @@ namespace I2.Loc
 		{
 			Dictionary<string, string> terms;
 			string text;
-			if (Terms.TryGetValue(s_language, out terms) && terms.TryGetValue(Term, out text))
+			if (Terms.TryGetValue(CurrentLanguage, out terms) && terms.TryGetValue(Term, out text))
 			{
 				return text;
 			}

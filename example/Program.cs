@@ -28,6 +28,7 @@ public static class Program
             }
         }
         EngineHost.Broadcast("OnApplicationQuit");
+        PlayerPrefs.Save();
         return 0;
     }
 }

@@ -88,9 +88,10 @@ public static class Runner
         EngineHost.Frame();
     }
 
+    // Frames for that long; replies to requests in flight arrive meanwhile.
     public static void Wait(float seconds)
     {
-        EngineHost.Run(seconds);
+        EngineHost.RunUntil(() => false, seconds);
     }
 
     public static string Show()

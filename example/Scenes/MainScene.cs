@@ -1,12 +1,161 @@
 using UnityEngine;
+using UnityEngine.UI;
 
+/// <summary>
+/// The title scene "Main": the persistent GameManager (made on the first visit), the services,
+/// the camera and light, and TitleUI with its texts, buttons and leaderboard popups.
+/// TitleFeatures hangs the title's other screens on the canvas and on TitleUI's objects.
+/// </summary>
 public static class MainScene
 {
+    // Medals of ranks 1 to 3 (title and endless board) and the ten grade badges GradeImages loads.
     public static void Prefabs()
     {
+        for (int i = 1; i <= 3; i++)
+        {
+            Badge(string.Format("Prefab/Infinite Medal_{0:00}", i));
+            Badge(string.Format("Prefab/Infinite Medal_{0:00}_leader", i));
+        }
+        for (int i = 1; i <= 10; i++)
+        {
+            Badge(string.Format("Prefab/Grade_{0:00}", i));
+        }
+    }
+
+    static void Badge(string path)
+    {
+        EngineHost.Prefab(path, () => Kit.Image(path.Substring("Prefab/".Length), null).gameObject);
     }
 
     public static void Build()
     {
+        if (GameManager.Instance == null)
+        {
+            Kit.Obj("GameManager").AddComponent<GameManager>();
+        }
+        // UnityIap keeps itself across scene loads, so later visits find it.
+        if (Object.FindObjectOfType<UnityIap>() == null)
+        {
+            Kit.Obj("UnityIap").AddComponent<UnityIap>();
+        }
+        Kit.Obj("GameCenterController").AddComponent<GameCenterController>();
+        Kit.Obj("WebManager").AddComponent<WebManager>();
+        Kit.Obj("AdMobScript").AddComponent<AdMobScript>();
+
+        GradeImages grades = Kit.Obj("GradeImages").AddComponent<GradeImages>();
+        grades.m_images = new Sprite[10];
+        for (int i = 0; i < grades.m_images.Length; i++)
+        {
+            grades.m_images[i] = Resources.Load<Sprite>(string.Format("Grade/Grade_{0:00}", i + 1));
+        }
+
+        Camera camera = Kit.Obj("MainCamera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+
+        Light light = Kit.Obj("Light").AddComponent<Light>();
+        light.shadows = LightShadows.Soft;
+        ShadowSwitch shadowSwitch = light.gameObject.AddComponent<ShadowSwitch>();
+
+        Transform canvas = Kit.UI("Canvas").transform;
+        TitleUI title = Kit.UI("TitleUI", canvas).AddComponent<TitleUI>();
+        title.m_shadowSwitch = shadowSwitch;
+        title.m_textGold = Kit.Text("TextGold", canvas);
+        title.m_textInfiniteBest = Kit.Text("TextInfiniteBest", canvas);
+        title.m_textWin = Kit.Text("TextWin", canvas);
+        title.m_textLose = Kit.Text("TextLose", canvas);
+
+        title.m_infiniteGRBg = Kit.Image("InfiniteRankBg", canvas).gameObject;
+        title.m_textInfiniteGR = Kit.Text("TextInfiniteRank", title.m_infiniteGRBg.transform);
+        title.m_medalPivot = Kit.UI("MedalPivot", title.m_infiniteGRBg.transform).transform;
+        title.m_pvpGRBg = Kit.Image("PvpRankBg", canvas).gameObject;
+        title.m_textPvpGR = Kit.Text("TextPvpRank", title.m_pvpGRBg.transform);
+        title.m_pvpGrade = Kit.UI("PvpGrade", title.m_pvpGRBg.transform);
+
+        Kit.Button("BtnPlay", canvas, title.PlayNormal);
+        Button infinite = Kit.Button("BtnInfinite", canvas);
+        infinite.onClick.AddListener(() => title.PlayInfinite(infinite));
+        title.m_btnInfinite = infinite.gameObject;
+        title.m_infFinger = Kit.Image("FingerInfinite", infinite.transform).gameObject;
+        title.m_btnPvp = Kit.Button("BtnPvp", canvas, () => GameManager.Instance.MoveScene("MultiScene")).gameObject;
+        title.m_pvpFinger = Kit.Image("FingerPvp", title.m_btnPvp.transform).gameObject;
+        title.m_infFinger.SetActive(false);
+        title.m_pvpFinger.SetActive(false);
+
+        Kit.Button("BtnInfiniteRank", canvas, title.OnShowInfiniteLeaderboard);
+        Kit.Button("BtnPvpRank", canvas, title.OnShowPvpLeaderboard);
+        Kit.Button("BtnLeaderboard", canvas, title.OnLeaderBoard);
+        Kit.Toggle("ToggleShadow", canvas, title.ShadowOff, true);
+
+        // The feature screens give these buttons their listeners.
+        title.m_btnShop = Kit.Button("BtnShop", canvas);
+        title.m_btnCharacter = Kit.Button("BtnCharacter", canvas);
+        title.m_btnGotcha = Gotcha("BtnGotcha", canvas);
+        title.m_btnGotchaInShop = Gotcha("BtnGotchaInShop", canvas);
+        title.m_btnGatchaMaking = Kit.Button("BtnGotchaMaking", canvas).gameObject;
+        title.m_facebookBtn = Kit.Button("BtnFacebook", canvas).gameObject;
+        title.m_facebookGoldText = Kit.Text("TextFacebookGold", title.m_facebookBtn.transform).gameObject;
+        title.m_guideDot = Kit.Image("GuideDot", canvas).gameObject;
+        title.m_guideDot.SetActive(false);
+
+        title.m_popupEmptyBall = Popup("PopEmptyBall", canvas);
+        title.m_popupThemeOpen = Popup("PopThemeOpen", canvas);
+        title.m_popupAdEmpty = Popup("PopAdEmpty", canvas);
+        title.m_popupAdCoin = Popup("PopAdCoin", canvas);
+        title.m_popupInfiniteRank = RankPopup("PopInfiniteRank", "Infinite", canvas, false);
+        title.m_popupPvpRank = RankPopup("PopPvpRank", "Pvp", canvas, true);
+
+        title.m_cameraCharacter = Kit.Obj("CharacterCamera");
+        title.m_cameraCharacter.AddComponent<Camera>();
+        title.m_characterCube = Kit.Obj("CharacterCube");
+
+        TitleFeatures.Build(canvas, title);
+    }
+
+    // A gotcha button: the price shows with no cubes, else the owned count.
+    static Button Gotcha(string name, Transform parent)
+    {
+        Button button = Kit.Button(name, parent);
+        CubeGotch gotcha = button.gameObject.AddComponent<CubeGotch>();
+        gotcha.m_price = Kit.Image(name + "Price", button.transform).gameObject;
+        gotcha.m_usage = Kit.UI(name + "Usage", button.transform);
+        gotcha.m_usageCount = Kit.Text(name + "Count", gotcha.m_usage.transform);
+        return button;
+    }
+
+    static GameObject Popup(string name, Transform parent)
+    {
+        GameObject popup = Kit.Popup(name, parent);
+        Kit.Button("BtnClose" + name.Substring(3), popup.transform, () => popup.SetActive(false));
+        return popup;
+    }
+
+    // A board popup: the rows go under KIND+"Rows", the player's own row is "My"+KIND.
+    static GameObject RankPopup(string name, string kind, Transform parent, bool pvp)
+    {
+        GameObject popup = Popup(name, parent);
+        PopRanking ranking = popup.AddComponent<PopRanking>();
+        ranking.m_ranksParent = Kit.UI(kind + "Rows", popup.transform).transform;
+        ranking.m_myRank = Row("My" + kind, popup.transform, pvp);
+        ranking.m_rankList = EngineHost.Prefab<GameObject>(null, () => Row(kind + "Row", null, pvp).gameObject);
+        return popup;
+    }
+
+    static RankList Row(string name, Transform parent, bool pvp)
+    {
+        RankList row = Kit.Image(name, parent).gameObject.AddComponent<RankList>();
+        row.m_rank = Kit.Text(name + "Rank", row.transform);
+        row.m_name = Kit.Text(name + "Name", row.transform);
+        row.m_score = Kit.Text(name + "Score", row.transform);
+        row.m_flag = Kit.Image(name + "Flag", row.transform);
+        if (pvp)
+        {
+            row.m_rate = Kit.Text(name + "Rate", row.transform);
+            row.m_grade = Kit.Image(name + "Grade", row.transform);
+        }
+        else
+        {
+            row.m_medalPivot = Kit.UI(name + "Medal", row.transform);
+        }
+        return row;
     }
 }

@@ -128,6 +128,9 @@ public static class Runner
             case "opponent":
                 Match.Deliver(rest);
                 break;
+            case "join":
+                Match.Join();
+                break;
             case "leave":
                 Match.Leave();
                 break;

@@ -225,6 +225,12 @@ public class NearByManager : MonoBehaviour
 
     public void ShowGameOver(bool isWin)
     {
+        // Both sides may see the last hit and each tell the other: the result counts once.
+        if (m_panelResult.activeSelf)
+        {
+            return;
+        }
+
         m_panelResult.SetActive(true);
         m_multiResult.GetComponent<AnimatorCallback>().Play("Multi_UiResult", () =>
         {

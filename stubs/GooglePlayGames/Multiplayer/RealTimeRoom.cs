@@ -202,8 +202,10 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 				throw new InvalidOperationException("no opponent in the room");
 			}
 			m_opponent = null;
-			m_listener.OnParticipantLeft(opponent);
-			m_listener.OnPeersDisconnected(new string[] { opponent.ParticipantId });
+			// the first call may leave the room, which forgets the listener
+			RealTimeMultiplayerListener listener = m_listener;
+			listener.OnParticipantLeft(opponent);
+			listener.OnPeersDisconnected(new string[] { opponent.ParticipantId });
 		}
 	}
 }

@@ -38,14 +38,14 @@ public static class Runner
         Toggle toggle = go.GetComponent<Toggle>();
         if (button != null)
         {
-            if (button.interactable)
+            if (button.enabled && button.interactable)
             {
                 button.onClick.Invoke();
             }
         }
         else if (toggle != null)
         {
-            if (toggle.interactable)
+            if (toggle.enabled && toggle.interactable)
             {
                 toggle.isOn = !toggle.isOn;
             }

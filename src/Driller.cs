@@ -111,6 +111,22 @@ public class Driller : MonoBehaviour
         }
     }
 
+    // The ad popup's button: a watched ad retires the driller for good and shows the fish.
+    public void OnShowAds()
+    {
+        DGSingleton<AdMobScript>.Instance.ShowRewardVideo(() =>
+        {
+            Static.s_isDrillerAdsWatched = true;
+            Static.SaveUserData();
+            m_adsPopup.SetActive(false);
+            OnSetVisible(false);
+        },
+        () =>
+        {
+            TitleUI.Instance.m_popupAdEmpty.SetActive(true);
+        });
+    }
+
     // 드릴러 오브젝트 숨기기.
     public void OnSetVisible(bool isVisible)
     {

@@ -26,8 +26,8 @@ public class GanPanObject : MonoBehaviour {
 				if (TitleUI.Instance) {
 					TitleUI.Instance.SetGoldText ();
 				}
-				Static.SaveUserData ();
 				PlayerPrefs.SetString ("FacebookCoinTime", string.Format ("{0}{1:00}{2:00}", time.Year, time.Month, time.Day));
+				Static.SaveUserData ();
 			}
 			// Opens the page in the installed app when present, otherwise the given url.
 			if (DGNative.IsFacebookAppInstalled ())

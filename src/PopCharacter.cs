@@ -36,15 +36,18 @@ public class PopCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// On opening, each item row shows its owned level (0, not owned, locks the row), the equipped
+    /// On opening, each item row shows its owned level (0, not owned, locks the row) and the
+    /// equipped items show selected (their toggles' events set the enchant buttons), the equipped
     /// head and body show their names, and the total level is shown.
     /// </summary>
     void OnEnable()
     {
+        int[] equipped = { Static.s_headIndex, Static.s_bodyIndex, Static.s_stickIndex };
         foreach (CharacterItem character in GetComponentsInChildren<CharacterItem>(true))
         {
             List<ItemLevelInfo> items = ItemsOf(character.m_itemType);
             character.GetComponent<ItemData>().SetLevel(LevelOf(items, character.m_itemIndex));
+            character.GetComponent<Toggle>().isOn = character.m_itemIndex == equipped[(int)character.m_itemType];
 
             if (character.m_itemType == CharacterItem.ItemType.Head && character.m_itemIndex == Static.s_headIndex)
             {

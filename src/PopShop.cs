@@ -55,6 +55,7 @@ public class PopShop : MonoBehaviour
     void AddRow(ShopProductId pack, bool isCube, Transform parent)
     {
         GameObject row = Instantiate(m_row);
+        row.name = pack.productID;
         row.transform.SetParent(parent);
         row.transform.localScale = Vector3.one;
         row.transform.Find("Amount").GetComponent<Text>().text = pack.count.ToString("N0");

@@ -58,6 +58,11 @@ public abstract class GameTest : IDisposable
         {
             field.Key.SetValue(null, field.Value);
         }
+        // UnityIap keeps its store in static fields; a new process starts without one.
+        foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+        {
+            typeof(UnityIap).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
         Static.LoadUserData();
         MultiStatic.LoadUserData();
         EngineHost.prefsPath = path;

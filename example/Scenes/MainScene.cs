@@ -51,6 +51,8 @@ public static class MainScene
 
         Camera camera = Kit.Obj("MainCamera").AddComponent<Camera>();
         camera.tag = "MainCamera";
+        // In front of the map, which lies on the z = 0 plane that StageSelectUI drags on.
+        camera.transform.position = new Vector3(0f, 0f, -10f);
 
         Light light = Kit.Obj("Light").AddComponent<Light>();
         light.shadows = LightShadows.Soft;

@@ -14,7 +14,6 @@ public static class Runner
 {
     public static void Boot()
     {
-        EngineHost.Reset();
         Scenes.Register();
         EngineHost.LoadScene("Main");
         EngineHost.Frame();

@@ -549,19 +549,19 @@ public class StageManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The next stage of the same mode; the last one replays.
+    /// The next stage of the same mode; the last one replays. A stage past the end of the
+    /// StageInfo list plays its last entry (GetStageInfo).
     /// </summary>
     public void NextStage()
     {
         m_isPause = true;
         if (IsHard())
         {
-            GameManager.Instance.selectedHellStage = Mathf.Min(GameManager.Instance.selectedHellStage + 1, m_hardStageInfos.Count - 1);
+            GameManager.Instance.selectedHellStage = Mathf.Min(GameManager.Instance.selectedHellStage + 1, Static.s_themeOpenData.Count - 1);
         }
         else
         {
-            int last = Mathf.Min(GameManager.Instance.stageCount, m_stageInfos.Count) - 1;
-            GameManager.Instance.selectedStage = Mathf.Min(GameManager.Instance.selectedStage + 1, last);
+            GameManager.Instance.selectedStage = Mathf.Min(GameManager.Instance.selectedStage + 1, GameManager.Instance.stageCount - 1);
         }
         GoToMain(() => GameManager.Instance.MoveGame());
     }

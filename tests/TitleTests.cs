@@ -14,14 +14,10 @@ using Xunit;
 /// </summary>
 public class TitleTests : GameTest
 {
-    // Starts as Runner.Boot does, with sign-in refused or not.
     static void Boot(bool signInRefuses)
     {
-        EngineHost.Reset();
         ServiceSettings.signInRefuses = signInRefuses;
-        Scenes.Register();
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Runner.Boot();
     }
 
     void Report(string path, string json)

@@ -219,16 +219,16 @@ public class MatchTests : MatchTest
 
         Runner.Tap("Item3");
 
-        Assert.True(Shown("PopShop"));
+        Assert.True(Shown("ShopPopup"));
         Assert.False(Runner.Find("Item3").GetComponent<Toggle>().isOn);
         Assert.Equal(("+400", "20"), (Text("TextRewardCoin"), Text("MyGold")));
-        Runner.Tap("BtnCloseShop");
+        Runner.Tap("ShopCloseButton");
         Runner.Tap("Item2");
         Assert.Equal(("+300", "70"), (Text("TextRewardCoin"), Text("MyGold")));
 
         Runner.Tap("BtnReady");
 
-        Assert.True(Shown("PopShop"));
+        Assert.True(Shown("ShopPopup"));
         Assert.DoesNotContain(Sent(), j => j["MessageType"].str == "READY");
     }
 

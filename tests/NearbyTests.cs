@@ -43,8 +43,8 @@ public class NearbyTests : MatchTest
         Runner.Tap("Item1");
         Assert.Equal(("+400", "50"), (Text("TextRewardCoin"), Text("MyGold")));
         Runner.Tap("Item3");
-        Assert.True(Shown("PopShop"));
-        Runner.Tap("BtnCloseShop");
+        Assert.True(Shown("ShopPopup"));
+        Runner.Tap("ShopCloseButton");
         Runner.Tap("Item1");
         Assert.Equal(("+300", "150"), (Text("TextRewardCoin"), Text("MyGold")));
         Ready();

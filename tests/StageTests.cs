@@ -141,8 +141,8 @@ public class StageTests : GameTest
         Miss();
         Runner.Wait(1.2f);
         Runner.Tap("FailContinue");
-        Assert.True(Shown("ShopPop") && Shown("FailedUI"));
-        Runner.Tap("ShopClose");
+        Assert.True(Shown("ShopPopup") && Shown("FailedUI"));
+        Runner.Tap("ShopCloseButton");
 
         Static.s_goldCount = 250;
         Runner.Tap("FailContinue");
@@ -154,7 +154,7 @@ public class StageTests : GameTest
         Runner.Wait(1.2f);
         // The second continue costs 200.
         Runner.Tap("FailContinue");
-        Assert.True(Shown("ShopPop"));
+        Assert.True(Shown("ShopPopup"));
         Assert.Equal(150, Static.s_goldCount);
     }
 
@@ -178,8 +178,8 @@ public class StageTests : GameTest
         Runner.Boot();
         LoseTheLastLife();
         Runner.Tap("FailCost");
-        Assert.True(Shown("ShopPop"));
-        Runner.Tap("ShopClose");
+        Assert.True(Shown("ShopPopup"));
+        Runner.Tap("ShopCloseButton");
 
         Runner.Tap("FailAds");
         Assert.Equal(5, Static.s_lifeCount);

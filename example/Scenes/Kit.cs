@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -75,5 +76,59 @@ public static class Kit
     public static GameObject Popup(string name, Transform parent)
     {
         return UI(name, parent, false);
+    }
+
+    static GameObject s_shopRow;
+
+    // The shop: a row a pack (Amount and Price texts) and the purchase message.
+    public static PopShop Shop(Transform canvas)
+    {
+        if (s_shopRow == null)
+        {
+            s_shopRow = EngineHost.Prefab<GameObject>(null, () =>
+            {
+                Button row = Button("ShopRow", null);
+                Text("Amount", row.transform);
+                Text("Price", row.transform);
+                return row.gameObject;
+            });
+        }
+        GameObject pop = Popup("ShopPopup", canvas);
+        PopShop shop = pop.AddComponent<PopShop>();
+        shop.m_goldList = UI("ShopGoldList", pop.transform).transform;
+        shop.m_cubeList = UI("ShopCubeList", pop.transform).transform;
+        shop.m_row = s_shopRow;
+        shop.m_popMessage = Popup("ShopMessage", pop.transform);
+        shop.m_textMessage = Text("ShopMessageText", shop.m_popMessage.transform);
+        Button("ShopMessageOkButton", shop.m_popMessage.transform, () => shop.m_popMessage.SetActive(false));
+        Button("ShopCloseButton", pop.transform, () => pop.SetActive(false));
+        return shop;
+    }
+
+    // CharacterManager keeps itself across scenes: the first scene that needs it makes it.
+    public static CharacterManager Characters()
+    {
+        CharacterManager manager = Object.FindObjectOfType<CharacterManager>();
+        if (manager != null)
+        {
+            return manager;
+        }
+        manager = Obj("CharacterManager").AddComponent<CharacterManager>();
+        manager.m_modelCount = 3;
+        manager.m_path = "Character/";
+        manager.m_stickName = "Stick";
+        manager.m_headName = "Head";
+        manager.m_bodyName = "Body";
+        manager.m_bodyPartsName = new List<string> { "Fin" };
+        manager.m_indexingName = "{0:00}";
+        manager.m_sticks = new List<Mesh>();
+        manager.m_heads = new List<Mesh>();
+        manager.m_bodies = new List<Mesh>();
+        manager.m_headImages = new List<Sprite>();
+        for (int i = 0; i < manager.m_modelCount; i++)
+        {
+            manager.m_headImages.Add(Resources.Load<Sprite>(string.Format("Character/HeadImage_{0:00}", i + 1)));
+        }
+        return manager;
     }
 }

@@ -105,10 +105,7 @@ public static class MatchScenes
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 3f, -10f);
         manager.m_camera = camera;
-        if (Object.FindObjectOfType<CharacterManager>() == null)
-        {
-            Characters();
-        }
+        Kit.Characters();
 
         Transform canvas = Kit.UI("Canvas").transform;
         manager.m_leftCharacter = Character("Left", -6f, canvas);
@@ -132,29 +129,8 @@ public static class MatchScenes
 
         manager.m_panelStart = StartPanel(canvas, manager).gameObject;
         manager.m_panelResult = ResultPanel(canvas, manager).gameObject;
-        manager.m_popShop = Shop(canvas);
+        manager.m_popShop = Kit.Shop(canvas);
         return canvas;
-    }
-
-    // CharacterManager keeps itself across scenes; the first one made loads the meshes.
-    static void Characters()
-    {
-        CharacterManager characters = Kit.Obj("CharacterManager").AddComponent<CharacterManager>();
-        characters.m_modelCount = 10;
-        characters.m_path = "Character/";
-        characters.m_stickName = "Stick";
-        characters.m_headName = "Head";
-        characters.m_bodyName = "Body";
-        characters.m_bodyPartsName = new List<string> { "BodyPart" };
-        characters.m_indexingName = "{0:00}";
-        characters.m_sticks = new List<Mesh>();
-        characters.m_heads = new List<Mesh>();
-        characters.m_bodies = new List<Mesh>();
-        characters.m_headImages = new List<Sprite>();
-        for (int i = 1; i <= characters.m_modelCount; i++)
-        {
-            characters.m_headImages.Add(Resources.Load<Sprite>(string.Format("Character/HeadImage_{0:00}", i)));
-        }
     }
 
     // A character on its shooter anchor (the managers move the anchor to the map's), and its bar.
@@ -328,25 +304,5 @@ public static class MatchScenes
             side.m_finding = Kit.UI(prefix + "Finding", t);
         }
         return side;
-    }
-
-    // The shop: a row a pack (Amount and Price texts) and the purchase message.
-    static PopShop Shop(Transform canvas)
-    {
-        GameObject go = Kit.Popup("PopShop", canvas);
-        PopShop shop = go.AddComponent<PopShop>();
-        shop.m_goldList = Kit.UI("GoldList", go.transform).transform;
-        shop.m_cubeList = Kit.UI("CubeList", go.transform).transform;
-        shop.m_row = EngineHost.Prefab<GameObject>(null, () =>
-        {
-            Button row = Kit.Button("ShopRow", null);
-            Kit.Text("Amount", row.transform);
-            Kit.Text("Price", row.transform);
-            return row.gameObject;
-        });
-        shop.m_popMessage = Kit.Popup("PopShopMessage", go.transform);
-        shop.m_textMessage = Kit.Text("TextShopMessage", shop.m_popMessage.transform);
-        Kit.Button("BtnCloseShop", go.transform, () => go.SetActive(false));
-        return shop;
     }
 }

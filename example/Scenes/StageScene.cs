@@ -30,7 +30,7 @@ public static class StageScene
     // The stage that holds the hazards.
     const string HAZARD_STAGE = "Stage_03";
 
-    static GameObject s_effect, s_coin, s_touch, s_wind, s_rankRow, s_shopRow;
+    static GameObject s_effect, s_coin, s_touch, s_wind, s_rankRow;
 
     static StageInfo Info(int index, string prefab, float wind, StageLevel level = StageLevel.Easy, WindLimit limit = WindLimit.None)
     {
@@ -54,13 +54,6 @@ public static class StageScene
         });
         s_wind = EngineHost.Prefab<GameObject>(null, Wind);
         s_rankRow = EngineHost.Prefab<GameObject>(null, () => RankRow("RankRow", null).gameObject);
-        s_shopRow = EngineHost.Prefab<GameObject>(null, () =>
-        {
-            Button row = Kit.Button("ShopRow", null);
-            Kit.Text("Amount", row.transform);
-            Kit.Text("Price", row.transform);
-            return row.gameObject;
-        });
 
         List<StageInfo> all = new List<StageInfo>(s_normal);
         all.AddRange(s_hard);
@@ -239,7 +232,7 @@ public static class StageScene
         ui.pvpPop.m_btnSecond = buttons[1];
         ui.ademptyPop = Kit.Popup("AdEmptyPop", canvas);
         Kit.Button("AdEmptyClose", ui.ademptyPop.transform, () => ui.ademptyPop.SetActive(false));
-        ui.shopPop = BuildShop(canvas);
+        ui.shopPop = Kit.Shop(canvas);
 
         ShotUI shotUI = Kit.Add<ShotUI>("ShotUI", canvas);
         shotUI.canvas = canvas;
@@ -399,19 +392,6 @@ public static class StageScene
     static Button[] Buttons(Component pop)
     {
         return new[] { Kit.Button(pop.name + "First", pop.transform), Kit.Button(pop.name + "Second", pop.transform) };
-    }
-
-    static PopShop BuildShop(Transform canvas)
-    {
-        PopShop shop = Kit.Add<PopShop>("ShopPop", canvas, false);
-        shop.m_goldList = Kit.UI("GoldList", shop.transform).transform;
-        shop.m_cubeList = Kit.UI("CubeList", shop.transform).transform;
-        shop.m_row = s_shopRow;
-        shop.m_popMessage = Kit.Popup("ShopMessage", shop.transform);
-        shop.m_textMessage = Kit.Text("ShopMessageText", shop.m_popMessage.transform);
-        Kit.Button("ShopMessageClose", shop.m_popMessage.transform, () => shop.m_popMessage.SetActive(false));
-        Kit.Button("ShopClose", shop.transform, () => shop.gameObject.SetActive(false));
-        return shop;
     }
 
     static void BuildLoadPanel(Transform canvas)

@@ -32,19 +32,11 @@ public static class TitleFeatures
     static readonly int[] s_sectorCube = { 0, 1, 0, 0, 2, 0, 0, 0, 3, 0, 0, 1 };
     static readonly int[] s_sectorBall = { 0, 0, 1, 0, 0, 1, 0, 2, 0, 0, 3, 0 };
 
-    static GameObject s_shopRow;
     static GameObject s_coinParticle;
     static GameObject[] s_giftItems;
 
     public static void Prefabs()
     {
-        s_shopRow = EngineHost.Prefab(null, () =>
-        {
-            Button row = Kit.Button("ShopRow", null);
-            Kit.Text("Amount", row.transform);
-            Kit.Text("Price", row.transform);
-            return row.gameObject;
-        });
         s_coinParticle = EngineHost.Prefab(null, () =>
         {
             GameObject coin = Kit.Obj("CoinParticle");
@@ -128,22 +120,7 @@ public static class TitleFeatures
 
     static void BuildCharacters(Transform canvas, TitleUI title, Transform map)
     {
-        CharacterManager manager = Kit.Obj("CharacterManager").AddComponent<CharacterManager>();
-        manager.m_modelCount = 3;
-        manager.m_path = "Character/";
-        manager.m_stickName = "Stick";
-        manager.m_headName = "Head";
-        manager.m_bodyName = "Body";
-        manager.m_bodyPartsName = new List<string> { "Fin" };
-        manager.m_indexingName = "{0:00}";
-        manager.m_sticks = new List<Mesh>();
-        manager.m_heads = new List<Mesh>();
-        manager.m_bodies = new List<Mesh>();
-        manager.m_headImages = new List<Sprite>();
-        for (int i = 0; i < manager.m_modelCount; i++)
-        {
-            manager.m_headImages.Add(Resources.Load<Sprite>(string.Format("Character/HeadImage_{0:00}", i + 1)));
-        }
+        Kit.Characters();
 
         GameObject fish = Kit.Obj("CharacterDummy");
         MeshFilter[] m = Dummy(fish);
@@ -355,15 +332,8 @@ public static class TitleFeatures
 
     static void BuildShop(Transform canvas, TitleUI title)
     {
-        GameObject pop = Kit.Popup("ShopPopup", canvas);
-        PopShop shop = pop.AddComponent<PopShop>();
-        shop.m_goldList = Kit.UI("ShopGoldList", pop.transform).transform;
-        shop.m_cubeList = Kit.UI("ShopCubeList", pop.transform).transform;
-        shop.m_row = s_shopRow;
-        shop.m_popMessage = Kit.Popup("ShopMessage", pop.transform);
-        shop.m_textMessage = Kit.Text("ShopMessageText", shop.m_popMessage.transform);
-        Kit.Button("ShopMessageOkButton", shop.m_popMessage.transform, () => shop.m_popMessage.SetActive(false));
-        Kit.Button("ShopCloseButton", pop.transform, () => pop.SetActive(false));
+        PopShop shop = Kit.Shop(canvas);
+        GameObject pop = shop.gameObject;
         title.m_btnGotchaInShop.transform.SetParent(pop.transform, false);
         title.m_btnShop.onClick.AddListener(shop.Show);
     }

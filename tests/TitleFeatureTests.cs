@@ -139,7 +139,7 @@ public class TitleFeatureTests : GameTest
     }
 
     [Fact]
-    public void AGuideButtonAndTheThemeButtonsMoveTheMap()
+    public void AGuideButtonTheThemeButtonsAndADragMoveTheMap()
     {
         Boot();
         Transform row = Runner.Find("ThemeRow").transform;
@@ -153,6 +153,13 @@ public class TitleFeatureTests : GameTest
         Runner.Wait(3f);
         Assert.True(row.position.x < x - 60f);
         Assert.False(Runner.Find("ThemeNextButton").GetComponent<Button>().interactable);
+
+        // Dragging right brings the previous theme back.
+        x = row.position.x;
+        Runner.Drag(new Vector3(300f, 360f, 0f), new Vector3(900f, 360f, 0f));
+        Runner.Wait(3f);
+        Assert.True(row.position.x > x + 60f);
+        Assert.True(Runner.Find("ThemeNextButton").GetComponent<Button>().interactable);
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using LostPolygon.AndroidBluetoothMultiplayer;
 /// <summary>
 /// Behind NearByManager's Host, Find and Disconnect buttons: starts the nearby link as host or as
 /// client and ends it. When a peer is linked the match setup starts (NearByManager.SetReady); when
-/// the peer drops the link, the NearByListener hears of it as a disconnected endpoint.
+/// the link drops, from either side, the NearByListener hears of it as a disconnected endpoint.
 /// </summary>
 public class BluetoothNetworkHelper : MonoBehaviour {
 
@@ -34,7 +34,7 @@ public class BluetoothNetworkHelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This side's own leaving; the link reports no drop for it.
+	/// This side's own leaving; the link's drop comes back through OnDisconnected.
 	/// </summary>
 	public void Disconnect() {
 		NearbyLink.Disconnect();

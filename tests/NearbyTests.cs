@@ -106,11 +106,12 @@ public class NearbyTests : MatchTest
     }
 
     [Fact]
-    public void GoingHomeMidMatchIsALossAndEndsTheLink()
+    public void GoingHomeMidMatchIsALossAndTheLinkDroppingThenIsNoWin()
     {
         Connect(100);
         Ready();
 
+        // Going home ends the link, and its drop comes back to this side.
         Runner.Tap("BtnPause");
         Runner.Tap("BtnPauseHome");
 

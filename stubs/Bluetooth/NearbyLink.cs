@@ -9,14 +9,14 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 	/// <summary>
 	/// The game starts hosting or joining; the host/test then makes the peer connect (PeerConnects),
 	/// delivers its messages (DeliverMessage) and drops the link (PeerDrops). Events fire at once.
-	/// What the game sends while connected is recorded in `sent`. Disconnect() is the game's own
-	/// leaving and raises nothing. All state and listeners clear on EngineHost.onReset.
+	/// What the game sends while connected is recorded in `sent`. A link that goes down, from either
+	/// side, raises Disconnected. All state and listeners clear on EngineHost.onReset.
 	/// </summary>
 	public static class NearbyLink
 	{
 		/// <summary>The peer connected; the argument is its endpoint id.</summary>
 		public static event Action<string> Connected;
-		/// <summary>The peer dropped the link; the argument is its endpoint id.</summary>
+		/// <summary>The link went down; the argument is the peer's endpoint id.</summary>
 		public static event Action<string> Disconnected;
 		public static event Action<byte[]> MessageReceived;
 
@@ -31,10 +31,10 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 		{
 			EngineHost.onReset += () =>
 			{
-				Disconnect();
 				Connected = null;
 				Disconnected = null;
 				MessageReceived = null;
+				Disconnect();
 				sent.Clear();
 			};
 		}
@@ -55,9 +55,15 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 
 		public static void Disconnect()
 		{
+			bool wasConnected = isConnected;
+			string endpointId = peer.EndpointId;
 			isStarted = false;
 			isConnected = false;
 			peer = default(EndpointDetails);
+			if (wasConnected && Disconnected != null)
+			{
+				Disconnected(endpointId);
+			}
 		}
 
 		public static void Send(bool reliable, byte[] data)
@@ -104,12 +110,7 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 			{
 				throw new InvalidOperationException("no peer connected");
 			}
-			string endpointId = peer.EndpointId;
 			Disconnect();
-			if (Disconnected != null)
-			{
-				Disconnected(endpointId);
-			}
 		}
 	}
 }

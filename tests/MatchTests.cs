@@ -137,6 +137,22 @@ public class MatchTests : MatchTest
     }
 
     [Fact]
+    public void AnInvitationAcceptedJoinsTheInvitersRoom()
+    {
+        Enter("MultiScene", 0);
+        int sent = Room.sent.Count;
+        MultiManager first = Manager;
+
+        Room.DeliverInvitation("invite", true);
+        Runner.Wait(0.1f);
+
+        Assert.Same(first, Manager);
+        Assert.True(Room.connected);
+        Assert.Empty(Room.inbox);
+        Assert.Contains(Sent().Skip(sent), j => j["MessageType"].str == "CONNECTED");
+    }
+
+    [Fact]
     public void TheHandshakeSettlesOnTheHigherNumbersMapAndWindAndShowsTheOpponent()
     {
         Enter("MultiScene", 0);

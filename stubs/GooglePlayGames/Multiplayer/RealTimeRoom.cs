@@ -10,7 +10,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 	/// A room forms with one opponent (opponentId/opponentName) for a signed-in player; the listener
 	/// hears OnRoomConnected(true) on the next frame (EngineHost.onFrame), as a network answer would.
 	/// Refused with OnRoomConnected(false) on the next frame: not signed in, already in a room,
-	/// AcceptFromInbox with an empty inbox, AcceptInvitation with an unknown id. LeaveRoom ends in
+	/// AcceptFromInbox with an empty inbox, AcceptInvitation with an unknown id. An accepted
+	/// invitation moves the player from the room it is in to the inviter's. LeaveRoom ends in
 	/// OnLeftRoom on the next frame. Messages the game sends while connected are recorded in `sent`;
 	/// the host/test methods (DeliverMessage, DeliverInvitation, OpponentLeaves) call back at once.
 	/// </summary>
@@ -114,6 +115,9 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 				return;
 			}
 			inbox.Remove(invitation);
+			// accepting moves this player from the room it is in to the inviter's
+			m_listener = null;
+			m_opponent = null;
 			Form(listener);
 		}
 

@@ -5,8 +5,6 @@ using UnityEngine;
 /// <summary>
 /// Rewarded video through AdMob; callers use DGSingleton&lt;AdMobScript&gt;.Instance.ShowRewardVideo.
 /// An ad is requested at once and again after each showing, so one is usually ready.
-/// (VideoAds.OnShowRewardedVideo is an earlier, unfinished take on the same job: it keeps the
-/// callbacks and never shows an ad, and nothing calls it.)
 /// </summary>
 public class AdMobScript : DGSingleton<AdMobScript>
 {

@@ -13,10 +13,8 @@ public class GameCamera : MonoBehaviour
     public bool isFollow;
     public float m_followSpeed = 5f;
     /// <summary>
-    /// The clear zoom: how far it moves toward the hole (perspective) or the size factor
-    /// (orthographic), and how long it takes.
+    /// The clear zoom (the camera is orthographic): the size factor, and how long it takes.
     /// </summary>
-    public float m_zoomDistance = 5f;
     public float m_zoomSizeRate = 0.6f;
     public float m_zoomTime = 0.5f;
 
@@ -31,8 +29,7 @@ public class GameCamera : MonoBehaviour
         Instance = this;
         m_camera = GetComponent<Camera>();
         m_startPosition = transform.position;
-        if (m_camera != null)
-            m_startSize = m_camera.orthographicSize;
+        m_startSize = m_camera.orthographicSize;
     }
 
     void OnDestroy()
@@ -68,8 +65,7 @@ public class GameCamera : MonoBehaviour
         StopAllCoroutines();
         m_isZoom = false;
         transform.position = m_startPosition;
-        if (m_camera != null)
-            m_camera.orthographicSize = m_startSize;
+        m_camera.orthographicSize = m_startSize;
     }
 
     public void ZoomInClearEffect(Vector2 pos)
@@ -83,10 +79,7 @@ public class GameCamera : MonoBehaviour
         m_isZoom = true;
         Vector3 from = transform.position;
         Vector3 to = new Vector3(pos.x, pos.y, from.z);
-        float fromSize = m_camera != null ? m_camera.orthographicSize : 0f;
-        bool isOrtho = m_camera != null && m_camera.orthographic;
-        if (!isOrtho)
-            to.z += m_zoomDistance * Mathf.Sign(-from.z);
+        float fromSize = m_camera.orthographicSize;
 
         float time = 0f;
         while (time < m_zoomTime)
@@ -94,8 +87,7 @@ public class GameCamera : MonoBehaviour
             time += Time.deltaTime;
             float t = Mathf.Clamp01(time / m_zoomTime);
             transform.position = Vector3.Lerp(from, to, t);
-            if (isOrtho)
-                m_camera.orthographicSize = Mathf.Lerp(fromSize, fromSize * m_zoomSizeRate, t);
+            m_camera.orthographicSize = Mathf.Lerp(fromSize, fromSize * m_zoomSizeRate, t);
             yield return null;
         }
     }

@@ -42,15 +42,9 @@ namespace GardatorGames
             long now = Static.NowTime();
             long due = Refill(now);
 
-            if (m_textLives)
-            {
-                m_textLives.text = Static.s_lifeCount.ToString();
-            }
-            if (m_textTimer)
-            {
-                long left = due > now ? due - now : 0;
-                m_textTimer.text = due == 0 ? string.Empty : string.Format("{0}:{1:00}", left / 60, left % 60);
-            }
+            m_textLives.text = Static.s_lifeCount.ToString();
+            long left = due > now ? due - now : 0;
+            m_textTimer.text = due == 0 ? string.Empty : string.Format("{0}:{1:00}", left / 60, left % 60);
         }
 
         /// <summary>

@@ -51,33 +51,25 @@ public class NearByPlay : MonoBehaviour {
 	/// The "Value" is the receiver's result, as NearByListener reads it.
 	/// </summary>
 	public void OnSendWinMessageAll () {
-		JSONObject jsonData = new JSONObject (JSONObject.Type.OBJECT);
-		jsonData.AddField ("MessageType", "GAMEOVER");
-		jsonData.AddField ("Value", "win");
-
-		OnSendMessageToAll (true, Encoding.UTF8.GetBytes (jsonData.Print(false)));
+		SendAll ("GAMEOVER", "win");
 	}
 
 	public void OnSendLoseMessageAll () {
-		JSONObject jsonData = new JSONObject (JSONObject.Type.OBJECT);
-		jsonData.AddField ("MessageType", "GAMEOVER");
-		jsonData.AddField ("Value", "lose");
-
-		OnSendMessageToAll (true, Encoding.UTF8.GetBytes (jsonData.Print(false)));
+		SendAll ("GAMEOVER", "lose");
 	}
 
 	public void OnSendRematchMessageAll () {
-		JSONObject jsonData = new JSONObject (JSONObject.Type.OBJECT);
-		jsonData.AddField ("MessageType", "REMATCH");
-		jsonData.AddField ("Value", "YES");
-
-		OnSendMessageToAll (true, Encoding.UTF8.GetBytes (jsonData.Print(false)));
+		SendAll ("REMATCH", "YES");
 	}
 
 	public void OnSendNORematchMessageAll () {
+		SendAll ("REMATCH", "NO");
+	}
+
+	void SendAll (string messageType, string value) {
 		JSONObject jsonData = new JSONObject (JSONObject.Type.OBJECT);
-		jsonData.AddField ("MessageType", "REMATCH");
-		jsonData.AddField ("Value", "NO");
+		jsonData.AddField ("MessageType", messageType);
+		jsonData.AddField ("Value", value);
 
 		OnSendMessageToAll (true, Encoding.UTF8.GetBytes (jsonData.Print(false)));
 	}

@@ -79,7 +79,6 @@ public class PlayerController : MonoBehaviour
 
     bool m_isShooting;
     bool m_isFlying;
-    bool m_isMyShot;
     int m_shotId;
     Vector3 m_shotDir;
     int m_shotWind;
@@ -89,18 +88,7 @@ public class PlayerController : MonoBehaviour
 
     void Awake()
     {
-        if (m_collider == null)
-        {
-            m_collider = GetComponent<Collider>();
-        }
-        if (m_shotAnimation == null)
-        {
-            m_shotAnimation = GetComponent<MultiShotAnimation>();
-        }
-        if (m_ball != null)
-        {
-            m_ballLocalPos = m_ball.transform.localPosition;
-        }
+        m_ballLocalPos = m_ball.transform.localPosition;
         health = m_maxHealth;
     }
 
@@ -166,24 +154,15 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     void ShowGuide(Vector3 aim)
     {
-        if (m_guideDots == null)
-        {
-            return;
-        }
-
         int count = 0;
         if (aim != Vector3.zero)
         {
             count = m_guideCount + m_plusLine + (m_item1 ? m_itemGuideCount : 0);
         }
-        Vector3 start = m_ball != null ? m_ball.transform.position : transform.position;
+        Vector3 start = m_ball.transform.position;
 
         for (int i = 0; i < m_guideDots.Length; i++)
         {
-            if (m_guideDots[i] == null)
-            {
-                continue;
-            }
             m_guideDots[i].gameObject.SetActive(i < count);
             if (i < count)
             {
@@ -211,11 +190,8 @@ public class PlayerController : MonoBehaviour
     {
         m_isTimerOn = false;
         m_timeLeft = m_turnTime;
-        if (m_imageTimer != null)
-        {
-            m_imageTimer.fillAmount = 1f;
-            m_imageTimer.gameObject.SetActive(false);
-        }
+        m_imageTimer.fillAmount = 1f;
+        m_imageTimer.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -229,11 +205,8 @@ public class PlayerController : MonoBehaviour
         }
         m_timeLeft = m_turnTime;
         m_isTimerOn = true;
-        if (m_imageTimer != null)
-        {
-            m_imageTimer.fillAmount = 1f;
-            m_imageTimer.gameObject.SetActive(true);
-        }
+        m_imageTimer.fillAmount = 1f;
+        m_imageTimer.gameObject.SetActive(true);
         ApplyWind(GetWindValue());
     }
 
@@ -248,10 +221,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
         m_timeLeft -= Time.deltaTime;
-        if (m_imageTimer != null)
-        {
-            m_imageTimer.fillAmount = Mathf.Clamp01(m_timeLeft / m_turnTime);
-        }
+        m_imageTimer.fillAmount = Mathf.Clamp01(m_timeLeft / m_turnTime);
         if (m_timeLeft <= 0f)
         {
             m_isTimerOn = false;
@@ -272,36 +242,24 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     void Fire(Vector3 aim)
     {
-        InitTimer();
         MultiStatic.s_isWaitingMessage = true;
         SetTurnMarks(false);
-
-        m_isShooting = true;
-        m_isMyShot = true;
-        m_onShotEnd = null;
-        m_shotDir = aim;
-        m_shotWind = GetWindValue();
-        StartShot();
+        ShotWithDir(aim, null);
     }
 
     /// <summary>
-    /// Replays the opponent's shot from its PLAY message. The wind in force is the one before the
-    /// message's next wind. onShotEnd runs when the shot ends, unless it ended the match.
+    /// A shot along target: this player's from Fire, or the opponent's replayed from its PLAY
+    /// message, whose wind in force is the one before the message's next wind. onShotEnd runs when
+    /// the shot ends, unless it ended the match.
     /// </summary>
     public void ShotWithDir(Vector3 target, Action onShotEnd)
     {
         InitTimer();
 
         m_isShooting = true;
-        m_isMyShot = false;
         m_onShotEnd = onShotEnd;
         m_shotDir = target;
         m_shotWind = GetWindValue();
-        StartShot();
-    }
-
-    void StartShot()
-    {
         StartCoroutine(PlayShot(m_shotId));
     }
 
@@ -312,7 +270,7 @@ public class PlayerController : MonoBehaviour
     IEnumerator PlayShot(int shotId)
     {
         bool isPass = m_shotDir == Vector3.zero;
-        if (m_shotAnimation != null && !isPass)
+        if (!isPass)
         {
             m_shotAnimation.PlayAnimation(m_shotDir.x < 0f, m_bodyPosY);
         }
@@ -322,13 +280,13 @@ public class PlayerController : MonoBehaviour
         {
             yield break;
         }
-        if (m_shotAnimation != null && m_shotAnimation.shooter == this && !isPass)
+        if (isPass)
         {
-            m_shotAnimation.Shot();
+            ShootBall();
         }
         else
         {
-            ShootBall();
+            m_shotAnimation.Shot();
         }
     }
 
@@ -346,12 +304,12 @@ public class PlayerController : MonoBehaviour
         SetWind(m_shotWind);
         SetMapAnimation();
 
-        if (m_isMyShot)
+        if (isMyCharacter)
         {
             SendPlay();
         }
 
-        if (m_shotDir == Vector3.zero || m_ball == null)
+        if (m_shotDir == Vector3.zero)
         {
             EndShot();
             return;
@@ -425,15 +383,8 @@ public class PlayerController : MonoBehaviour
         m_isFlying = false;
         m_shotId++;
 
-        Transform ball = null;
-        if (m_ball != null)
-        {
-            m_ball.velocity = Vector3.zero;
-            m_ball.isKinematic = true;
-            m_ball.transform.localPosition = m_ballLocalPos;
-            ball = m_ball.transform;
-        }
-        StopLookAtBall(ball);
+        ResetBall();
+        StopLookAtBall(m_ball.transform);
 
         Action callback = m_onShotEnd;
         m_onShotEnd = null;
@@ -455,11 +406,6 @@ public class PlayerController : MonoBehaviour
         OnHitBy(c.gameObject);
     }
 
-    void OnTriggerEnter(Collider c)
-    {
-        OnHitBy(c.gameObject);
-    }
-
     /// <summary>
     /// Only the other character's ball in flight counts, and only while this collider is on. The ball
     /// stops, and the shot ends after m_afterHitTime so the damage clip can play.
@@ -467,11 +413,11 @@ public class PlayerController : MonoBehaviour
     void OnHitBy(GameObject obj)
     {
         PlayerController shooter = GetOther();
-        if (shooter == null || !shooter.m_isFlying || shooter.m_ball == null || obj != shooter.m_ball.gameObject)
+        if (shooter == null || !shooter.m_isFlying || obj != shooter.m_ball.gameObject)
         {
             return;
         }
-        if (m_collider != null && !m_collider.enabled)
+        if (!m_collider.enabled)
         {
             return;
         }
@@ -523,18 +469,12 @@ public class PlayerController : MonoBehaviour
 
         if (health > 0f)
         {
-            if (m_shotAnimation != null)
-            {
-                m_shotAnimation.PlayDamageAnimation(m_bodyPosY);
-            }
+            m_shotAnimation.PlayDamageAnimation(m_bodyPosY);
             return;
         }
 
         health = 0f;
-        if (m_shotAnimation != null)
-        {
-            m_shotAnimation.PlayDieAnimation();
-        }
+        m_shotAnimation.PlayDieAnimation();
 
         if (IsMatchOver())
         {
@@ -586,10 +526,7 @@ public class PlayerController : MonoBehaviour
     public void SetFillAmount(float amount)
     {
         health = amount * m_maxHealth;
-        if (m_imageHealth != null)
-        {
-            m_imageHealth.fillAmount = amount;
-        }
+        m_imageHealth.fillAmount = amount;
     }
 
     /// <summary>
@@ -606,16 +543,18 @@ public class PlayerController : MonoBehaviour
         m_shotId++;
         StopAllCoroutines();
 
-        if (m_ball != null)
-        {
-            m_ball.velocity = Vector3.zero;
-            m_ball.isKinematic = true;
-            m_ball.transform.localPosition = m_ballLocalPos;
-        }
+        ResetBall();
         HideEmoticon();
         ShowGuide(Vector3.zero);
         InitTimer();
         SetCollider(true);
+    }
+
+    void ResetBall()
+    {
+        m_ball.velocity = Vector3.zero;
+        m_ball.isKinematic = true;
+        m_ball.transform.localPosition = m_ballLocalPos;
     }
 
     public void SetGameOver()
@@ -629,10 +568,7 @@ public class PlayerController : MonoBehaviour
 
     public void SetCollider(bool enable)
     {
-        if (m_collider != null)
-        {
-            m_collider.enabled = enable;
-        }
+        m_collider.enabled = enable;
     }
 
     // ----- Boosts and emoticons -----
@@ -674,24 +610,18 @@ public class PlayerController : MonoBehaviour
 
     void ShowItem(int index, bool isOn)
     {
-        if (m_items != null && index < m_items.Length && m_items[index] != null)
-        {
-            m_items[index].SetActive(isOn);
-        }
+        m_items[index].SetActive(isOn);
     }
 
     public void SetPowerPar(bool isOn)
     {
-        if (m_powerPar != null)
-        {
-            m_powerPar.SetActive(isOn);
-        }
+        m_powerPar.SetActive(isOn);
     }
 
     public void SetEmoticon(int index)
     {
         HideEmoticon();
-        if (m_emoticons != null && index >= 0 && index < m_emoticons.Length && m_emoticons[index] != null)
+        if (index >= 0 && index < m_emoticons.Length)
         {
             m_emoticons[index].SetActive(true);
             CancelInvoke("HideEmoticon");
@@ -701,16 +631,9 @@ public class PlayerController : MonoBehaviour
 
     void HideEmoticon()
     {
-        if (m_emoticons == null)
-        {
-            return;
-        }
         for (int i = 0; i < m_emoticons.Length; i++)
         {
-            if (m_emoticons[i] != null)
-            {
-                m_emoticons[i].SetActive(false);
-            }
+            m_emoticons[i].SetActive(false);
         }
     }
 
@@ -721,14 +644,10 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void SetCharacterHead(int index, float posY)
     {
-        CharacterManager manager = CharacterManager.Instance;
-        if (m_head == null)
+        List<Mesh> heads = CharacterManager.Instance.m_heads;
+        if (index >= 0 && index < heads.Count)
         {
-            return;
-        }
-        if (manager.m_heads != null && index >= 0 && index < manager.m_heads.Count)
-        {
-            m_head.mesh = manager.m_heads[index];
+            m_head.mesh = heads[index];
         }
         Vector3 pos = m_head.transform.parent.localPosition;
         m_head.transform.parent.localPosition = new Vector3(pos.x, m_originHeadPosY + posY, pos.z);
@@ -742,15 +661,11 @@ public class PlayerController : MonoBehaviour
         m_bodyPosY = posY;
 
         CharacterManager manager = CharacterManager.Instance;
-        if (m_body == null)
-        {
-            return;
-        }
-        if (manager.m_bodies != null && index >= 0 && index < manager.m_bodies.Count)
+        if (index >= 0 && index < manager.m_bodies.Count)
         {
             m_body.mesh = manager.m_bodies[index];
         }
-        if (m_bodyParts != null && manager.m_bodiesParts != null && index >= 0 && index < manager.m_bodiesParts.Count)
+        if (index >= 0 && index < manager.m_bodiesParts.Count)
         {
             List<Mesh> parts = manager.m_bodiesParts[index];
             for (int i = 0; i < m_bodyParts.Count && i < parts.Count; i++)
@@ -769,25 +684,25 @@ public class PlayerController : MonoBehaviour
     {
         m_stickLevel = Mathf.Max(1, level);
 
-        CharacterManager manager = CharacterManager.Instance;
-        if (m_stick != null && manager.m_sticks != null && index >= 0 && index < manager.m_sticks.Count)
+        List<Mesh> sticks = CharacterManager.Instance.m_sticks;
+        if (index >= 0 && index < sticks.Count)
         {
-            m_stick.mesh = manager.m_sticks[index];
+            m_stick.mesh = sticks[index];
         }
     }
 
     public void SetHeadImage(int index)
     {
-        CharacterManager manager = CharacterManager.Instance;
-        if (m_imageHead != null && manager.m_headImages != null && index >= 0 && index < manager.m_headImages.Count)
+        List<Sprite> images = CharacterManager.Instance.m_headImages;
+        if (index >= 0 && index < images.Count)
         {
-            m_imageHead.sprite = manager.m_headImages[index];
+            m_imageHead.sprite = images[index];
         }
     }
 
     public void SetFlagImage(string countryCode)
     {
-        if (m_imageFlag != null && !string.IsNullOrEmpty(countryCode))
+        if (!string.IsNullOrEmpty(countryCode))
         {
             m_imageFlag.sprite = Resources.Load<Sprite>(string.Format("Flags/{0}", countryCode));
         }
@@ -795,27 +710,18 @@ public class PlayerController : MonoBehaviour
 
     public void SetInitAnimation()
     {
-        if (m_shotAnimation != null)
-        {
-            m_shotAnimation.InitAnimation(m_bodyPosY);
-        }
+        m_shotAnimation.InitAnimation(m_bodyPosY);
     }
 
     public void SetBallColor()
     {
-        if (m_ball != null && m_ball.GetComponent<Renderer>() != null)
-        {
-            m_ball.GetComponent<Renderer>().material.color = isMyCharacter ? m_myBallColor : m_opBallColor;
-        }
+        m_ball.GetComponent<Renderer>().material.color = isMyCharacter ? m_myBallColor : m_opBallColor;
     }
 
     public void SetLookAtBall(Transform ball)
     {
-        if (m_shotAnimation != null)
-        {
-            m_shotAnimation.ball = ball;
-            m_shotAnimation.SetIsShot(true);
-        }
+        m_shotAnimation.ball = ball;
+        m_shotAnimation.SetIsShot(true);
     }
 
     /// <summary>
@@ -823,11 +729,8 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void InitLookAtBall(Transform ball)
     {
-        if (m_shotAnimation != null)
-        {
-            m_shotAnimation.ball = ball;
-            m_shotAnimation.InitAnimation(m_bodyPosY);
-        }
+        m_shotAnimation.ball = ball;
+        m_shotAnimation.InitAnimation(m_bodyPosY);
     }
 
     // ----- The live manager (online or nearby) -----
@@ -894,21 +797,13 @@ public class PlayerController : MonoBehaviour
     {
         SetWind(wind);
 
-        MultiTopPanel top = MultiTopPanel.Instance;
-        if (top == null || top.m_wind == null)
+        GameObject[] marks = MultiTopPanel.Instance.m_wind;
+        for (int i = 0; i < marks.Length; i++)
         {
-            return;
-        }
-        for (int i = 0; i < top.m_wind.Length; i++)
-        {
-            if (top.m_wind[i] == null)
-            {
-                continue;
-            }
-            top.m_wind[i].SetActive(i < Mathf.Abs(wind));
-            Vector3 scale = top.m_wind[i].transform.localScale;
+            marks[i].SetActive(i < Mathf.Abs(wind));
+            Vector3 scale = marks[i].transform.localScale;
             scale.x = Mathf.Abs(scale.x) * (wind < 0 ? -1f : 1f);
-            top.m_wind[i].transform.localScale = scale;
+            marks[i].transform.localScale = scale;
         }
     }
 
@@ -989,13 +884,7 @@ public class PlayerController : MonoBehaviour
             myTurn = NearByManager.Instance.m_myTurn;
             opTurn = NearByManager.Instance.m_opTurn;
         }
-        if (myTurn != null)
-        {
-            myTurn.SetActive(isMyTurn);
-        }
-        if (opTurn != null)
-        {
-            opTurn.SetActive(!isMyTurn);
-        }
+        myTurn.SetActive(isMyTurn);
+        opTurn.SetActive(!isMyTurn);
     }
 }

@@ -42,11 +42,10 @@ public class PopShop : MonoBehaviour
             }
         }
 
-        List<ShopProductId> packs = new List<ShopProductId>(Define.SHOP_GOLD_IDS);
-        packs.AddRange(Define.SHOP_CUBE_IDS);
-        for (int i = 0; i < m_rows.Count; i++)
+        // A row is named after its pack's product id.
+        foreach (Transform row in m_rows)
         {
-            m_rows[i].Find("Price").GetComponent<Text>().text = UnityIap.Instance.GetProductPrice(packs[i].productID);
+            row.Find("Price").GetComponent<Text>().text = UnityIap.Instance.GetProductPrice(row.name);
         }
 
         gameObject.SetActive(true);

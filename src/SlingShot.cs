@@ -42,17 +42,11 @@ public class SlingShot : MonoBehaviour
     bool m_isReady;
     bool m_isDrag;
 
-    // 드래그 평면 (z = 0).
-    Plane plane = new Plane(Vector3.forward, Vector3.zero);
-
     void Awake()
     {
-        if (ball != null)
-        {
-            m_ballPosition = ball.transform.localPosition;
-            // Collisions are reported to the ball's own object, so a helper there passes them on.
-            ball.gameObject.AddComponent<BallContact>();
-        }
+        m_ballPosition = ball.transform.localPosition;
+        // Collisions are reported to the ball's own object, so a helper there passes them on.
+        ball.gameObject.AddComponent<BallContact>();
     }
 
     void Update()
@@ -67,8 +61,7 @@ public class SlingShot : MonoBehaviour
         {
             m_isDrag = true;
             m_dragStart = GetConvertPosition(Input.mousePosition);
-            if (shotUI != null)
-                shotUI.BeginEffect(m_dragStart);
+            shotUI.BeginEffect(m_dragStart);
         }
 
         if (m_isDrag && Input.GetMouseButtonUp(0))
@@ -80,8 +73,7 @@ public class SlingShot : MonoBehaviour
 
             if (drag.magnitude < m_minDrag)
             {
-                if (shotUI != null)
-                    shotUI.CancelEffect(end);
+                shotUI.CancelEffect(end);
                 return;
             }
 
@@ -89,9 +81,7 @@ public class SlingShot : MonoBehaviour
                 drag = drag.normalized * m_maxDrag;
             m_velocity = drag * m_power;
             m_isReady = false;
-
-            if (shotUI != null)
-                shotUI.EndEffect(end);
+            shotUI.EndEffect(end);
 
             StartCoroutine(Swing(m_velocity.x < 0f));
         }
@@ -99,12 +89,6 @@ public class SlingShot : MonoBehaviour
 
     IEnumerator Swing(bool isLeft)
     {
-        if (shotAnimation == null)
-        {
-            ShootBall();
-            yield break;
-        }
-
         shotAnimation.PlayAnimation(isLeft);
         yield return new WaitForSeconds(m_hitDelay);
         shotAnimation.Shot();
@@ -116,17 +100,12 @@ public class SlingShot : MonoBehaviour
     public void SetReady()
     {
         StopAllCoroutines();
-        if (ball != null)
-        {
-            ball.gameObject.SetActive(true);
-            ball.transform.localPosition = m_ballPosition;
-            ball.velocity = Vector3.zero;
-            ball.isKinematic = true;
-            // A hole turns the ball's collider off when it scores.
-            Collider collider = ball.GetComponent<Collider>();
-            if (collider != null)
-                collider.enabled = true;
-        }
+        ball.gameObject.SetActive(true);
+        ball.transform.localPosition = m_ballPosition;
+        ball.velocity = Vector3.zero;
+        ball.isKinematic = true;
+        // A hole turns the ball's collider off when it scores.
+        ball.GetComponent<Collider>().enabled = true;
         m_isDrag = false;
         m_isReady = true;
 
@@ -150,30 +129,19 @@ public class SlingShot : MonoBehaviour
     /// </summary>
     public void ShootBall()
     {
-        if (ball != null)
-        {
-            ball.isKinematic = false;
-            ball.velocity = m_velocity;
-        }
+        ball.isKinematic = false;
+        ball.velocity = m_velocity;
 
         if (ShootCallback != null)
             ShootCallback();
     }
 
+    // The stage camera is orthographic: the touch on the z = 0 plane.
     Vector3 GetConvertPosition(Vector3 position)
     {
-        if (Camera.main.orthographic)
-        {
-            Vector3 world = Camera.main.ScreenToWorldPoint(position);
-            world.z = 0f;
-            return world;
-        }
-
-        Ray ray = Camera.main.ScreenPointToRay(position);
-        float enter;
-        if (plane.Raycast(ray, out enter))
-            return ray.GetPoint(enter);
-        return Vector3.zero;
+        Vector3 world = Camera.main.ScreenToWorldPoint(position);
+        world.z = 0f;
+        return world;
     }
 
     /// <summary>

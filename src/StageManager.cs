@@ -86,7 +86,6 @@ public class StageManager : MonoBehaviour
     int m_infiniteCount;
     int m_continueCount;
     int m_startGold;
-    bool m_isFollowCamera;
     bool m_isStarted;
     bool m_isResult;
 
@@ -250,8 +249,7 @@ public class StageManager : MonoBehaviour
         m_isStarted = true;
         m_isPause = false;
 
-        if (GameCamera.Instance != null)
-            GameCamera.Instance.isFollow = m_isFollowCamera;
+        SetFollowCamera(m_holeManager.isFollowCamera);
 
         StartCoroutine(OpenHoles());
         m_slingShot.SetReady();
@@ -259,7 +257,6 @@ public class StageManager : MonoBehaviour
 
     public void SetFollowCamera(bool isFollow)
     {
-        m_isFollowCamera = isFollow;
         if (GameCamera.Instance != null)
             GameCamera.Instance.isFollow = isFollow;
     }
@@ -328,7 +325,11 @@ public class StageManager : MonoBehaviour
             GameOver();
             return;
         }
+        NextShot();
+    }
 
+    void NextShot()
+    {
         if (nextAction != null)
             nextAction();
         m_slingShot.SetReady();
@@ -373,10 +374,7 @@ public class StageManager : MonoBehaviour
         if (GameCamera.Instance != null)
             GameCamera.Instance.ResetView();
         StartCoroutine(OpenHoles());
-
-        if (nextAction != null)
-            nextAction();
-        m_slingShot.SetReady();
+        NextShot();
     }
 
     /// <summary>
@@ -489,14 +487,9 @@ public class StageManager : MonoBehaviour
         dialog.Show();
 
         GameCenterController.Instance.SetLeaderBoardScore(score);
-        if (dialog.m_imageLoading) dialog.m_imageLoading.SetActive(true);
-        GameCenterController.Instance.GetLeaderInfiniteBoardScores(dialog, m_rankObject, () =>
-        {
-            if (dialog.m_imageLoading) dialog.m_imageLoading.SetActive(false);
-        }, () =>
-        {
-            if (dialog.m_imageLoading) dialog.m_imageLoading.SetActive(false);
-        });
+        dialog.m_imageLoading.SetActive(true);
+        Action hideLoading = () => dialog.m_imageLoading.SetActive(false);
+        GameCenterController.Instance.GetLeaderInfiniteBoardScores(dialog, m_rankObject, hideLoading, hideLoading);
     }
 
     int GetContinueGold()
@@ -529,10 +522,7 @@ public class StageManager : MonoBehaviour
         if (ui.balls) ui.balls.SetBallCount(hitMaxCount, false);
         isGameOver = false;
         m_isPause = false;
-
-        if (nextAction != null)
-            nextAction();
-        m_slingShot.SetReady();
+        NextShot();
         return true;
     }
 
@@ -544,7 +534,6 @@ public class StageManager : MonoBehaviour
 
     public void Restart()
     {
-        m_isPause = true;
         GoToMain(() => GameManager.Instance.MoveGame());
     }
 
@@ -554,7 +543,6 @@ public class StageManager : MonoBehaviour
     /// </summary>
     public void NextStage()
     {
-        m_isPause = true;
         if (IsHard())
         {
             GameManager.Instance.selectedHellStage = Mathf.Min(GameManager.Instance.selectedHellStage + 1, Static.s_themeOpenData.Count - 1);

@@ -355,16 +355,14 @@ public static class Static
     }
 
     /// <summary>
-    /// "RRGGBB" or "RRGGBBAA", with or without '#'; alpha defaults to opaque.
+    /// An opaque colour from "RRGGBB".
     /// </summary>
     public static Color HexToColor(string hex)
     {
-        hex = hex.TrimStart('#');
         byte r = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
         byte g = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
         byte b = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
-        byte a = hex.Length >= 8 ? byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber) : (byte)255;
-        return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
+        return new Color(r / 255f, g / 255f, b / 255f);
     }
 
     /// <summary>
@@ -423,28 +421,26 @@ public static class Static
         return true;
     }
 
-    /// <summary>
-    /// First rate prompt, at stage 10, unless the player has already rated.
-    /// </summary>
-    public static bool IsShowReviewPop1(int stage)
+    // A rate prompt fires only while the player has not rated.
+    static bool FireReviewOnce(string key, int stage, int atStage)
     {
-        if (PlayerPrefs.GetInt("IsRatedPop", 0) == 1)
-        {
-            return false;
-        }
-        return FireOnce("IsShowReviewPop1", stage, REVIEW_POP1_STAGE);
+        return PlayerPrefs.GetInt("IsRatedPop", 0) != 1 && FireOnce(key, stage, atStage);
     }
 
     /// <summary>
-    /// Second rate prompt, at stage 40, unless the player rated at the first.
+    /// First rate prompt, at stage 10.
+    /// </summary>
+    public static bool IsShowReviewPop1(int stage)
+    {
+        return FireReviewOnce("IsShowReviewPop1", stage, REVIEW_POP1_STAGE);
+    }
+
+    /// <summary>
+    /// Second rate prompt, at stage 40.
     /// </summary>
     public static bool IsShowReviewPop2(int stage)
     {
-        if (PlayerPrefs.GetInt("IsRatedPop", 0) == 1)
-        {
-            return false;
-        }
-        return FireOnce("IsShowReviewPop2", stage, REVIEW_POP2_STAGE);
+        return FireReviewOnce("IsShowReviewPop2", stage, REVIEW_POP2_STAGE);
     }
 
     /// <summary>

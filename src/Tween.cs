@@ -1,27 +1,22 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's own looping motion (not DOTween's Tween): the object goes from its start pose to
+/// The game's own looping motion (not DOTween's Tween): the object goes from its start position to
 /// start + offset and back, over m_duration seconds each way, for as long as it plays.
 /// TweenAfterShot starts, pauses and resets it around a shot.
 /// </summary>
 public class Tween : MonoBehaviour
 {
     public Vector3 m_moveOffset;
-    public Vector3 m_rotateOffset;
     public float m_duration = 1f;
-    public bool m_playOnAwake = true;
 
     Vector3 m_startPosition;
-    Vector3 m_startRotation;
     float m_time;
-    bool m_isPlaying;
+    bool m_isPlaying = true;
 
     void Awake()
     {
         m_startPosition = transform.localPosition;
-        m_startRotation = transform.localEulerAngles;
-        m_isPlaying = m_playOnAwake;
     }
 
     void Update()
@@ -47,7 +42,7 @@ public class Tween : MonoBehaviour
     }
 
     /// <summary>
-    /// Back to the start pose; with isStop it stays there, otherwise it plays on from the start.
+    /// Back to the start position; with isStop it stays there, otherwise it plays on from the start.
     /// </summary>
     public void TweenReset(bool isStop)
     {
@@ -66,6 +61,5 @@ public class Tween : MonoBehaviour
             t = cycle <= 1f ? cycle : 2f - cycle;
         }
         transform.localPosition = m_startPosition + m_moveOffset * t;
-        transform.localEulerAngles = m_startRotation + m_rotateOffset * t;
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -68,6 +71,27 @@ public abstract class GameTest : IDisposable
         EngineHost.prefsPath = path;
         Static.LoadUserData();
         MultiStatic.LoadUserData();
+    }
+
+    // What a device reports to the leaderboard server: PATH under /pcg/, the JSON record.
+    protected static void Report(string path, string json)
+    {
+        string info = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+        using (HttpClient client = new HttpClient())
+        {
+            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "leaderboard_info", info } });
+            client.PostAsync(Define.SERVER + "/pcg/" + path, form).Result.EnsureSuccessStatusCode();
+        }
+    }
+
+    protected static string Text(string name)
+    {
+        return Runner.Find(name).GetComponent<Text>().text;
+    }
+
+    protected static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
     }
 
     public void Dispose()

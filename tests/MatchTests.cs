@@ -94,16 +94,6 @@ public abstract class MatchTest : GameTest
         PlayerScoreData row = rows.Single(r => r.id == "local-player");
         return (row.win, row.lose);
     }
-
-    protected static string Text(string name)
-    {
-        return Runner.Find(name).GetComponent<Text>().text;
-    }
-
-    protected static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
 }
 
 public class MatchTests : MatchTest
@@ -113,11 +103,8 @@ public class MatchTests : MatchTest
     [Fact]
     public void TheSceneSignsInAndMatchesAndAnInvitationNotAcceptedRestartsMatchmaking()
     {
-        EngineHost.Reset();
-        Scenes.Register();
         Stubs.ServiceSettings.signInRefuses = true;
-        EngineHost.LoadScene("Main");
-        EngineHost.Frame();
+        Runner.Boot();
         Stubs.ServiceSettings.signInRefuses = false;
         Assert.False(Social.localUser.authenticated);
 
@@ -260,6 +247,9 @@ public class MatchTests : MatchTest
         JSONObject play = Last("PLAY")["Value"];
         Assert.True(float.Parse(play["x"].str) > 0f && float.Parse(play["y"].str) > 0f);
         Assert.True(Shown("OpTurn") && !Shown("MyTurn"));
+        // The shot plays one of the map's animations, forward or reversed.
+        string[] names = Manager.m_loadStage.GetComponent<MultiSceneManager>().m_animationName;
+        Assert.Contains(Manager.m_loadStage.GetComponent<Animator>().state.Replace("_R", ""), names);
         int next = (int)play["w"].n;
         Assert.Equal(next, (int)Physics.gravity.x);
 

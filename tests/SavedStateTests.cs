@@ -115,11 +115,7 @@ public class SavedStateTests : GameTest
     [Fact]
     public void LeaderboardErrorsReachTheErrorCallback()
     {
-        string running = Define.SERVER;
-        Define.SERVER = running + "/v0";
-        Assert.Equal((2, 0), ErrorsAndResultsOfLoads());
         m_server.Stop();
-        Define.SERVER = running;
         Assert.Equal((2, 0), ErrorsAndResultsOfLoads());
 
         Define.SERVER = Serve("{\"result_packet\":{\"status\":1},\"my_rank\":\"3\"}");

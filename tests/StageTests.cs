@@ -41,6 +41,15 @@ public class StageTests : GameTest
         Runner.Wait(3.2f);
     }
 
+    // Every shot missed: the game over dialog comes.
+    static void MissAll()
+    {
+        Miss();
+        Miss();
+        Miss();
+        Runner.Wait(1.2f);
+    }
+
     static void HoleIn(string hole, float wait)
     {
         Shoot();
@@ -53,11 +62,6 @@ public class StageTests : GameTest
     {
         HoleIn("Hole1", 1.5f);
         HoleIn("Hole2", 4f);
-    }
-
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
     }
 
     // No video loads in this run.
@@ -103,10 +107,7 @@ public class StageTests : GameTest
         Runner.Boot();
         Runner.Tap("BtnPlay");
         Runner.Wait(2.5f);
-        Miss();
-        Miss();
-        Miss();
-        Runner.Wait(1.2f);
+        MissAll();
         Assert.True(Shown("FailedUI"));
         Assert.Equal("STAGE 1", UI.failedUI.m_textLevel.text);
         Assert.True(Shown("FailDesc") && Shown("FailRestart"));
@@ -119,10 +120,7 @@ public class StageTests : GameTest
         Assert.NotSame(first, StageManager.Instance);
         Assert.False(UI.failedUI.gameObject.activeSelf);
 
-        Miss();
-        Miss();
-        Miss();
-        Runner.Wait(1.2f);
+        MissAll();
         Runner.Tap("FailHome");
         Runner.Wait(RELOAD);
         Assert.Equal("Main", EngineHost.activeScene);
@@ -136,10 +134,7 @@ public class StageTests : GameTest
     {
         Runner.Boot();
         Play();
-        Miss();
-        Miss();
-        Miss();
-        Runner.Wait(1.2f);
+        MissAll();
         Runner.Tap("FailContinue");
         Assert.True(Shown("ShopPopup") && Shown("FailedUI"));
         Runner.Tap("ShopCloseButton");
@@ -148,10 +143,7 @@ public class StageTests : GameTest
         Runner.Tap("FailContinue");
         Assert.False(Shown("FailedUI"));
         Assert.Equal(150, Static.s_goldCount);
-        Miss();
-        Miss();
-        Miss();
-        Runner.Wait(1.2f);
+        MissAll();
         // The second continue costs 200.
         Runner.Tap("FailContinue");
         Assert.True(Shown("ShopPopup"));
@@ -163,10 +155,7 @@ public class StageTests : GameTest
     {
         Static.s_lifeCount = 1;
         Play();
-        Miss();
-        Miss();
-        Miss();
-        Runner.Wait(1.2f);
+        MissAll();
         Assert.Equal(0, Static.s_lifeCount);
         Assert.True(Shown("FailDescNoLives") && Shown("FailAds") && Shown("FailCost"));
         Assert.False(Shown("FailRestart"));
@@ -312,11 +301,7 @@ public class StageTests : GameTest
     public void EndlessMode_HoleAfterHoleThenTheBoardAndAContinue()
     {
         Runner.Boot();
-        WWWForm form = new WWWForm();
-        form.AddField("leaderboard_info", DGMisc.EncodeBase64("{\"id\":\"rival\",\"name\":\"Rival\",\"country_code\":\"kr\",\"score\":9}"));
-        bool seeded = false;
-        DGWWW.Instance.POST(Define.SERVER + "/pcg/save_infinite_leaderboard", form, answer => seeded = true, 5f);
-        Assert.True(EngineHost.RunUntil(() => seeded, 5f));
+        Report("save_infinite_leaderboard", "{\"id\":\"rival\",\"name\":\"Rival\",\"country_code\":\"kr\",\"score\":9}");
 
         Runner.Tap("BtnInfinite");
         Runner.Wait(2.5f);
@@ -329,10 +314,7 @@ public class StageTests : GameTest
         // One coin in round 1, two in round 2.
         Assert.Equal(3, Static.s_goldCount);
 
-        Miss();
-        Miss();
-        Miss();
-        Runner.Wait(1.2f);
+        MissAll();
         ContinueUI dialog = UI.continueUI;
         Assert.True(dialog.gameObject.activeSelf);
         Assert.Equal("ROUND 2", dialog.m_textLevel.text);
@@ -417,11 +399,11 @@ public class StageTests : GameTest
         PlayerPrefs.SetString("LifeTime", (Static.NowTime() - 1800).ToString());
         Play();
         Assert.Equal(3, Static.s_lifeCount);
-        Assert.Equal("3", GameObject.Find("LivesText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("3", Text("LivesText"));
 
         PlayerPrefs.SetString("LifeTime", (Static.NowTime() - 7200).ToString());
         Runner.Wait(0.1f);
         Assert.Equal(5, Static.s_lifeCount);
-        Assert.Equal("", GameObject.Find("LivesTimer").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("", Text("LivesTimer"));
     }
 }

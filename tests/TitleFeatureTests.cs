@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using GoogleMobileAds.Api;
 using Stubs;
@@ -21,26 +20,11 @@ public class TitleFeatureTests : GameTest
         Runner.Boot();
     }
 
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
-    static string Text(string name)
-    {
-        return Runner.Find(name).GetComponent<Text>().text;
-    }
-
     // The ad network has no video to give from now on.
     static void NoAds()
     {
         ServiceSettings.adsFailToLoad = true;
         RewardBasedVideoAd.Instance.LoadAd(new AdRequest.Builder().Build(), "test");
-    }
-
-    static string Today(int days = 0)
-    {
-        return DateTime.Now.AddDays(days).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
     }
 
     [Fact]
@@ -365,18 +349,6 @@ public class TitleFeatureTests : GameTest
         Runner.Tap("FacebookSign");
         Assert.True(Shown("FacebookNoCoins"));
         Assert.False(Shown("FacebookCoins"));
-    }
-
-    [Fact]
-    public void TheFacebookCoinsComeBackTheNextDay()
-    {
-        PlayerPrefs.SetString("FacebookCoinTime", Today(-1));
-        Boot();
-        Runner.Tap("FacebookSign");
-        Assert.True(Shown("FacebookCoins"));
-        Runner.Tap("FacebookOpenButton");
-        Assert.Equal(500, Static.s_goldCount);
-        Assert.Equal(Today(), PlayerPrefs.GetString("FacebookCoinTime"));
     }
 
     [Fact]

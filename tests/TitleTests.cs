@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Net.Http;
-using System.Text;
 using GooglePlayGames;
 using Stubs;
 using UnityEngine;
@@ -20,16 +16,6 @@ public class TitleTests : GameTest
         Runner.Boot();
     }
 
-    void Report(string path, string json)
-    {
-        string info = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
-        using (HttpClient client = new HttpClient())
-        {
-            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "leaderboard_info", info } });
-            client.PostAsync(Define.SERVER + "/pcg/" + path, form).Result.EnsureSuccessStatusCode();
-        }
-    }
-
     void Endless(string id, int score)
     {
         Report("save_infinite_leaderboard", "{\"id\":\"" + id + "\",\"name\":\"" + id.ToUpper() + "\",\"country_code\":\"kr\",\"score\":" + score + "}");
@@ -38,11 +24,6 @@ public class TitleTests : GameTest
     void Versus(string id, int win, int lose)
     {
         Report("save_pvp_leaderboard", "{\"id\":\"" + id + "\",\"name\":\"" + id.ToUpper() + "\",\"country_code\":\"kr\",\"win\":" + win + ",\"lose\":" + lose + "}");
-    }
-
-    static string Text(string name)
-    {
-        return Runner.Find(name).GetComponent<Text>().text;
     }
 
     static Light TitleLight()

@@ -52,7 +52,6 @@ public static class Kit
     public static Button Button(string name, Transform parent, UnityAction onClick = null)
     {
         Button b = Add<Button>(name, parent);
-        Add<Image>("Image", b.transform);
         if (onClick != null)
         {
             b.onClick.AddListener(onClick);
@@ -63,13 +62,41 @@ public static class Kit
     public static Toggle Toggle(string name, Transform parent, UnityAction<bool> onChange = null, bool isOn = false)
     {
         Toggle t = Add<Toggle>(name, parent);
-        t.graphic = Image("Checkmark", t.transform);
         t.isOn = isOn;
         if (onChange != null)
         {
             t.onValueChanged.AddListener(onChange);
         }
         return t;
+    }
+
+    // A one-shot particle effect that removes itself.
+    public static GameObject Effect(string name)
+    {
+        GameObject go = Obj(name);
+        ParticleSystem particle = go.AddComponent<ParticleSystem>();
+        particle.loop = false;
+        particle.duration = 1f;
+        AutoDestroy destroy = go.AddComponent<AutoDestroy>();
+        destroy.minTime = destroy.maxTime = 1.5f;
+        return go;
+    }
+
+    // A leaderboard row: rank, name, score and flag, named NAME+"Rank" and so on.
+    public static RankList RankRow(string name, Transform parent)
+    {
+        RankList row = Image(name, parent).gameObject.AddComponent<RankList>();
+        row.m_rank = Text(name + "Rank", row.transform);
+        row.m_name = Text(name + "Name", row.transform);
+        row.m_score = Text(name + "Score", row.transform);
+        row.m_flag = Image(name + "Flag", row.transform);
+        return row;
+    }
+
+    // A button that hides POPUP; it sits in the popup unless PARENT is given.
+    public static Button CloseButton(string name, GameObject popup, Transform parent = null)
+    {
+        return Button(name, parent ?? popup.transform, () => popup.SetActive(false));
     }
 
     // A popup: inactive until the game shows it.
@@ -100,8 +127,8 @@ public static class Kit
         shop.m_row = s_shopRow;
         shop.m_popMessage = Popup("ShopMessage", pop.transform);
         shop.m_textMessage = Text("ShopMessageText", shop.m_popMessage.transform);
-        Button("ShopMessageOkButton", shop.m_popMessage.transform, () => shop.m_popMessage.SetActive(false));
-        Button("ShopCloseButton", pop.transform, () => pop.SetActive(false));
+        CloseButton("ShopMessageOkButton", shop.m_popMessage);
+        CloseButton("ShopCloseButton", pop);
         return shop;
     }
 

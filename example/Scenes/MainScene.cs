@@ -24,7 +24,7 @@ public static class MainScene
 
     static void Badge(string path)
     {
-        EngineHost.Prefab(path, () => Kit.Image(path.Substring("Prefab/".Length), null).gameObject);
+        EngineHost.Prefab(path, () => Kit.UI(path.Substring("Prefab/".Length)));
     }
 
     public static void Build()
@@ -66,10 +66,10 @@ public static class MainScene
         title.m_textWin = Kit.Text("TextWin", canvas);
         title.m_textLose = Kit.Text("TextLose", canvas);
 
-        title.m_infiniteGRBg = Kit.Image("InfiniteRankBg", canvas).gameObject;
+        title.m_infiniteGRBg = Kit.UI("InfiniteRankBg", canvas);
         title.m_textInfiniteGR = Kit.Text("TextInfiniteRank", title.m_infiniteGRBg.transform);
         title.m_medalPivot = Kit.UI("MedalPivot", title.m_infiniteGRBg.transform).transform;
-        title.m_pvpGRBg = Kit.Image("PvpRankBg", canvas).gameObject;
+        title.m_pvpGRBg = Kit.UI("PvpRankBg", canvas);
         title.m_textPvpGR = Kit.Text("TextPvpRank", title.m_pvpGRBg.transform);
         title.m_pvpGrade = Kit.UI("PvpGrade", title.m_pvpGRBg.transform);
 
@@ -77,11 +77,9 @@ public static class MainScene
         Button infinite = Kit.Button("BtnInfinite", canvas);
         infinite.onClick.AddListener(() => title.PlayInfinite(infinite));
         title.m_btnInfinite = infinite.gameObject;
-        title.m_infFinger = Kit.Image("FingerInfinite", infinite.transform).gameObject;
+        title.m_infFinger = Kit.UI("FingerInfinite", infinite.transform, false);
         title.m_btnPvp = Kit.Button("BtnPvp", canvas, () => GameManager.Instance.MoveScene("MultiScene")).gameObject;
-        title.m_pvpFinger = Kit.Image("FingerPvp", title.m_btnPvp.transform).gameObject;
-        title.m_infFinger.SetActive(false);
-        title.m_pvpFinger.SetActive(false);
+        title.m_pvpFinger = Kit.UI("FingerPvp", title.m_btnPvp.transform, false);
 
         Kit.Button("BtnInfiniteRank", canvas, title.OnShowInfiniteLeaderboard);
         Kit.Button("BtnPvpRank", canvas, title.OnShowPvpLeaderboard);
@@ -96,8 +94,7 @@ public static class MainScene
         title.m_btnGatchaMaking = Kit.Button("BtnGotchaMaking", canvas).gameObject;
         title.m_facebookBtn = Kit.Button("BtnFacebook", canvas).gameObject;
         title.m_facebookGoldText = Kit.Text("TextFacebookGold", title.m_facebookBtn.transform).gameObject;
-        title.m_guideDot = Kit.Image("GuideDot", canvas).gameObject;
-        title.m_guideDot.SetActive(false);
+        title.m_guideDot = Kit.UI("GuideDot", canvas, false);
 
         title.m_popupEmptyBall = Popup("PopEmptyBall", canvas);
         title.m_popupThemeOpen = Popup("PopThemeOpen", canvas);
@@ -105,10 +102,6 @@ public static class MainScene
         title.m_popupAdCoin = Popup("PopAdCoin", canvas);
         title.m_popupInfiniteRank = RankPopup("PopInfiniteRank", "Infinite", canvas, false);
         title.m_popupPvpRank = RankPopup("PopPvpRank", "Pvp", canvas, true);
-
-        title.m_cameraCharacter = Kit.Obj("CharacterCamera");
-        title.m_cameraCharacter.AddComponent<Camera>();
-        title.m_characterCube = Kit.Obj("CharacterCube");
 
         TitleFeatures.Build(canvas, title);
     }
@@ -118,7 +111,7 @@ public static class MainScene
     {
         Button button = Kit.Button(name, parent);
         CubeGotch gotcha = button.gameObject.AddComponent<CubeGotch>();
-        gotcha.m_price = Kit.Image(name + "Price", button.transform).gameObject;
+        gotcha.m_price = Kit.UI(name + "Price", button.transform);
         gotcha.m_usage = Kit.UI(name + "Usage", button.transform);
         gotcha.m_usageCount = Kit.Text(name + "Count", gotcha.m_usage.transform);
         return button;
@@ -127,7 +120,7 @@ public static class MainScene
     static GameObject Popup(string name, Transform parent)
     {
         GameObject popup = Kit.Popup(name, parent);
-        Kit.Button("BtnClose" + name.Substring(3), popup.transform, () => popup.SetActive(false));
+        Kit.CloseButton("BtnClose" + name.Substring(3), popup);
         return popup;
     }
 
@@ -144,11 +137,7 @@ public static class MainScene
 
     static RankList Row(string name, Transform parent, bool pvp)
     {
-        RankList row = Kit.Image(name, parent).gameObject.AddComponent<RankList>();
-        row.m_rank = Kit.Text(name + "Rank", row.transform);
-        row.m_name = Kit.Text(name + "Name", row.transform);
-        row.m_score = Kit.Text(name + "Score", row.transform);
-        row.m_flag = Kit.Image(name + "Flag", row.transform);
+        RankList row = Kit.RankRow(name, parent);
         if (pvp)
         {
             row.m_rate = Kit.Text(name + "Rate", row.transform);

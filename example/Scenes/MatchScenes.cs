@@ -50,7 +50,7 @@ public static class MatchScenes
 
         GameObject discovery = Kit.UI("PanelDiscovery", canvas, false);
         manager.m_panelDiscovery = discovery;
-        manager.m_inviteLoading = Kit.Image("InviteLoading", discovery.transform).gameObject;
+        manager.m_inviteLoading = Kit.UI("InviteLoading", discovery.transform);
         manager.m_inviteButtons = Kit.UI("InviteButtons", discovery.transform);
         Kit.Button("BtnInvite", manager.m_inviteButtons.transform, manager.OnConnectInvite);
         Kit.Button("BtnInbox", manager.m_inviteButtons.transform, manager.OnShowInbox);
@@ -87,8 +87,7 @@ public static class MatchScenes
         manager.m_btnFind = Kit.Button("BtnFind", discovery.transform, manager.OnConnectServer).gameObject;
         manager.m_btnDisconnect = Kit.Button("BtnDisconnect", discovery.transform, manager.OnDisconnect).gameObject;
         manager.m_btnDisconnect.SetActive(false);
-        manager.m_loading = Kit.Image("Loading", discovery.transform).gameObject;
-        manager.m_loading.SetActive(false);
+        manager.m_loading = Kit.UI("Loading", discovery.transform, false);
         Kit.Button("BtnMulti", discovery.transform, manager.OnGoToMulti);
     }
 
@@ -116,8 +115,7 @@ public static class MatchScenes
         topPanel.m_wind = new GameObject[3];
         for (int i = 0; i < topPanel.m_wind.Length; i++)
         {
-            topPanel.m_wind[i] = Kit.Image("Wind" + (i + 1), top).gameObject;
-            topPanel.m_wind[i].SetActive(false);
+            topPanel.m_wind[i] = Kit.UI("Wind" + (i + 1), top, false);
         }
         manager.m_myTurn = Kit.UI("MyTurn", top, false);
         manager.m_opTurn = Kit.UI("OpTurn", top, false);
@@ -125,7 +123,7 @@ public static class MatchScenes
         GameObject pause = Kit.Popup("PopPause", canvas);
         Kit.Button("BtnPause", top, () => pause.SetActive(true));
         Kit.Button("BtnPauseHome", pause.transform, () => manager.PauseToHome());
-        closePause = Kit.Button("BtnPauseClose", pause.transform, () => pause.SetActive(false));
+        closePause = Kit.CloseButton("BtnPauseClose", pause);
 
         manager.m_panelStart = StartPanel(canvas, manager).gameObject;
         manager.m_panelResult = ResultPanel(canvas, manager).gameObject;
@@ -192,8 +190,7 @@ public static class MatchScenes
         character.m_items = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            character.m_items[i] = Kit.Image(side + "Item" + (i + 1), bar).gameObject;
-            character.m_items[i].SetActive(false);
+            character.m_items[i] = Kit.UI(side + "Item" + (i + 1), bar, false);
         }
         return character;
     }
@@ -203,9 +200,7 @@ public static class MatchScenes
     {
         GameObject pivot = Kit.Obj(name + "Pivot", parent);
         pivot.transform.localPosition = new Vector3(0f, y, 0f);
-        GameObject part = Kit.Obj(name, pivot.transform);
-        part.AddComponent<MeshRenderer>();
-        return part.AddComponent<MeshFilter>();
+        return Kit.Obj(name, pivot.transform).AddComponent<MeshFilter>();
     }
 
     static AnimationClip Clip(string name)
@@ -265,8 +260,8 @@ public static class MatchScenes
         MultiResultPanel panel = go.AddComponent<MultiResultPanel>();
         panel.m_mySide = Side("ResultMy", t, true);
         panel.m_opSide = Side("ResultOp", t, true);
-        panel.m_win = Kit.Image("Win", t).gameObject;
-        panel.m_lose = Kit.Image("Lose", t).gameObject;
+        panel.m_win = Kit.UI("Win", t);
+        panel.m_lose = Kit.UI("Lose", t);
         panel.m_textDescript = Kit.Text("TextResultDescript", t);
         panel.m_home = Kit.Button("BtnResultHome", t, () => manager.SendRematchNO()).gameObject;
         panel.m_rematch = Kit.Button("BtnRematch", t, () => manager.SendRematchYES()).gameObject;

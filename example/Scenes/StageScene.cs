@@ -44,8 +44,8 @@ public static class StageScene
 
     public static void Prefabs()
     {
-        s_effect = EngineHost.Prefab<GameObject>(null, () => Effect("HitEffect"));
-        s_coin = EngineHost.Prefab<GameObject>(null, () => Effect("CoinParticle"));
+        s_effect = EngineHost.Prefab<GameObject>(null, () => Kit.Effect("HitEffect"));
+        s_coin = EngineHost.Prefab<GameObject>(null, () => Kit.Effect("CoinParticle"));
         s_touch = EngineHost.Prefab<GameObject>(null, () =>
         {
             Image image = Kit.Image("TouchEffect", null);
@@ -53,7 +53,7 @@ public static class StageScene
             return image.gameObject;
         });
         s_wind = EngineHost.Prefab<GameObject>(null, Wind);
-        s_rankRow = EngineHost.Prefab<GameObject>(null, () => RankRow("RankRow", null).gameObject);
+        s_rankRow = EngineHost.Prefab<GameObject>(null, () => Kit.RankRow("RankRow", null).gameObject);
 
         List<StageInfo> all = new List<StageInfo>(s_normal);
         all.AddRange(s_hard);
@@ -64,18 +64,6 @@ public static class StageScene
             float x = i % 3;
             EngineHost.Prefab<GameObject>("Prefab/Stage/" + name, () => Stage(name, x));
         }
-    }
-
-    // A one-shot particle effect that removes itself.
-    static GameObject Effect(string name)
-    {
-        GameObject go = Kit.Obj(name);
-        ParticleSystem particle = go.AddComponent<ParticleSystem>();
-        particle.loop = false;
-        particle.duration = 1f;
-        AutoDestroy destroy = go.AddComponent<AutoDestroy>();
-        destroy.minTime = destroy.maxTime = 1.5f;
-        return go;
     }
 
     static ParticleSystem Particle(string name, Transform parent)
@@ -112,7 +100,6 @@ public static class StageScene
 
         GameObject ground = Kit.Obj("Ground", root.transform);
         ground.transform.position = new Vector3(0f, -4f, 0f);
-        ground.AddComponent<BoxCollider>();
         GroundArea area = ground.AddComponent<GroundArea>();
         area.particlePrefab = s_effect;
         area.particleSystem = Particle("GroundDust", ground.transform);
@@ -130,17 +117,14 @@ public static class StageScene
 
             GameObject water = Kit.Obj("Water", root.transform);
             water.transform.position = new Vector3(-1f, -3.5f, 0f);
-            water.AddComponent<BoxCollider>().isTrigger = true;
             water.AddComponent<WaterArea>().particlePrefab = s_effect;
 
             GameObject bridge = Kit.Obj("Bridge", root.transform);
             bridge.AddComponent<MeshRenderer>();
-            bridge.AddComponent<BoxCollider>();
             bridge.AddComponent<VisibleAfterShot>().doType = VisibleAfterShot.DoType.VisibleAfterShot;
 
             GameObject mover = Kit.Obj("Mover", root.transform);
             mover.transform.position = new Vector3(3f, 0f, 0f);
-            mover.AddComponent<BoxCollider>();
             Tween tween = mover.AddComponent<Tween>();
             tween.m_moveOffset = new Vector3(0f, 2f, 0f);
             TweenAfterShot after = mover.AddComponent<TweenAfterShot>();
@@ -162,12 +146,11 @@ public static class StageScene
         area.particlePrefab = s_effect;
     }
 
-    // A hole: hidden until HoleManager opens it, a trigger the ball enters.
+    // A hole: hidden until HoleManager opens it.
     static HoleInfo Hole(HoleManager manager, int number, Vector3 position)
     {
         GameObject go = Kit.Obj("Hole" + number, manager.transform, false);
         go.transform.position = position;
-        go.AddComponent<BoxCollider>().isTrigger = true;
         Animation animation = go.AddComponent<Animation>();
         animation.AddClip(Clip("HoleShow"), "HoleShow");
         animation.AddClip(Clip("HoleHide"), "HoleHide");
@@ -186,17 +169,6 @@ public static class StageScene
             windPosition = Kit.Obj("WindPosition", go.transform).transform,
             hole = hole,
         };
-    }
-
-    static RankList RankRow(string name, Transform parent)
-    {
-        Image row = Kit.Image(name, parent);
-        RankList rank = row.gameObject.AddComponent<RankList>();
-        rank.m_rank = Kit.Text("Rank", row.transform);
-        rank.m_name = Kit.Text("Name", row.transform);
-        rank.m_score = Kit.Text("Score", row.transform);
-        rank.m_flag = Kit.Image("Flag", row.transform);
-        return rank;
     }
 
     public static void Build()
@@ -218,20 +190,11 @@ public static class StageScene
         ui.clearUI = BuildClear(canvas);
         ui.failedUI = BuildFailed(canvas);
         ui.continueUI = BuildContinue(canvas);
-        ui.ratePop = Kit.Add<PopRate>("RatePop", canvas, false);
-        Button[] buttons = Buttons(ui.ratePop);
-        ui.ratePop.m_btnFirst = buttons[0];
-        ui.ratePop.m_btnSecond = buttons[1];
-        ui.infinitePop = Kit.Add<PopProfessional>("InfinitePop", canvas, false);
-        buttons = Buttons(ui.infinitePop);
-        ui.infinitePop.m_btnFirst = buttons[0];
-        ui.infinitePop.m_btnSecond = buttons[1];
-        ui.pvpPop = Kit.Add<PopProfessional>("PvpPop", canvas, false);
-        buttons = Buttons(ui.pvpPop);
-        ui.pvpPop.m_btnFirst = buttons[0];
-        ui.pvpPop.m_btnSecond = buttons[1];
+        ui.ratePop = TwoButtonPop<PopRate>("RatePop", canvas);
+        ui.infinitePop = TwoButtonPop<PopProfessional>("InfinitePop", canvas);
+        ui.pvpPop = TwoButtonPop<PopProfessional>("PvpPop", canvas);
         ui.ademptyPop = Kit.Popup("AdEmptyPop", canvas);
-        Kit.Button("AdEmptyClose", ui.ademptyPop.transform, () => ui.ademptyPop.SetActive(false));
+        Kit.CloseButton("AdEmptyClose", ui.ademptyPop);
         ui.shopPop = Kit.Shop(canvas);
 
         ShotUI shotUI = Kit.Add<ShotUI>("ShotUI", canvas);
@@ -288,8 +251,7 @@ public static class StageScene
         ui.windImages = new GameObject[7];
         for (int i = 0; i < ui.windImages.Length; i++)
         {
-            ui.windImages[i] = Kit.Image("WindImage" + (i - 3), hud).gameObject;
-            ui.windImages[i].SetActive(false);
+            ui.windImages[i] = Kit.UI("WindImage" + (i - 3), hud, false);
         }
 
         ui.flagImages = new[] { Resources.Load<Sprite>("UI/FlagEmpty"), Resources.Load<Sprite>("UI/FlagFull") };
@@ -318,7 +280,7 @@ public static class StageScene
         pop.m_textOriginGold = Kit.Text("OriginGold", pop.transform);
         pop.m_textDoubleGold = Kit.Text("DoubleGold", pop.transform);
         pop.m_btnAds = Kit.Button(name + "Ads", pop.transform);
-        Kit.Button(name + "Close", pop.transform, () => pop.gameObject.SetActive(false));
+        Kit.CloseButton(name + "Close", pop.gameObject);
         buttonDouble.GetComponent<Button>().onClick.AddListener(() => pop.gameObject.SetActive(true));
         return pop.gameObject;
     }
@@ -335,7 +297,7 @@ public static class StageScene
         clear.m_medals = new GameObject[3];
         for (int i = 0; i < clear.m_medals.Length; i++)
         {
-            clear.m_medals[i] = Kit.Image("Medal" + i, t).gameObject;
+            clear.m_medals[i] = Kit.UI("Medal" + i, t);
         }
         clear.m_doubleAction = Kit.UI("ClearDoubled", t, false);
         clear.m_buttonDouble = Kit.Button("ClearDouble", t).gameObject;
@@ -375,9 +337,9 @@ public static class StageScene
         dialog.m_textDoubleGold = Kit.Text("ContinueDoubleGold", t);
         dialog.m_textMessage = Kit.Text("ContinueMessage", t);
         dialog.m_descFailed = new[] { Kit.UI("ContinueDesc", t) };
-        dialog.m_imageLoading = Kit.Image("ContinueLoading", t).gameObject;
+        dialog.m_imageLoading = Kit.UI("ContinueLoading", t);
         dialog.m_ranksParent = Kit.UI("Ranks", t).transform;
-        dialog.m_myRank = RankRow("MyRank", t);
+        dialog.m_myRank = Kit.RankRow("MyRank", t);
         dialog.m_doubleAction = Kit.UI("ContinueDoubled", t, false);
         dialog.m_buttonHome = Kit.Button("ContinueHome", t, dialog.MoveTitle).gameObject;
         Kit.Button("ContinueRestart", t, dialog.Restart);
@@ -388,10 +350,13 @@ public static class StageScene
         return dialog;
     }
 
-    // The two buttons of a rate, endless or versus popup: the dialogs set what each does.
-    static Button[] Buttons(Component pop)
+    // A rate, endless or versus popup and its two buttons: the dialogs set what each does.
+    static T TwoButtonPop<T>(string name, Transform canvas) where T : PopProfessional
     {
-        return new[] { Kit.Button(pop.name + "First", pop.transform), Kit.Button(pop.name + "Second", pop.transform) };
+        T pop = Kit.Add<T>(name, canvas, false);
+        pop.m_btnFirst = Kit.Button(name + "First", pop.transform);
+        pop.m_btnSecond = Kit.Button(name + "Second", pop.transform);
+        return pop;
     }
 
     static void BuildLoadPanel(Transform canvas)

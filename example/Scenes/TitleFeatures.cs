@@ -37,13 +37,7 @@ public static class TitleFeatures
 
     public static void Prefabs()
     {
-        s_coinParticle = EngineHost.Prefab(null, () =>
-        {
-            GameObject coin = Kit.Obj("CoinParticle");
-            coin.AddComponent<ParticleSystem>().loop = false;
-            coin.AddComponent<AutoDestroy>();
-            return coin;
-        });
+        s_coinParticle = EngineHost.Prefab(null, () => Kit.Effect("CoinParticle"));
         // GiftSpin wants ball, gold and cube at 0, 1, 2, each with its amount as the second child.
         s_giftItems = System.Array.ConvertAll(new[] { "Ball", "Gold", "Cube" }, kind => EngineHost.Prefab(null, () =>
         {
@@ -142,7 +136,7 @@ public static class TitleFeatures
 
         GameObject pop = Kit.Popup("CharacterPopup", canvas);
         title.m_btnCharacter.onClick.AddListener(() => pop.SetActive(true));
-        Kit.Button("CharacterCloseButton", pop.transform, () => pop.SetActive(false));
+        Kit.CloseButton("CharacterCloseButton", pop);
         PopCharacter character = pop.AddComponent<PopCharacter>();
         character.m_textHeadName = Kit.Text("HeadName", pop.transform);
         character.m_textBodyName = Kit.Text("BodyName", pop.transform);
@@ -158,7 +152,7 @@ public static class TitleFeatures
         character.m_popEnchant = Kit.Popup("EnchantPopup", pop.transform);
         character.m_textEnchantPrice = Kit.Text("EnchantPrice", character.m_popEnchant.transform);
         character.m_btnEnchantOk = Kit.Button("EnchantOkButton", character.m_popEnchant.transform);
-        Kit.Button("EnchantCancelButton", character.m_popEnchant.transform, () => character.m_popEnchant.SetActive(false));
+        Kit.CloseButton("EnchantCancelButton", character.m_popEnchant);
     }
 
     // A fish: body mesh and its fin under the body pivot, head and stick meshes under theirs.
@@ -179,6 +173,8 @@ public static class TitleFeatures
     {
         string name = s_itemKinds[(int)type] + (index + 1);
         Toggle toggle = Kit.Toggle(name, list, null, index == 0);
+        // ItemData shows the check mark while the item is chosen.
+        toggle.graphic = Kit.Image("Checkmark", toggle.transform);
         CharacterItem item = toggle.gameObject.AddComponent<CharacterItem>();
         item.m_itemType = type;
         item.m_itemIndex = index;
@@ -234,7 +230,7 @@ public static class TitleFeatures
         spin.m_button = Kit.Button("SpinButton", pop.transform, spin.OnSpin);
         spin.m_buttonStop = Kit.Button("SpinStopButton", pop.transform, spin.OnStop);
         spin.m_buttonStop.gameObject.AddComponent<Image>();
-        spin.m_buttonClose = Kit.Button("SpinCloseButton", pop.transform, () => pop.SetActive(false));
+        spin.m_buttonClose = Kit.CloseButton("SpinCloseButton", pop);
 
         GameObject popResult = Kit.Popup("SpinResultPopup", canvas);
         PopSpinResult result = popResult.AddComponent<PopSpinResult>();
@@ -244,7 +240,7 @@ public static class TitleFeatures
         result.m_gold = result.m_textGold.transform.parent.gameObject;
         result.m_cube = result.m_textCube.transform.parent.gameObject;
         result.m_ball = result.m_textBall.transform.parent.gameObject;
-        Kit.Button("SpinResultOkButton", popResult.transform, () => popResult.SetActive(false));
+        Kit.CloseButton("SpinResultOkButton", popResult);
         spin.m_popSpinResult = result;
     }
 
@@ -267,7 +263,7 @@ public static class TitleFeatures
         gift.m_listParent = Kit.UI("GiftList", gift.m_spinAnimation.transform).transform;
         gift.m_blackBg = Kit.Add<CanvasGroup>("GiftBlackBg", pop.transform);
         Kit.Button("GiftAdButton", gift.m_blackBg.transform, gift.OnShowAdsForGift);
-        Kit.Button("GiftCloseButton", gift.m_blackBg.transform, () => pop.SetActive(false));
+        Kit.CloseButton("GiftCloseButton", pop, gift.m_blackBg.transform);
         gift.m_popupResult = Kit.Popup("GiftResultPopup", pop.transform);
         gift.m_popupResultItemParent = Kit.UI("GiftResultItem", gift.m_popupResult.transform).transform;
         Kit.Button("GiftGetButton", gift.m_popupResult.transform, gift.OnGetGift);
@@ -286,7 +282,7 @@ public static class TitleFeatures
         driller.m_objects = new[] { driller.m_goldBox };
         driller.m_adsPopup = Kit.Popup("DrillerAdPopup", canvas);
         Kit.Button("DrillerAdButton", driller.m_adsPopup.transform, driller.OnShowAds);
-        Kit.Button("DrillerAdCloseButton", driller.m_adsPopup.transform, () => driller.m_adsPopup.SetActive(false));
+        Kit.CloseButton("DrillerAdCloseButton", driller.m_adsPopup);
         Kit.Obj("DrillerFish").AddComponent<DrillerFish>();
     }
 
@@ -294,7 +290,7 @@ public static class TitleFeatures
     {
         GameObject pop = Kit.Popup("AchievePopup", canvas);
         Kit.Button("AchieveButton", canvas, () => pop.SetActive(true));
-        Kit.Button("AchieveCloseButton", pop.transform, () => pop.SetActive(false));
+        Kit.CloseButton("AchieveCloseButton", pop);
         Transform rows = Kit.UI("AchieveRows", pop.transform).transform;
         for (int i = 0; i < Static.s_achieveData.Count; i++)
         {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi.Nearby;
+using Stubs;
 using UnityEngine;
 
 namespace LostPolygon.AndroidBluetoothMultiplayer
@@ -20,12 +21,16 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 		public static event Action<string> Disconnected;
 		public static event Action<byte[]> MessageReceived;
 
-		public static readonly List<LinkMessage> sent = new List<LinkMessage>();
+		public static readonly List<SentMessage> sent = new List<SentMessage>();
 
 		public static bool isStarted { get; private set; }
 		public static bool isHost { get; private set; }
-		public static bool isConnected { get; private set; }
 		public static EndpointDetails peer { get; private set; }
+
+		public static bool isConnected
+		{
+			get { return peer.EndpointId != null; }
+		}
 
 		static NearbyLink()
 		{
@@ -55,12 +60,10 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 
 		public static void Disconnect()
 		{
-			bool wasConnected = isConnected;
 			string endpointId = peer.EndpointId;
 			isStarted = false;
-			isConnected = false;
 			peer = default(EndpointDetails);
-			if (wasConnected && Disconnected != null)
+			if (endpointId != null && Disconnected != null)
 			{
 				Disconnected(endpointId);
 			}
@@ -70,24 +73,22 @@ namespace LostPolygon.AndroidBluetoothMultiplayer
 		{
 			if (isConnected)
 			{
-				sent.Add(new LinkMessage(reliable, (byte[])data.Clone()));
+				sent.Add(new SentMessage(data));
 			}
 		}
 
-		/// <summary>Host/test: a peer connects; false (and nothing happens) unless hosting or joining.</summary>
-		public static bool PeerConnects(string endpointId = "peer", string name = "Peer")
+		/// <summary>Host/test: a peer connects; nothing happens unless hosting or joining.</summary>
+		public static void PeerConnects()
 		{
 			if (!isStarted || isConnected)
 			{
-				return false;
+				return;
 			}
-			peer = new EndpointDetails(endpointId, name);
-			isConnected = true;
+			peer = new EndpointDetails("peer");
 			if (Connected != null)
 			{
-				Connected(endpointId);
+				Connected(peer.EndpointId);
 			}
-			return true;
 		}
 
 		/// <summary>Host/test: the peer's message arrives.</summary>

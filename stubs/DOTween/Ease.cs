@@ -3,12 +3,9 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Unset,
         Linear,
-        InQuad,
         OutQuad,
         InExpo,
-        OutBack,
         OutBounce
     }
 }

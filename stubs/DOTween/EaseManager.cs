@@ -10,14 +10,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.InExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
-                case Ease.OutBack:
-                    {
-                        const float s = 1.70158f;
-                        float u = t - 1f;
-                        return u * u * ((s + 1f) * u + s) + 1f;
-                    }
                 case Ease.OutBounce: return OutBounce(t);
                 default: return t * (2f - t); // OutQuad, DOTween's default ease
             }

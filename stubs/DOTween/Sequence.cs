@@ -9,10 +9,7 @@ namespace DG.Tweening
         readonly List<TweenCallback> m_callbacks = new List<TweenCallback>();
         int m_next;   // first callback not yet fired in this loop
 
-        internal Sequence() : base(null, 0f)
-        {
-            m_ease = Ease.Linear;
-        }
+        internal Sequence() : base(null, 0f) { }
 
         internal void AddInterval(float interval) { m_duration += interval; }
 

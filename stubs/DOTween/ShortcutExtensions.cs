@@ -7,27 +7,24 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         // kills the tweens whose target is that component; with complete, they first jump to their end (OnComplete runs)
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target, bool complete = false)
         {
-            int count = 0;
             foreach (Tween t in DOTween.TweensOf(target))
             {
                 if (!t.m_active) continue;
                 if (complete) t.Complete();
                 t.m_active = false;
-                count++;
             }
-            return count;
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return To(target, () => target.localScale, v => target.localScale = v, endValue, duration, false);
+            return To(target, () => target.localScale, v => target.localScale = v, endValue, duration);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return To(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, snapping);
+            return To(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
 
         // tweens the world rotation's Euler angles; Fast takes the shortest way unless relative
@@ -45,17 +42,17 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1, bool snapping = false)
+        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
         {
-            return Punch(target, () => target.localPosition, v => target.localPosition = v, punch, duration, vibrato, elasticity, snapping);
+            return Punch(target, () => target.localPosition, v => target.localPosition = v, punch, duration, vibrato, elasticity);
         }
 
         public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
         {
-            return Punch(target, () => target.localScale, v => target.localScale = v, punch, duration, vibrato, elasticity, false);
+            return Punch(target, () => target.localScale, v => target.localScale = v, punch, duration, vibrato, elasticity);
         }
 
-        internal static Tweener To(object target, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration, bool snapping)
+        internal static Tweener To(object target, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration)
         {
             Vector3 from = Vector3.zero, to = endValue;
             Tweener t = null;
@@ -63,7 +60,7 @@ namespace DG.Tweening
             {
                 from = get();
                 to = t.m_isRelative ? from + endValue : endValue;
-            }, p => set(Snap(Vector3.LerpUnclamped(from, to, p), snapping)));
+            }, p => set(Vector3.LerpUnclamped(from, to, p)));
             return t;
         }
 
@@ -81,7 +78,7 @@ namespace DG.Tweening
 
         // shakes away from the start and back: n = vibrato * duration swings (at least 2), each weaker than the last,
         // those against the punch scaled by elasticity; ends at the start value
-        static Tweener Punch(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3 punch, float duration, int vibrato, float elasticity, bool snapping)
+        static Tweener Punch(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             int n = Math.Max(2, (int)(vibrato * duration));
             Vector3[] points = new Vector3[n];
@@ -95,7 +92,7 @@ namespace DG.Tweening
                 float seg = Mathf.Clamp(p, 0f, 1f) * n;
                 int i = Math.Min((int)seg, n - 1);
                 Vector3 a = i == 0 ? Vector3.zero : points[i - 1];
-                set(Snap(start + Vector3.LerpUnclamped(a, points[i], seg - i), snapping));
+                set(start + Vector3.LerpUnclamped(a, points[i], seg - i));
             });
         }
 
@@ -105,11 +102,6 @@ namespace DG.Tweening
             if (angle > 180f) angle -= 360f;
             else if (angle < -180f) angle += 360f;
             return angle;
-        }
-
-        static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)) : v;
         }
     }
 }

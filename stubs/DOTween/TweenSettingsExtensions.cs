@@ -5,11 +5,7 @@ namespace DG.Tweening
     {
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.m_delay = delay; return t; }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            t.m_ease = ease == Ease.Unset ? Ease.OutQuad : ease;
-            return t;
-        }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.m_ease = ease; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.m_onComplete = action; return t; }
 

@@ -1,17 +1,15 @@
 // Stand-in for EasyTouch (HedgehogTeam.EasyTouch): the static touch events, raised by the host.
+using System;
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
 {
 	public class EasyTouch
 	{
-		public delegate void TouchStartHandler(Gesture gesture);
-		public delegate void TouchUpHandler(Gesture gesture);
-		public delegate void DragStartHandler(Gesture gesture);
-
-		public static event TouchStartHandler On_TouchStart;
-		public static event TouchUpHandler On_TouchUp;
-		public static event DragStartHandler On_DragStart;
+		public static event Action<Gesture> On_TouchStart;
+		public static event Action<Gesture> On_TouchUp;
+		/// <summary>Never raised (the host drags with the mouse), so its listeners are not kept.</summary>
+		public static event Action<Gesture> On_DragStart { add { } remove { } }
 
 		static EasyTouch()
 		{
@@ -20,7 +18,6 @@ namespace HedgehogTeam.EasyTouch
 			{
 				On_TouchStart = null;
 				On_TouchUp = null;
-				On_DragStart = null;
 			};
 		}
 
@@ -37,14 +34,6 @@ namespace HedgehogTeam.EasyTouch
 			if (On_TouchUp != null)
 			{
 				On_TouchUp(g);
-			}
-		}
-
-		public static void RaiseDragStart(Gesture g)
-		{
-			if (On_DragStart != null)
-			{
-				On_DragStart(g);
 			}
 		}
 	}

@@ -15,7 +15,7 @@ namespace GooglePlayGames
 	/// strictly higher values). Unlike Play Games, each InitializeInstance replaces the configuration
 	/// (so the last invitation delegate given is the one used). All state clears on EngineHost.onReset.
 	/// </summary>
-	public class PlayGamesPlatform : ISocialPlatform
+	public class PlayGamesPlatform
 	{
 		static PlayGamesPlatform s_instance;
 		static PlayGamesClientConfiguration s_configuration;

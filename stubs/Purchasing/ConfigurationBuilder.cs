@@ -3,19 +3,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-	public class ConfigurationBuilder
+	/// <summary>Also the store settings that Configure hands out.</summary>
+	public class ConfigurationBuilder : IGooglePlayConfiguration
 	{
 		public readonly List<ProductDefinition> products = new List<ProductDefinition>();
-		readonly StoreConfiguration m_configuration = new StoreConfiguration();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		public static ConfigurationBuilder Instance(StandardPurchasingModule module)
 		{
 			return new ConfigurationBuilder();
 		}
 
-		public T Configure<T>() where T : IStoreConfiguration
+		public T Configure<T>() where T : IGooglePlayConfiguration
 		{
-			return (T)(object)m_configuration;
+			return (T)(object)this;
+		}
+
+		/// <summary>Unused here: no store checks signatures (see CrossPlatformValidator).</summary>
+		public void SetPublicKey(string key)
+		{
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)

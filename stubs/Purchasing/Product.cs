@@ -6,7 +6,7 @@ namespace UnityEngine.Purchasing
 		public Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			metadata = new ProductMetadata(definition.id);
+			metadata = new ProductMetadata();
 		}
 
 		public ProductDefinition definition { get; private set; }

@@ -6,17 +6,17 @@ namespace UnityEngine.Purchasing
 {
 	public class ProductCollection
 	{
+		readonly Product[] m_all;
+
 		public ProductCollection(IEnumerable<Product> products)
 		{
-			all = products.ToArray();
+			m_all = products.ToArray();
 		}
-
-		public Product[] all { get; private set; }
 
 		/// <summary>null for an id the builder was not given.</summary>
 		public Product WithID(string id)
 		{
-			return all.FirstOrDefault(p => p.definition.id == id);
+			return m_all.FirstOrDefault(p => p.definition.id == id);
 		}
 	}
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 using Stubs;
 
@@ -10,9 +9,6 @@ namespace UnityEngine.Purchasing
 {
 	public class StoreController : IStoreController, IExtensionProvider, IAppleExtensions
 	{
-		// Quotes inside the nested JSON come out as \" as in Unity IAP's receipts.
-		static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-
 		readonly IStoreListener m_listener;
 
 		public StoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
@@ -24,8 +20,8 @@ namespace UnityEngine.Purchasing
 		public ProductCollection products { get; private set; }
 
 		/// <summary>
-		/// Answers at once. Paid (ServiceSettings.storePays): the product gets a Google Play style
-		/// unified receipt, unsigned since there is no store key, and goes to ProcessPurchase.
+		/// Answers at once. Paid (ServiceSettings.storePays): the product gets a unified receipt,
+		/// with nothing signed in it since there is no store key, and goes to ProcessPurchase.
 		/// Otherwise OnPurchaseFailed(PaymentDeclined).
 		/// </summary>
 		public void InitiatePurchase(Product product)
@@ -35,28 +31,16 @@ namespace UnityEngine.Purchasing
 				m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				return;
 			}
-			string orderId = Guid.NewGuid().ToString("N");
-			string purchase = JsonSerializer.Serialize(new Dictionary<string, object>
-			{
-				{ "orderId", orderId },
-				{ "productId", product.definition.id },
-				{ "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
-			}, s_json);
-			string payload = JsonSerializer.Serialize(new Dictionary<string, string>
-			{
-				{ "json", purchase },
-				{ "signature", string.Empty },
-			}, s_json);
 			product.receipt = JsonSerializer.Serialize(new Dictionary<string, string>
 			{
 				{ "Store", "GooglePlay" },
-				{ "TransactionID", orderId },
-				{ "Payload", payload },
-			}, s_json);
+				{ "TransactionID", Guid.NewGuid().ToString("N") },
+				{ "Payload", string.Empty },
+			});
 			m_listener.ProcessPurchase(new PurchaseEventArgs(product));
 		}
 
-		public T GetExtension<T>() where T : IStoreExtension
+		public T GetExtension<T>()
 		{
 			return (T)(object)this;
 		}

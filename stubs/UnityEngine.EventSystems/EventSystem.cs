@@ -13,15 +13,7 @@ namespace UnityEngine.EventSystems
         }
 
         // the first enabled event system, as in Unity
-        public static EventSystem current
-        {
-            get { return s_systems.Count > 0 ? s_systems[0] : null; }
-            set
-            {
-                s_systems.Remove(value);
-                if (value != null) s_systems.Insert(0, value);
-            }
-        }
+        public static EventSystem current { get { return s_systems.Count > 0 ? s_systems[0] : null; } }
 
         void OnEnable() { if (!s_systems.Contains(this)) s_systems.Add(this); }
 

@@ -5,8 +5,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
 
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-
         public void Invoke()
         {
             foreach (UnityAction call in Snapshot()) call();

@@ -5,8 +5,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
 
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in Snapshot()) call(arg0);

@@ -39,11 +39,6 @@ namespace UnityEngine
             get { return m_playing != null && isActiveAndEnabled && Time.s_time - m_start < m_playing.length - 1e-4; }
         }
 
-        public bool IsPlaying(string name)
-        {
-            return isPlaying && ReferenceEquals(GetClip(name), m_playing);
-        }
-
         public void Stop() { m_playing = null; }
     }
 }

@@ -6,6 +6,5 @@ namespace UnityEngine
         public AnimationClip() { }
 
         public float length { get; set; } = 1f;
-        public bool legacy { get; set; }
     }
 }

@@ -17,10 +17,6 @@ namespace UnityEngine
         // Unity's default player-settings identifier
         public static string bundleIdentifier { get { return "com.Company.ProductName"; } }
 
-        public static int targetFrameRate { get; set; }
-
-        public static bool isPlaying { get { return true; } }
-
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly Assembly s_engine = typeof(Object).Assembly;
         static readonly Dictionary<Type, List<FieldInfo>> s_fields = new Dictionary<Type, List<FieldInfo>>();
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject;
@@ -37,11 +37,6 @@ namespace UnityEngine
             root.m_name = source.m_name + "(Clone)";
 
             Transform t = root.transform;
-            if (parent != null)
-            {
-                t.m_parent = parent;
-                parent.m_children.Add(t);
-            }
             if (position.HasValue) t.position = position.Value;
             if (rotation.HasValue) t.rotation = rotation.Value;
 

@@ -10,12 +10,10 @@ namespace UnityEngine
         public Collision(GameObject other, Vector3 point)
         {
             m_other = other;
-            m_contacts = new[] { new ContactPoint(point, other.GetComponent<Collider>()) };
+            m_contacts = new[] { new ContactPoint(point) };
         }
 
         public GameObject gameObject { get { return m_other; } }
-        public Transform transform { get { return m_other.transform; } }
-        public Collider collider { get { return m_other.GetComponent<Collider>(); } }
         public ContactPoint[] contacts { get { return m_contacts; } }
     }
 }

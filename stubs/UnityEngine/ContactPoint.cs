@@ -4,15 +4,9 @@ namespace UnityEngine
     public struct ContactPoint
     {
         readonly Vector3 m_Point;
-        readonly Collider m_OtherCollider;
 
-        internal ContactPoint(Vector3 point, Collider otherCollider)
-        {
-            m_Point = point;
-            m_OtherCollider = otherCollider;
-        }
+        internal ContactPoint(Vector3 point) { m_Point = point; }
 
         public Vector3 point { get { return m_Point; } }
-        public Collider otherCollider { get { return m_OtherCollider; } }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string name;
             public double due;
-            public float repeat;
         }
 
         static readonly List<Coroutine> s_running = new List<Coroutine>();
@@ -137,9 +136,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            s_invokes.Add(new Invocation { owner = owner, name = name, due = Time.s_time + time, repeat = repeat });
+            s_invokes.Add(new Invocation { owner = owner, name = name, due = Time.s_time + time });
         }
 
         internal static void RunInvokes()
@@ -147,8 +146,7 @@ namespace UnityEngine
             foreach (Invocation inv in s_invokes.ToArray())
             {
                 if (!s_invokes.Contains(inv) || Time.s_time + Epsilon < inv.due) continue;
-                if (inv.repeat > 0f) inv.due += inv.repeat;
-                else s_invokes.Remove(inv);
+                s_invokes.Remove(inv);
                 MethodInfo m = Messages.Find(inv.owner.GetType(), inv.name);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.name + " couldn't be called.");
                 else Messages.Call(m, inv.owner, null);
@@ -158,11 +156,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour owner, string name)
         {
             s_invokes.RemoveAll(inv => ReferenceEquals(inv.owner, owner) && (name == null || inv.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return s_invokes.Exists(inv => ReferenceEquals(inv.owner, owner) && (name == null || inv.name == name));
         }
     }
 }

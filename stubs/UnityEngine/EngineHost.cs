@@ -148,10 +148,10 @@ namespace UnityEngine
         // frames until done() or maxSeconds of frame time; between frames, waits for requests in flight (WWW)
         public static bool RunUntil(Func<bool> done, float maxSeconds)
         {
-            double end = Time.s_unscaledTime + maxSeconds - 1e-4;
+            double end = Time.s_time + maxSeconds - 1e-4;
             while (!done())
             {
-                if (Time.s_unscaledTime >= end) return false;
+                if (Time.s_time >= end) return false;
                 WWW.WaitInFlight(5000);
                 Thread.Sleep(1);
                 Frame();
@@ -283,7 +283,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Physics.gravity = Physics.DefaultGravity;
-            Screen.SetResolution(Screen.DefaultWidth, Screen.DefaultHeight, true);
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Load();
             if (onReset != null) onReset();

@@ -3,8 +3,5 @@ namespace UnityEngine
 {
     public sealed class Font : Object
     {
-        public Font() { }
-
-        public Font(string name) { m_name = name; }
     }
 }

@@ -1,12 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.Material): colour and texture offsets, kept as values.
-using System.Collections.Generic;
-
+// Stand-in for Unity's engine (UnityEngine.Material): a colour kept as a value; nothing is drawn.
 namespace UnityEngine
 {
     public class Material : Object
     {
         Color m_Color = Color.white;
-        Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
         internal Material() { m_name = "Default-Material"; }
 
@@ -14,17 +11,11 @@ namespace UnityEngine
         {
             m_name = source.m_name + " (Instance)";
             m_Color = source.m_Color;
-            m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
         }
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
 
-        public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            Vector2 v;
-            return m_Offsets.TryGetValue(name, out v) ? v : Vector2.zero;
-        }
+        // nothing is drawn, so an offset changes nothing
+        public void SetTextureOffset(string name, Vector2 value) { }
     }
 }

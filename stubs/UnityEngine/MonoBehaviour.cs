@@ -52,17 +52,8 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time, 0f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Coroutines.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke() { Coroutines.CancelInvokes(this, null); }
+        public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time); }
 
         public void CancelInvoke(string methodName) { Coroutines.CancelInvokes(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
     }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return m_name; }
         internal virtual void SetName(string value) { m_name = value; }
 
-        public int GetInstanceID() { return m_id; }
-
         // Unity's null rule: a destroyed object compares equal to null and converts to false
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
@@ -72,17 +70,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, null, null);
+            return (T)Cloner.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, null, null);
+            return (T)Cloner.Clone(original, position, rotation);
         }
 
         // ---- finding live objects ----

@@ -9,7 +9,6 @@ namespace UnityEngine
         float m_Duration = 5f;
         bool m_Loop = true;
         float m_StartSpeed = 5f;
-        bool m_EmissionEnabled = true;
         float m_Rate = 10f;
         Burst[] m_Bursts = new Burst[0];
         [NonSerialized] bool m_playing;
@@ -49,22 +48,9 @@ namespace UnityEngine
 
             internal EmissionModule(ParticleSystem system) { m_System = system; }
 
-            public bool enabled { get { return m_System.m_EmissionEnabled; } set { m_System.m_EmissionEnabled = value; } }
-
-            public MinMaxCurve rateOverTime { get { return m_System.m_Rate; } set { m_System.m_Rate = value.constant; } }
-
-            public MinMaxCurve rate { get { return rateOverTime; } set { rateOverTime = value; } }
-
-            public int burstCount { get { return m_System.m_Bursts.Length; } }
+            public MinMaxCurve rate { get { return m_System.m_Rate; } set { m_System.m_Rate = value.constant; } }
 
             public void SetBursts(Burst[] bursts) { m_System.m_Bursts = (Burst[])bursts.Clone(); }
-
-            public int GetBursts(Burst[] bursts)
-            {
-                int n = Math.Min(bursts.Length, m_System.m_Bursts.Length);
-                Array.Copy(m_System.m_Bursts, bursts, n);
-                return n;
-            }
         }
 
         public struct Burst

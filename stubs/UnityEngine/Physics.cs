@@ -8,6 +8,5 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = DefaultGravity;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
     }
 }

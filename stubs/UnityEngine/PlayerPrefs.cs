@@ -11,7 +11,6 @@ namespace UnityEngine
         sealed class Data
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -41,38 +40,14 @@ namespace UnityEngine
             File.WriteAllText(path, JsonSerializer.Serialize(data, new JsonSerializerOptions { WriteIndented = true }));
         }
 
-        public static bool HasKey(string key)
-        {
-            return data.ints.ContainsKey(key) || data.floats.ContainsKey(key) || data.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            data.ints.Remove(key);
-            data.floats.Remove(key);
-            data.strings.Remove(key);
-        }
-
-        public static void DeleteAll() { s_data = new Data(); }
-
-        public static void SetInt(string key, int value) { DeleteKey(key); data.ints[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); data.floats[key] = value; }
-        public static void SetString(string key, string value) { DeleteKey(key); data.strings[key] = value; }
-
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static string GetString(string key) { return GetString(key, ""); }
+        // a key holds one kind of value, as in Unity: setting it as the other kind replaces it
+        public static void SetInt(string key, int value) { data.strings.Remove(key); data.ints[key] = value; }
+        public static void SetString(string key, string value) { data.ints.Remove(key); data.strings[key] = value; }
 
         public static int GetInt(string key, int defaultValue)
         {
             int v;
             return data.ints.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float v;
-            return data.floats.TryGetValue(key, out v) ? v : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue)

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
         public Collider collider { get; set; }
 
         public Transform transform { get { return collider != null ? collider.transform : null; } }

@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; m_instanced = false; } }
-
         // like Unity: the first use makes this renderer's own copy of the shared material
         public Material material
         {
@@ -24,7 +22,6 @@ namespace UnityEngine
                 }
                 return m_Material;
             }
-            set { m_Material = value; m_instanced = true; }
         }
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly Type[] s_art = { typeof(Sprite), typeof(Mesh), typeof(Texture2D), typeof(Texture), typeof(Font), typeof(AnimationClip), typeof(AudioClip), typeof(Material) };
+        static readonly Type[] s_art = { typeof(Sprite), typeof(Mesh), typeof(Font), typeof(AnimationClip) };
         static readonly Dictionary<(string, Type), Object> s_placeholders = new Dictionary<(string, Type), Object>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -29,7 +29,7 @@ namespace UnityEngine
             if (Array.IndexOf(s_art, type) < 0) return null;
             if (!s_placeholders.TryGetValue((path, type), out found))
             {
-                found = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type, true);
+                found = (Object)Activator.CreateInstance(type, true);
                 found.m_name = path;
                 s_placeholders[(path, type)] = found;
             }

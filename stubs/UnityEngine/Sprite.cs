@@ -1,32 +1,16 @@
-// Stand-in for Unity's engine (UnityEngine.Sprite): a part of a texture, as values.
+// Stand-in for Unity's engine (UnityEngine.Sprite): a named sprite; no pixels are kept.
 namespace UnityEngine
 {
     public sealed class Sprite : Object
     {
-        Texture2D m_Texture;
-        Rect m_Rect;
-        Vector2 m_Pivot;
-        float m_PixelsPerUnit = 100f;
-
         internal Sprite() { }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-
-        // pivot is given relative to the rect (0..1), as in Unity
+        // named after its texture, as Unity does
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             Sprite s = new Sprite();
-            s.m_Texture = texture;
-            s.m_Rect = rect;
-            s.m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            s.m_PixelsPerUnit = pixelsPerUnit;
             if (texture != null) s.m_name = texture.name;
             return s;
         }
-
-        public Texture2D texture { get { return m_Texture; } }
-        public Rect rect { get { return m_Rect; } }
-        public Vector2 pivot { get { return m_Pivot; } }
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
         byte[] m_bytes = new byte[0];
         string m_error;
 
-        public WWW(string url) : this(url, (WWWForm)null) { }
-
         public WWW(string url, WWWForm form)
         {
             m_url = url;
@@ -50,10 +48,8 @@ namespace UnityEngine
             }
         }
 
-        public string url { get { return m_url; } }
         public bool isDone { get { return m_done; } }
         public string error { get { return m_done ? m_error : null; } }
-        public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
         public string text { get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 
         public override bool keepWaiting { get { return !m_done; } }

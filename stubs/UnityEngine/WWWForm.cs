@@ -8,7 +8,5 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 }

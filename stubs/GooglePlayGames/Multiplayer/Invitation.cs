@@ -3,13 +3,11 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
 	public class Invitation
 	{
-		public Invitation(string invitationId, Participant inviter)
+		public Invitation(string invitationId)
 		{
 			InvitationId = invitationId;
-			Inviter = inviter;
 		}
 
 		public string InvitationId { get; private set; }
-		public Participant Inviter { get; private set; }
 	}
 }

@@ -2,12 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Stubs;
 using UnityEngine;
 
 namespace GooglePlayGames.BasicApi.Multiplayer
 {
 	/// <summary>
-	/// A room forms with one opponent (opponentId/opponentName) for a signed-in player; the listener
+	/// A room forms with one opponent (OpponentId/OpponentName) for a signed-in player; the listener
 	/// hears OnRoomConnected(true) on the next frame (EngineHost.onFrame), as a network answer would.
 	/// Refused with OnRoomConnected(false) on the next frame: not signed in, already in a room,
 	/// AcceptFromInbox with an empty inbox, AcceptInvitation with an unknown id. An accepted
@@ -19,10 +20,11 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 	{
 		static readonly List<Action> s_pending = new List<Action>();
 
-		public string opponentId = "opponent";
-		public string opponentName = "Opponent";
+		const string OpponentId = "opponent";
+		const string OpponentName = "Opponent";
+
 		/// <summary>What the game sent, in order.</summary>
-		public readonly List<RoomMessage> sent = new List<RoomMessage>();
+		public readonly List<SentMessage> sent = new List<SentMessage>();
 		/// <summary>Invitations delivered and not yet accepted.</summary>
 		public readonly List<Invitation> inbox = new List<Invitation>();
 
@@ -47,12 +49,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			}
 		}
 
-		/// <summary>The listener of the room being formed or held; null when in no room.</summary>
-		public RealTimeMultiplayerListener listener
-		{
-			get { return m_listener; }
-		}
-
 		public bool connected
 		{
 			get { return m_self != null; }
@@ -75,7 +71,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 				}
 				var me = PlayGamesPlatform.Instance.localUser;
 				m_self = new Participant(me.id, me.userName);
-				m_opponent = new Participant(opponentId, opponentName);
+				m_opponent = new Participant(OpponentId, OpponentName);
 				listener.OnRoomConnected(true);
 			});
 		}
@@ -125,19 +121,17 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		{
 			if (connected)
 			{
-				sent.Add(new RoomMessage(m_self.ParticipantId, null, reliable, (byte[])data.Clone()));
+				sent.Add(new SentMessage(data));
 			}
 		}
 
+		/// <summary>The room has one opponent, so this is SendMessageToAll.</summary>
 		public void SendMessage(bool reliable, string participantId, byte[] data)
 		{
-			if (connected)
-			{
-				sent.Add(new RoomMessage(m_self.ParticipantId, participantId, reliable, (byte[])data.Clone()));
-			}
+			SendMessageToAll(reliable, data);
 		}
 
-		/// <summary>Self and the opponent (while there), sorted by participant id as Play Games does.</summary>
+		/// <summary>Self and the opponent (while there).</summary>
 		public List<Participant> GetConnectedParticipants()
 		{
 			List<Participant> list = new List<Participant>();
@@ -149,7 +143,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 					list.Add(m_opponent);
 				}
 			}
-			return list.OrderBy(p => p.ParticipantId, StringComparer.Ordinal).ToList();
+			return list;
 		}
 
 		public Participant GetSelf()
@@ -171,30 +165,29 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			s_pending.Add(() => listener.OnLeftRoom());
 		}
 
-		/// <summary>Host/test: the opponent's message reaches the room's listener at once.</summary>
-		public void DeliverMessage(byte[] data, bool reliable = true)
+		/// <summary>Host/test: the opponent's (reliable) message reaches the room's listener at once.</summary>
+		public void DeliverMessage(byte[] data)
 		{
 			if (m_opponent == null)
 			{
 				throw new InvalidOperationException("no opponent in the room");
 			}
-			m_listener.OnRealTimeMessageReceived(reliable, m_opponent.ParticipantId, data);
+			m_listener.OnRealTimeMessageReceived(true, m_opponent.ParticipantId, data);
 		}
 
 		/// <summary>
 		/// Host/test: an invitation from the opponent arrives. It waits in the inbox and goes to the
 		/// invitation delegate of the configuration given last (if any).
 		/// </summary>
-		public Invitation DeliverInvitation(string invitationId, bool shouldAutoAccept)
+		public void DeliverInvitation(string invitationId, bool shouldAutoAccept)
 		{
-			Invitation invitation = new Invitation(invitationId, new Participant(opponentId, opponentName));
+			Invitation invitation = new Invitation(invitationId);
 			inbox.Add(invitation);
 			InvitationReceivedDelegate received = PlayGamesPlatform.Configuration.InvitationDelegate;
 			if (received != null)
 			{
 				received(invitation, shouldAutoAccept);
 			}
-			return invitation;
 		}
 
 		/// <summary>Host/test: the opponent leaves the room: OnParticipantLeft, then OnPeersDisconnected.</summary>

@@ -3,13 +3,11 @@ namespace GooglePlayGames.BasicApi.Nearby
 {
 	public struct EndpointDetails
 	{
-		public EndpointDetails(string endpointId, string name)
+		public EndpointDetails(string endpointId)
 		{
 			EndpointId = endpointId;
-			Name = name;
 		}
 
 		public string EndpointId { get; private set; }
-		public string Name { get; private set; }
 	}
 }

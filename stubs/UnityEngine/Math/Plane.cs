@@ -14,11 +14,6 @@ namespace UnityEngine
             m_distance = -Vector3.Dot(m_normal, inPoint);
         }
 
-        public Vector3 normal { get { return m_normal; } }
-        public float distance { get { return m_distance; } }
-
-        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_normal, point) + m_distance; }
-
         // true when the ray meets the plane in front of its origin; enter is the distance along the ray
         // (0 when parallel, negative when the plane is behind), as Unity does
         public bool Raycast(Ray ray, out float enter)

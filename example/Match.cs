@@ -22,6 +22,13 @@ public static class Match
         }
     }
 
+    // The opponent invites this device; an auto-accepted invitation is joined at once.
+    public static void Invite(bool autoAccept)
+    {
+        PlayGamesPlatform.Instance.Room.DeliverInvitation("invitation", autoAccept);
+        EngineHost.Frame();
+    }
+
     // The nearby peer answers this device's host or search.
     public static void Join()
     {

@@ -22,7 +22,8 @@ public static class Program
                     break;
                 }
             }
-            catch (ArgumentException e)
+            // As Unity's console does, an error is printed and the next command runs.
+            catch (Exception e)
             {
                 Console.WriteLine("error: " + e.Message);
             }

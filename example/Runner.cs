@@ -127,6 +127,9 @@ public static class Runner
             case "opponent":
                 Match.Deliver(rest);
                 break;
+            case "invite":
+                Match.Invite(rest == "auto");
+                break;
             case "join":
                 Match.Join();
                 break;

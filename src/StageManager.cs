@@ -159,6 +159,15 @@ public class StageManager : MonoBehaviour
         return IsHard() ? GameManager.Instance.selectedHellStage : GameManager.Instance.selectedStage;
     }
 
+    /// <summary>
+    /// The number the clear and fail dialogs show: a normal stage's index plus one, a hard rank's as
+    /// the map names it (StagePopupUI.Show), rank 0 reading 20.5.
+    /// </summary>
+    float LevelNumber()
+    {
+        return IsHard() ? (StageIndex() + 1) * 20 + 0.5f : StageIndex() + 1;
+    }
+
     StageInfo GetStageInfo()
     {
         if (isInfinite)
@@ -415,7 +424,7 @@ public class StageManager : MonoBehaviour
         Static.SaveUserData();
 
         ClearUI clear = ui.clearUI;
-        clear.SetLevelText(stage + 1);
+        clear.SetLevelText(LevelNumber());
         clear.SetGoldText(gold);
         if (clear.m_medals != null)
         {
@@ -460,7 +469,7 @@ public class StageManager : MonoBehaviour
         // With no life left the player may only refill lives (ad or gold) before retrying.
         bool hasLife = Static.s_lifeCount > 0;
         FailedUI failed = ui.failedUI;
-        failed.SetLevelText(StageIndex() + 1);
+        failed.SetLevelText(LevelNumber());
         failed.SetDesc(hasLife ? 0 : 1);
         failed.SetVisibleButtonReplay(hasLife);
         failed.SetVisibleButtonAds(!hasLife);
@@ -539,19 +548,44 @@ public class StageManager : MonoBehaviour
 
     /// <summary>
     /// The next stage of the same mode; the last one replays. A stage past the end of the
-    /// StageInfo list plays its last entry (GetStageInfo).
+    /// StageInfo list plays its last entry (GetStageInfo). A next stage or rank that the map keeps
+    /// locked is not started: the title opens, where the map offers it.
     /// </summary>
     public void NextStage()
     {
-        if (IsHard())
+        bool isHard = IsHard();
+        int next = isHard
+            ? Mathf.Min(GameManager.Instance.selectedHellStage + 1, Static.s_themeOpenData.Count - 1)
+            : Mathf.Min(GameManager.Instance.selectedStage + 1, GameManager.Instance.stageCount - 1);
+        if (!IsOpen(next, isHard))
         {
-            GameManager.Instance.selectedHellStage = Mathf.Min(GameManager.Instance.selectedHellStage + 1, Static.s_themeOpenData.Count - 1);
+            GoToMain(() => GameManager.Instance.MoveTitle());
+            return;
+        }
+
+        if (isHard)
+        {
+            GameManager.Instance.selectedHellStage = next;
         }
         else
         {
-            GameManager.Instance.selectedStage = Mathf.Min(GameManager.Instance.selectedStage + 1, GameManager.Instance.stageCount - 1);
+            GameManager.Instance.selectedStage = next;
         }
         GoToMain(() => GameManager.Instance.MoveGame());
+    }
+
+    /// <summary>
+    /// The map's locks (StageSpotUI.OnTouchUp): a stage is open up to the high level, and every
+    /// 20th after the first once the hard rank before it is bought; a hard rank opens at high level
+    /// (rank + 1) * 20 and once bought.
+    /// </summary>
+    static bool IsOpen(int index, bool isHard)
+    {
+        if (isHard)
+        {
+            return Static.s_highLevel >= (index + 1) * 20 && Static.s_themeOpenData[index].GetIsOpen();
+        }
+        return Static.s_highLevel >= index && (index % 20 != 0 || index == 0 || Static.s_themeOpenData[index / 20 - 1].GetIsOpen());
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;
@@ -130,13 +132,51 @@ public class MatchTests : MatchTest
         int sent = Room.sent.Count;
         MultiManager first = Manager;
 
-        Room.DeliverInvitation("invite", true);
+        Runner.Execute("invite auto", TextWriter.Null);
         Runner.Wait(0.1f);
 
         Assert.Same(first, Manager);
         Assert.True(Room.connected);
         Assert.Empty(Room.inbox);
         Assert.Contains(Sent().Skip(sent), j => j["MessageType"].str == "CONNECTED");
+    }
+
+    [Theory]
+    [InlineData("BtnInvite")]
+    [InlineData("BtnInbox")]
+    public void TheInvitationPanelFormsARoomWithTheInvitedOpponent(string button)
+    {
+        Enter("MultiScene", 0);
+        Runner.Tap("BtnInviteFriends");
+        Runner.Wait(2f);
+        Assert.False(Room.connected);
+        Runner.Execute("invite", TextWriter.Null);
+        Runner.Tap(button);
+        Runner.Wait(0.1f);
+
+        Assert.True(Room.connected);
+        Handshake(true);
+        Assert.Equal("Rival", Text("OpId"));
+    }
+
+    [Fact]
+    public void AnErrorInACommandIsPrintedAndTheNextRuns()
+    {
+        string commands = Path.Combine(m_folder, "commands.txt");
+        File.WriteAllLines(commands, new[] { "opponent hello", "show", "quit" });
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { commands });
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("error: ", output.ToString());
+        Assert.Contains("[Main]", output.ToString());
     }
 
     [Fact]

@@ -52,34 +52,26 @@ public class SavedStateTests : GameTest
     }
 
     [Fact]
-    public void SwitchingToKoreanSavesItAndTheFailedDialogCheersInKorean()
+    public void TheTitlesLanguageTogglesSwitchAndSaveTheLanguage()
     {
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        LanguageToggle toggle = new GameObject("Korean").AddComponent<LanguageToggle>();
-        toggle.m_language = "Korean";
-        toggle.m_languageIndex = 1;
-
-        toggle.SetLanguage(true);
-
+        Runner.Boot();
+        Runner.Tap("ToggleKorean");
         Assert.Equal("Korean", I2.Loc.LocalizationManager.CurrentLanguage);
         Assert.Equal("12,345.5", 12345.5.ToString("N1"));
         AssertCheers(KoreanCheers);
+        // Switching a toggle off changes nothing.
+        Runner.Tap("ToggleKorean");
+        AssertCheers(KoreanCheers);
+
         Restart();
         Assert.Equal(("Korean", 1), (Static.s_language, Static.s_languageIndex));
         AssertCheers(KoreanCheers);
-    }
-
-    [Fact]
-    public void SwitchingALanguageOffChangesNothing()
-    {
-        LanguageToggle toggle = new GameObject("Korean").AddComponent<LanguageToggle>();
-        toggle.m_language = "Korean";
-
-        toggle.SetLanguage(false);
-
+        Runner.Boot();
+        Runner.Tap("ToggleEnglish");
         AssertCheers(EnglishCheers);
         Restart();
-        Assert.Equal("English", Static.s_language);
+        Assert.Equal(("English", 0), (Static.s_language, Static.s_languageIndex));
     }
 
     [Fact]

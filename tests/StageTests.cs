@@ -226,8 +226,44 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void ClearDialog_NextStopsAtTheMapsLocksAndHardRanksReadAsOnTheMap()
+    {
+        // The one-time popups have come before.
+        Static.SetIsRatedPop();
+        Static.IsShowInfinitePop(15);
+        Runner.Boot();
+        // Stage 21 waits for hard rank 1: the title opens instead.
+        Play(0, 19);
+        Clear();
+        Runner.Tap("ClearNext");
+        Runner.Wait(RELOAD);
+        Assert.Equal("Main", EngineHost.activeScene);
+
+        Static.s_themeOpenData[0].SetData(true, -1, 0);
+        Play(0, 19);
+        Clear();
+        Runner.Tap("ClearNext");
+        Runner.Wait(RELOAD);
+        Assert.Equal("21", UI.stageInfoText.text);
+
+        // Hard rank 1 reads 20.5; rank 2 needs stage 40 reached and its own purchase.
+        Play(1, 0);
+        Clear();
+        Assert.Equal("STAGE 20.5", UI.clearUI.m_textLevel.text);
+        Runner.Tap("ClearNext");
+        Runner.Wait(RELOAD);
+        Assert.Equal("Main", EngineHost.activeScene);
+
+        Play(1, 0);
+        MissAll();
+        Assert.Equal("STAGE 20.5", UI.failedUI.m_textLevel.text);
+    }
+
+    [Fact]
     public void ClearDialog_PopupsComeOnceEachInOrderRateEndlessVersus()
     {
+        // Stage 41 waits for hard rank 2.
+        Static.s_themeOpenData[1].SetData(true, 2, 0);
         Runner.Boot();
         Play(0, 39);
         Clear();
@@ -300,6 +336,7 @@ public class StageTests : GameTest
     [Fact]
     public void EndlessMode_HoleAfterHoleThenTheBoardAndAContinue()
     {
+        Static.IsShowInfinitePop(15);
         Runner.Boot();
         Report("save_infinite_leaderboard", "{\"id\":\"rival\",\"name\":\"Rival\",\"country_code\":\"kr\",\"score\":9}");
 
@@ -345,7 +382,9 @@ public class StageTests : GameTest
         // Two wind icons over each hole, blowing left.
         Assert.True(Shown("WindLeft1") && !Shown("WindLeft2") && !Shown("WindRight0"));
 
-        GameManager.Instance.SetSkill((int)Skill.WeakWind);
+        GameManager.Instance.MoveTitle();
+        Runner.Tap("SkillWeakWind");
+        Assert.True(Shown("SkillWeakWindOn"));
         Play(1, 0);
         Assert.True(UI.windImages[2].activeSelf);
         Assert.False(UI.windImages[1].activeSelf);

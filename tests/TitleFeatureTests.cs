@@ -70,11 +70,15 @@ public class TitleFeatureTests : GameTest
         Boot();
         Runner.Tap("HardStage1");
         Assert.Equal("500", Text("StagePopupCoins"));
+        Assert.Equal("Main", EngineHost.activeScene);
         Runner.Tap("StagePopupBuyButton");
 
         Assert.False(Shown("StagePopup"));
         Assert.Equal("100", Text("TextGold"));
         Assert.True(MapController.Instance.m_hardStageMedals[0].activeSelf);
+        Runner.Tap("HardStage1");
+        Assert.Equal("Game", EngineHost.activeScene);
+        Assert.Equal(1, GameManager.Instance.gameMode);
         Restart();
         Assert.Equal(100, Static.s_goldCount);
         Assert.True(Static.s_themeOpenData[0].GetIsOpen());

@@ -204,6 +204,18 @@ public class TitleTests : GameTest
         Assert.Equal(new[] { Define._leaderBoardId }, PlayGamesPlatform.Instance.shownLeaderboards);
     }
 
+    [Fact]
+    public void TheEndlessButtonShowsOnceStage15UnlocksIt()
+    {
+        Runner.Boot();
+        Assert.False(Shown("BtnInfinite"));
+
+        Static.IsShowInfinitePop(15);
+        GameManager.Instance.MoveTitle();
+        EngineHost.Frame();
+        Assert.True(Shown("BtnInfinite"));
+    }
+
     [Theory]
     [InlineData("BtnPlay", "Game", 0, 3)]
     [InlineData("BtnInfinite", "Game", 2, 0)]
@@ -212,6 +224,7 @@ public class TitleTests : GameTest
     {
         Static.s_highLevel = 3;
         Static.SaveUserData();
+        Static.IsShowInfinitePop(15);
         Runner.Boot();
         Runner.Tap(button);
         Assert.Equal(scene, EngineHost.activeScene);
@@ -225,7 +238,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void PlayWithNoLivesOpensTheEmptyBallPopup()
+    public void PlayWithNoLivesOpensTheEmptyBallPopupUntilLivesComeBack()
     {
         Static.s_lifeCount = 0;
         Static.SaveUserData();
@@ -233,5 +246,12 @@ public class TitleTests : GameTest
         Runner.Tap("BtnPlay");
         Assert.Equal("Main", EngineHost.activeScene);
         Assert.NotNull(GameObject.Find("PopEmptyBall"));
+
+        // The first life came due 40 minutes ago, one each 20 minutes: three by now.
+        PlayerPrefs.SetString("LifeTime", (Static.NowTime() - 2400).ToString());
+        EngineHost.Frame();
+        Runner.Tap("BtnPlay");
+        Assert.Equal("Game", EngineHost.activeScene);
+        Assert.Equal(3, Static.s_lifeCount);
     }
 }

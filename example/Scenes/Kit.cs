@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GardatorGames;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -68,6 +69,29 @@ public static class Kit
             t.onValueChanged.AddListener(onChange);
         }
         return t;
+    }
+
+    // A ToggleGroup: a toggle turned on turns the others under its parent off first.
+    public static void Group(Toggle toggle)
+    {
+        toggle.onValueChanged.AddListener(isOn =>
+        {
+            foreach (Toggle other in toggle.transform.parent.GetComponentsInChildren<Toggle>())
+            {
+                if (isOn && other != toggle)
+                {
+                    other.isOn = false;
+                }
+            }
+        });
+    }
+
+    // The lives and the time to the next one; lives come back wherever one is shown.
+    public static void Lives(Transform parent)
+    {
+        LifeTimer lives = Add<LifeTimer>("Lives", parent);
+        lives.m_textLives = Text("LivesText", lives.transform);
+        lives.m_textTimer = Text("LivesTimer", lives.transform);
     }
 
     // A one-shot particle effect that removes itself.

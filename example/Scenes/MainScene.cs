@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The title scene "Main": the persistent GameManager (made on the first visit), the services,
-/// the camera and light, and TitleUI with its texts, buttons and leaderboard popups.
+/// the camera and light, TitleUI with its texts, buttons and leaderboard popups, the lives, the
+/// language toggles and the skill button.
 /// TitleFeatures hangs the title's other screens on the canvas and on TitleUI's objects.
 /// </summary>
 public static class MainScene
@@ -74,7 +75,10 @@ public static class MainScene
         title.m_pvpGrade = Kit.UI("PvpGrade", title.m_pvpGRBg.transform);
 
         Kit.Button("BtnPlay", canvas, title.PlayNormal);
+        Kit.Lives(canvas);
+        // Hidden until TitleUI shows it, once the endless mode is unlocked.
         Button infinite = Kit.Button("BtnInfinite", canvas);
+        infinite.gameObject.SetActive(false);
         infinite.onClick.AddListener(() => title.PlayInfinite(infinite));
         title.m_btnInfinite = infinite.gameObject;
         title.m_infFinger = Kit.UI("FingerInfinite", infinite.transform, false);
@@ -85,6 +89,14 @@ public static class MainScene
         Kit.Button("BtnPvpRank", canvas, title.OnShowPvpLeaderboard);
         Kit.Button("BtnLeaderboard", canvas, title.OnLeaderBoard);
         Kit.Toggle("ToggleShadow", canvas, title.ShadowOff, true);
+        Transform languages = Kit.UI("Languages", canvas).transform;
+        Language("ToggleEnglish", languages, "English", 0);
+        Language("ToggleKorean", languages, "Korean", 1);
+
+        SkillButtonUI skill = Kit.Button("SkillWeakWind", canvas).gameObject.AddComponent<SkillButtonUI>();
+        skill.skillIndex = (int)Skill.WeakWind;
+        skill.highlightObject = Kit.UI("SkillWeakWindOn", skill.transform, false);
+        skill.GetComponent<Button>().onClick.AddListener(skill.Select);
 
         // The feature screens give these buttons their listeners.
         title.m_btnShop = Kit.Button("BtnShop", canvas);
@@ -104,6 +116,17 @@ public static class MainScene
         title.m_popupPvpRank = RankPopup("PopPvpRank", "Pvp", canvas, true);
 
         TitleFeatures.Build(canvas, title);
+    }
+
+    // One of the language toggles, one on at a time.
+    static void Language(string name, Transform parent, string language, int index)
+    {
+        Toggle toggle = Kit.Toggle(name, parent);
+        LanguageToggle languageToggle = toggle.gameObject.AddComponent<LanguageToggle>();
+        languageToggle.m_language = language;
+        languageToggle.m_languageIndex = index;
+        Kit.Group(toggle);
+        toggle.onValueChanged.AddListener(languageToggle.SetLanguage);
     }
 
     // A gotcha button: the price shows with no cubes, else the owned count.

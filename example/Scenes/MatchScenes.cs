@@ -56,6 +56,7 @@ public static class MatchScenes
         Kit.Button("BtnInbox", manager.m_inviteButtons.transform, manager.OnShowInbox);
 
         manager.m_btnBluetooth = Kit.Button("BtnBluetooth", canvas, () => GameManager.Instance.MoveScene("NearbyScene")).gameObject;
+        Kit.Button("BtnInviteFriends", canvas, manager.GoToNearBy);
         manager.m_multiSwitch = Animated(Kit.UI("MultiSwitch", canvas, false));
 
         manager.m_emoticonParent = Kit.UI("Emoticons", canvas).transform;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GardatorGames;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -268,9 +267,7 @@ public static class StageScene
         ui.stageSceneSwitcher = Kit.Add<StageSwitch>("StageTop", hud);
         ui.stageToMain = Kit.Add<StageSwitch>("StageBottom", hud);
 
-        LifeTimer lives = Kit.Add<LifeTimer>("Lives", hud);
-        lives.m_textLives = Kit.Text("LivesText", lives.transform);
-        lives.m_textTimer = Kit.Text("LivesTimer", lives.transform);
+        Kit.Lives(hud);
     }
 
     // A dialog's "double the gold" popup; the dialog hooks its ad button.

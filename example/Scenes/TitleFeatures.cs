@@ -87,7 +87,6 @@ public static class TitleFeatures
         popup.m_textLevel = Kit.Text("StagePopupLevel", popup.transform);
         popup.m_textNeedCoins = Kit.Text("StagePopupCoins", popup.transform);
         Kit.Button("StagePopupBuyButton", popup.transform, popup.OnOpenTheme);
-        Kit.Button("StagePopupPlayButton", popup.transform, popup.OnPlay);
         Kit.Button("StagePopupCloseButton", popup.transform, popup.Hide);
         select.stagePopupUI = popup;
 
@@ -193,17 +192,7 @@ public static class TitleFeatures
         }
         data.m_btnEnchant = Kit.Button(name + "Enchant", toggle.transform);
         data.m_btnEnchant.gameObject.SetActive(index == 0);
-        // The list's ToggleGroup: an item turned on turns the others off first.
-        toggle.onValueChanged.AddListener(isOn =>
-        {
-            foreach (Toggle other in list.GetComponentsInChildren<Toggle>())
-            {
-                if (isOn && other != toggle)
-                {
-                    other.isOn = false;
-                }
-            }
-        });
+        Kit.Group(toggle);
         toggle.onValueChanged.AddListener(isOn => item.OnSetItem());
     }
 

@@ -38,6 +38,7 @@ namespace GoogleMobileAds.Api
 			if (!m_destroyed && Play(null))
 			{
 				shownCount++;
+				Debug.Log("Interstitial shown: " + adUnitId);
 			}
 		}
 

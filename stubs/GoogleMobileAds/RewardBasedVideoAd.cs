@@ -21,6 +21,8 @@ namespace GoogleMobileAds.Api
 
 		public event EventHandler<Reward> OnAdRewarded;
 
+		string m_adUnitId;
+
 		static RewardBasedVideoAd()
 		{
 			EngineHost.onReset += () =>
@@ -48,6 +50,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
+			m_adUnitId = adUnitId;
 			Load();
 		}
 
@@ -62,6 +65,7 @@ namespace GoogleMobileAds.Api
 			}))
 			{
 				shownCount++;
+				Debug.Log("Rewarded video shown: " + m_adUnitId);
 			}
 		}
 	}

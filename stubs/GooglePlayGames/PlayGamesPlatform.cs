@@ -163,12 +163,13 @@ namespace GooglePlayGames
 			callback(found.ToArray());
 		}
 
-		/// <summary>Records the board shown; Play Games shows nothing to a player not signed in.</summary>
+		/// <summary>Records and logs the board shown; Play Games shows nothing to a player not signed in.</summary>
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
 			if (m_localUser.authenticated)
 			{
 				shownLeaderboards.Add(leaderboardId);
+				Debug.Log("Leaderboard shown: " + leaderboardId);
 			}
 		}
 	}

@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
         int stage = Mathf.Clamp(Static.s_highLevel, 0, stageCount - 1);
         // Every 20th stage needs the previous hard rank bought; until then the last open stage,
         // the one before it, is played.
-        if (stage > 0 && stage % 20 == 0 && !Static.s_themeOpenData[(stage / 20) - 1].GetIsOpen())
+        if (!StageManager.IsOpen(stage, false))
         {
             stage--;
         }

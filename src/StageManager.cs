@@ -579,7 +579,7 @@ public class StageManager : MonoBehaviour
     /// 20th after the first once the hard rank before it is bought; a hard rank opens at high level
     /// (rank + 1) * 20 and once bought.
     /// </summary>
-    static bool IsOpen(int index, bool isHard)
+    public static bool IsOpen(int index, bool isHard)
     {
         if (isHard)
         {

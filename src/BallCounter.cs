@@ -45,9 +45,9 @@ public class BallCounter : MonoBehaviour
                 {
                     if (count > ballCount)
                     {
-                        // When decreasing, only the first icon past the new count is hidden and
-                        // the loop breaks, so a drop of more than one leaves extra icons visible.
-                        if (i > ballCount - 1)
+                        // When decreasing, every icon from the new count up to the old one is
+                        // hidden, so a drop of more than one leaves no extra icon visible.
+                        if (i > ballCount - 1 && i < count)
                         {
                             if (!isAnimation || !isAni)
                             {
@@ -58,7 +58,6 @@ public class BallCounter : MonoBehaviour
                                 balls[i].gameObject.SetActive(true);
                                 balls[i].Hide();
                             }
-                            break;
                         }
                     }
                     else

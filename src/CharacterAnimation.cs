@@ -108,11 +108,13 @@ public class CharacterAnimation : MonoBehaviour
 
         isPlayAnimation = false;
 
-        // m_endAction is never cleared, so after one Warning, Run and Stop also invoke that
-        // action. Idle is not resumed here.
+        // m_endAction is cleared as it runs, so a later Run or Stop does not invoke Warning's
+        // action again. Idle is not resumed here.
         if (m_endAction != null)
         {
-            m_endAction.Invoke();
+            Action endAction = m_endAction;
+            m_endAction = null;
+            endAction.Invoke();
         }
     }
 }

@@ -41,8 +41,12 @@ public class CharacterDummy : MonoBehaviour
         SetHeadMesh(Static.s_headIndex);
         SetStickMesh(Static.s_stickIndex);
 
-        SetBodyPos(Static.s_curCharacterPosY);
-        SetHeadPos(Static.s_curCharacterPosY, false);
+        // -100 means the body has no offset, as CharacterItem treats it: the dummy stays put.
+        if (Static.s_curCharacterPosY != -100)
+        {
+            SetBodyPos(Static.s_curCharacterPosY);
+            SetHeadPos(Static.s_curCharacterPosY, false);
+        }
     }
 
     public void SetBodyMesh(int index)
@@ -114,13 +118,14 @@ public class CharacterDummy : MonoBehaviour
     {
         if (m_head)
         {
+            // Any running head tween is completed and killed first, so punches never overlap and
+            // an old punch's end does not undo the new height.
+            m_head.transform.parent.DOKill(true);
+
             Vector3 pos = m_head.transform.parent.localPosition;
             // Head y is 0.57 plus the body offset; for example, an offset of 0.1 places the head
             // at 0.67.
             m_head.transform.parent.localPosition = new Vector3(pos.x, m_originHeadPosY + posY, pos.z);
-
-            // Any running head tween is completed and killed first, so punches never overlap.
-            m_head.transform.parent.DOKill(true);
             if (isPunch)
             {
                 // A 0.2 unit upward punch lasting 0.2 s, after a 0.1 s delay.

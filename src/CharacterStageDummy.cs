@@ -38,8 +38,12 @@ public class CharacterStageDummy : MonoBehaviour
         SetHeadMesh(Static.s_headIndex);
         SetStickMesh(Static.s_stickIndex);
 
-        SetBodyPos(Static.s_curCharacterPosY);
-        SetHeadPos(Static.s_curCharacterPosY, false);
+        // -100 means the body has no offset, as CharacterItem treats it: the dummy stays put.
+        if (Static.s_curCharacterPosY != -100)
+        {
+            SetBodyPos(Static.s_curCharacterPosY);
+            SetHeadPos(Static.s_curCharacterPosY, false);
+        }
     }
 
     public void SetBodyMesh(int index)

@@ -9,7 +9,7 @@ public class DialogUI : MonoBehaviour
     [HideInInspector]
     public bool isShow;
 
-    private void OnEnable()
+    protected virtual void OnEnable()
     {
         isShow = true;
     }

@@ -127,8 +127,9 @@ public class FailedUI : DialogUI
         }
     }
 
-    public void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         if (m_normalDescript)
         {
             // Random.Range with ints excludes the upper bound, so rand is 1 to 4 and the term

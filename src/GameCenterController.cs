@@ -292,6 +292,13 @@ public class GameCenterController : MonoBehaviour {
 
                 }
 
+                // The own medal of an earlier opening is removed before a new one is added.
+                Transform myMedalPivot = popRanking.m_myRank.m_medalPivot.transform;
+                for (int i = myMedalPivot.childCount - 1; i >= 0; i--)
+                {
+                    Destroy(myMedalPivot.GetChild(i).gameObject);
+                }
+
                 string rank = "-";
                 string score = "-";
                 if (my_rank > 0)
@@ -401,8 +408,8 @@ public class GameCenterController : MonoBehaviour {
                     GradeImages.Instance.SetImage(popRanking.m_myRank.m_grade, myData[0], myData[3]);
                     score = myData[1].ToString("N0");
                     // Win rate comes from wins / (wins + losses), truncated; e.g. 7 wins and 3
-                    // losses give 70%.
-                    rate = string.Format("{0}%", (int)((float)myData[1] / (float)(myData[1] + myData[2]) * 100.0f));
+                    // losses give 70%, and no games give 0%.
+                    rate = string.Format("{0}%", myData[1] + myData[2] > 0 ? (int)((float)myData[1] / (float)(myData[1] + myData[2]) * 100.0f) : 0);
                 }
 
                 popRanking.m_myRank.m_rank.text = rank;
@@ -432,7 +439,9 @@ public class GameCenterController : MonoBehaviour {
             }
         }
 
-        // Cleared before the request so WaitPics only sees the profiles and images from this load.
+        // Cleared before the request so WaitPics only sees the profiles and images from this load;
+        // a WaitPics of an earlier load is stopped first.
+        StopCoroutine("WaitPics");
         m_pics.Clear();
         m_userProfiles.Clear();
 
@@ -452,16 +461,16 @@ public class GameCenterController : MonoBehaviour {
                         values.Add(obj.Scores[i].value);
                     }
 
-                    // Profiles may come back in a different order, so each one is matched to its
-                    // score by user ID.
+                    // Profiles may come back in a different order, so each score, in the board's
+                    // order, is matched to its profile by user ID.
                     Social.LoadUsers(userIDS.ToArray(), (userProfiles) =>
                         {
                             if (userProfiles.Length > 0)
                             {
-                                for (int i = 0; i < userProfiles.Length; i++)
+                                for (int j = 0; j < userIDS.Count; j++)
                                 {
 
-                                    for (int j = 0; j < userIDS.Count; j++)
+                                    for (int i = 0; i < userProfiles.Length; i++)
                                     {
                                         if (userProfiles[i].id.CompareTo(userIDS[j]) == 0)
                                         {
@@ -486,14 +495,14 @@ public class GameCenterController : MonoBehaviour {
 
                                                 RankList rankList = newRank.GetComponent<RankList>();
 
-                                                // Highlight colour comes from the profile index i,
-                                                // not from the leaderboard rank.
+                                                // Highlight colour comes from the score index j,
+                                                // the top three of the board.
                                                 string hexColor = "#BCBCBCFF";
-                                                if (i == 0)
+                                                if (j == 0)
                                                     hexColor = "#FFAE00FF";
-                                                else if (i == 1)
+                                                else if (j == 1)
                                                     hexColor = "#B2E2FFFF";
-                                                else if (i == 2)
+                                                else if (j == 2)
                                                     hexColor = "#AE8F67FF";
 
                                                 rankList.m_rank.text = string.Format("<color={0}>{1}</color>", hexColor, rank);
@@ -506,7 +515,7 @@ public class GameCenterController : MonoBehaviour {
                                                 m_userProfiles.Add(userProfiles[i]);
                                                 m_pics.Add(rankList.m_pic);
                                             }
-                                            // Stops after the first ID match, so each profile
+                                            // Stops after the first ID match, so each score
                                             // makes at most one row.
                                             break;
                                         }

@@ -189,12 +189,19 @@ public class GiftSpin : MonoBehaviour {
 		m_popupResult.SetActive (false);
 		m_blackBg.gameObject.SetActive (true);
 		m_blackBg.DOFade (1, 0.5f);
-		// Only a gold prize changes a balance here.
+		// The prize shown is granted and saved: gold, balls (lives, as on the daily wheel) or cubes.
 		if (m_spinList [m_spinList.Count - 4].type == ListType.Gold) {
 			int originGold = Static.s_goldCount;
 			Static.s_goldCount += m_spinList [m_spinList.Count - 4].value;
 			// Counts the gold label up from the old total to the new one over one second.
 			DGSingleton<DGAnimation>.Instance.AnimateNumberUGUI (TitleUI.Instance.m_textGold, originGold, Static.s_goldCount, 1f, "N0");
+			Static.SaveUserData ();
+		} else if (m_spinList [m_spinList.Count - 4].type == ListType.Ball) {
+			Static.s_lifeCount += m_spinList [m_spinList.Count - 4].value;
+			Static.SaveUserData ();
+		} else if (m_spinList [m_spinList.Count - 4].type == ListType.Cube) {
+			Static.s_cubeCount += m_spinList [m_spinList.Count - 4].value;
+			TitleUI.Instance.SetGotchaBtn ();
 			Static.SaveUserData ();
 		}
 	}

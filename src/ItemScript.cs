@@ -8,9 +8,17 @@ public class ItemScript : MonoBehaviour {
 
 		// Hides the item when its world y leaves -400..400.
 		if (origin.y < -400 || origin.y > 400) {
-			gameObject.SetActive (false);
+			SetChildrenActive (false);
 		} else {
-			gameObject.SetActive (true);
+			SetChildrenActive (true);
+		}
+	}
+
+	// The children are switched, not the item itself, so Update keeps running and can show them
+	// again when the item comes back inside the range.
+	void SetChildrenActive (bool isActive) {
+		for (int i = 0; i < transform.childCount; i++) {
+			transform.GetChild (i).gameObject.SetActive (isActive);
 		}
 	}
 }

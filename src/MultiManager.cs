@@ -814,6 +814,14 @@ public class MultiManager : MonoBehaviour
 
             m_isMyConnected = true;
             m_isGetOpponentData = false;
+            // A new pairing starts afresh, also in nearby mode where no scene reload clears it: no
+            // CONNECTED counted, no ready flag, no pending spend and the base reward.
+            m_connectedCount = 0;
+            m_isMyReady = false;
+            m_isOpReady = false;
+            m_usedCoin = 0;
+            m_rewardCoin = 200;
+            m_textRewardCoin.text = string.Format("+{0:N0}", m_rewardCoin);
             // The coroutine is started by name so it can be stopped by name in GoToNearBy.
             // CONNECTED is resent every second until the opponent's profile is applied.
             StartCoroutine("StartSendConnected", m_maxMapIndex);
@@ -1218,8 +1226,6 @@ public class MultiManager : MonoBehaviour
             }
         }
 
-        SetWind(m_setWind);
-
         if (m_loadStage != null)
         {
             // The previous round's stage is destroyed right away so that its shooter positions and
@@ -1250,6 +1256,7 @@ public class MultiManager : MonoBehaviour
                 m_rightCharacter.transform.parent.position = m_loadStage.GetComponent<MultiSceneManager>().m_shooterR.position;
             }
         }
+        SetWind(m_setWind);
 
         // The side with the larger number gets its turn flag set. Because both sides compare the
         // same pair of numbers, exactly one of them starts.
@@ -1898,12 +1905,10 @@ public class MultiManager : MonoBehaviour
         if (m_leftCharacter.isMyCharacter)
         {
             m_leftCharacter.SetItem1(isOn);
-            m_leftCharacter.SetPowerPar(isOn);
         }
         else
         {
             m_rightCharacter.SetItem1(isOn);
-            m_rightCharacter.SetPowerPar(isOn);
         }
     }
 
@@ -1938,13 +1943,16 @@ public class MultiManager : MonoBehaviour
             }
         }
 
+        // Boost 2 shows the power bar, as it does for the opponent in READY.
         if (m_leftCharacter.isMyCharacter)
         {
             m_leftCharacter.SetItem2(isOn);
+            m_leftCharacter.SetPowerPar(isOn);
         }
         else
         {
             m_rightCharacter.SetItem2(isOn);
+            m_rightCharacter.SetPowerPar(isOn);
         }
 
     }

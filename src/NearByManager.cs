@@ -879,8 +879,6 @@ public class NearByManager : MonoBehaviour
             }
         }
 
-        SetWind(m_setWind);
-
         // On a rematch the old stage is removed before the new one is created, so only one stage
         // holds the shooter anchors and the wind.
         if (m_loadStage != null)
@@ -912,6 +910,7 @@ public class NearByManager : MonoBehaviour
                 m_rightCharacter.transform.parent.position = m_loadStage.GetComponent<MultiSceneManager>().m_shooterR.position;
             }
         }
+        SetWind(m_setWind);
 
         // The peer with the larger number shoots first and the other waits. For example, 700
         // against 500 means the 700 side starts, and both peers reach the same answer because each

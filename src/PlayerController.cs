@@ -649,8 +649,12 @@ public class PlayerController : MonoBehaviour
         {
             m_head.mesh = heads[index];
         }
-        Vector3 pos = m_head.transform.parent.localPosition;
-        m_head.transform.parent.localPosition = new Vector3(pos.x, m_originHeadPosY + posY, pos.z);
+        // -100 is a body with no offset (CharacterItem): the character stays where it stands.
+        if (posY != -100)
+        {
+            Vector3 pos = m_head.transform.parent.localPosition;
+            m_head.transform.parent.localPosition = new Vector3(pos.x, m_originHeadPosY + posY, pos.z);
+        }
     }
 
     /// <summary>
@@ -673,8 +677,11 @@ public class PlayerController : MonoBehaviour
                 m_bodyParts[i].mesh = parts[i];
             }
         }
-        Vector3 pos = m_body.transform.parent.localPosition;
-        m_body.transform.parent.localPosition = new Vector3(pos.x, posY, pos.z);
+        if (posY != -100)
+        {
+            Vector3 pos = m_body.transform.parent.localPosition;
+            m_body.transform.parent.localPosition = new Vector3(pos.x, posY, pos.z);
+        }
     }
 
     /// <summary>

@@ -348,13 +348,15 @@ public class StageSelectUI : MonoBehaviour
         {
             if (GameManager.Instance != null)
             {
-                GameManager.Instance.selectedStage = index;
+                // Normal and hard modes keep their index in separate fields, as in StageSpotUI.
                 if (!isHardMode)
                 {
+                    GameManager.Instance.selectedStage = index;
                     GameManager.Instance.gameMode = 0;
                 }
                 else
                 {
+                    GameManager.Instance.selectedHellStage = index;
                     GameManager.Instance.gameMode = 1;
                 }
                 GameManager.Instance.MoveGame();

@@ -76,11 +76,9 @@ public class StickyArea : MonoBehaviour
 
     public bool Sticky(Rigidbody rigidBody, Vector3 point)
     {
-        // The target is stored even when the hit is rejected, so a rejected hit still replaces the
-        // held body.
-        target = rigidBody;
+        // The target is stored only when the hit sticks, so a later hit never replaces the held body.
         bool isStickable = false;
-        if (target != null)
+        if (rigidBody != null)
         {
             if (stickyDirection == Direction.Both)
             {
@@ -114,6 +112,7 @@ public class StickyArea : MonoBehaviour
             {
                 Instantiate (particlePrefab, point, transform.rotation);
             }
+            target = rigidBody;
             target.isKinematic = true;
             isSticky = true;
             isOnce = true;

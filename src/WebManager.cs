@@ -22,8 +22,13 @@ public class WebManager : MonoBehaviour
 	public static WebManager _instance = null;
 	public static WebManager Instance {
 		get {
+			// A MonoBehaviour made with new is no live object, so the scene's one is found, or one
+			// is added to a new GameObject.
 			if (_instance == null) {
-				_instance = new WebManager ();
+				_instance = FindObjectOfType<WebManager> ();
+			}
+			if (_instance == null) {
+				_instance = new GameObject ("WebManager").AddComponent<WebManager> ();
 			}
 
 			return _instance;

@@ -27,8 +27,13 @@ public class WindCounter : MonoBehaviour
 
         if (count != 0)
         {
-            // Only the icons for the current direction are updated. The other side keeps its
-            // previous state.
+            // The other direction's icons are hidden, so only the current side shows.
+            GameObject[] otherSide = isLeft ? windRightObject : windLeftObject;
+            for (int i = 0; otherSide != null && i < otherSide.Length; i++)
+            {
+                otherSide[i].gameObject.SetActive(false);
+            }
+
             if (isLeft)
             {
                 if (windLeftObject != null)
@@ -38,10 +43,10 @@ public class WindCounter : MonoBehaviour
                         if (i < count)
                         {
                             windLeftObject[i].gameObject.SetActive(true);
-                            // Icons are centred on the object. With count 3 and spacing 0.5 they
-                            // sit at -0.5, 0 and 0.5. A count larger than the array just shows
-                            // every icon.
-                            windLeftObject[i].transform.localPosition = new Vector3(betweenSpace * i - ((count - 1) * betweenSpace / 2f), 0, 0);
+                            // The icons shown are centred on the object. With count 3 and spacing
+                            // 0.5 they sit at -0.5, 0 and 0.5. A count larger than the array shows
+                            // every icon, centred as they are.
+                            windLeftObject[i].transform.localPosition = new Vector3(betweenSpace * i - ((Mathf.Min(count, windLeftObject.Length) - 1) * betweenSpace / 2f), 0, 0);
                         }
                         else
                         {
@@ -59,7 +64,7 @@ public class WindCounter : MonoBehaviour
                         if (i < count)
                         {
                             windRightObject[i].gameObject.SetActive(true);
-                            windRightObject[i].transform.localPosition = new Vector3(betweenSpace * i - ((count - 1) * betweenSpace / 2f), 0, 0);
+                            windRightObject[i].transform.localPosition = new Vector3(betweenSpace * i - ((Mathf.Min(count, windRightObject.Length) - 1) * betweenSpace / 2f), 0, 0);
                         }
                         else
                         {

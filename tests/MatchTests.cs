@@ -160,6 +160,38 @@ public class MatchTests : MatchTest
     }
 
     [Fact]
+    public void AfterAnInvitedOpponentLeavesTheNextPairsAndReadiesAfresh()
+    {
+        Enter("MultiScene", 300);
+        Runner.Tap("BtnInviteFriends");
+        Runner.Wait(2f);
+        for (int i = 0; i < 2; i++)
+        {
+            Runner.Tap("BtnInvite");
+            Runner.Wait(0.1f);
+            // The opponent's CONNECTED comes three times before its profile.
+            Send("CONNECTED", "5");
+            Send("CONNECTED", "5");
+            Handshake(true);
+            Assert.Equal("Rival", Text("OpId"));
+            Runner.Tap("Item1");
+            Runner.Tap("BtnReady");
+            if (i == 0)
+            {
+                Match.Leave();
+                Runner.Wait(0.2f);
+            }
+        }
+
+        Assert.Equal(2, Sent().Count(j => j["MessageType"].str == "READY"));
+        Assert.Equal(("+300", "150"), (Text("TextRewardCoin"), Text("MyGold")));
+        Send("READY", "YES", "{\"selectItem1\":false,\"selectItem2\":false,\"selectItem3\":false}");
+        Runner.Wait(2.5f);
+        Restart();
+        Assert.Equal(150, Static.s_goldCount);
+    }
+
+    [Fact]
     public void AnErrorInACommandIsPrintedAndTheNextRuns()
     {
         string commands = Path.Combine(m_folder, "commands.txt");
@@ -182,6 +214,7 @@ public class MatchTests : MatchTest
     [Fact]
     public void TheHandshakeSettlesOnTheHigherNumbersMapAndWindAndShowsTheOpponent()
     {
+        Static.s_curCharacterPosY = -100;
         Enter("MultiScene", 0);
 
         Handshake(true, 4, -2);
@@ -192,6 +225,9 @@ public class MatchTests : MatchTest
         Assert.True(Manager.m_leftCharacter.isMyCharacter && !Manager.m_rightCharacter.isMyCharacter);
         Assert.True(Shown("MyTurn") && !Shown("OpTurn"));
         Assert.Equal(("Rival", "4", "2", "30"), (Text("OpId"), Text("OpWin"), Text("OpLose"), Text("TextTimer")));
+        // The new stage shows the wind, and a body with no offset (-100) keeps its place.
+        Assert.True(Shown("WindParticle") && !Shown("NoWindParticle"));
+        Assert.Equal(0f, Manager.m_leftCharacter.m_body.transform.parent.localPosition.y);
         Runner.Wait(10f);
         Assert.Equal("20", Text("TextTimer"));
     }

@@ -33,6 +33,8 @@ public class NearbyTests : MatchTest
         Handshake(true);
         Assert.Equal(("Rival", "30"), (Text("OpId"), Text("TextTimer")));
         Assert.True(Shown("MyTurn"));
+        // The wind goes to the stage just made.
+        Assert.True(Shown("WindParticle") && !Shown("NoWindParticle"));
     }
 
     [Fact]

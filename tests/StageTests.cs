@@ -108,7 +108,7 @@ public class StageTests : GameTest
         Runner.Tap("BtnPlay");
         Runner.Wait(2.5f);
         MissAll();
-        Assert.True(Shown("FailedUI"));
+        Assert.True(Shown("FailedUI") && UI.failedUI.isShow);
         Assert.Equal("STAGE 1", UI.failedUI.m_textLevel.text);
         Assert.True(Shown("FailDesc") && Shown("FailRestart"));
         Assert.False(Shown("FailAds"));

@@ -171,6 +171,20 @@ public class TitleFeatureTests : GameTest
     }
 
     [Fact]
+    public void ABodyWithNoOffsetLeavesBothFishWhereTheyStand()
+    {
+        // What choosing the first body saves: -100, no offset.
+        Static.s_curCharacterPosY = -100;
+        Boot();
+        Assert.Equal((0f, 0f), (CharacterDummy.Instance.m_body.transform.parent.localPosition.y, CharacterDummy.Instance.m_head.transform.parent.localPosition.y));
+        Assert.Equal(0f, CharacterStageDummy.Instance.m_body.transform.parent.localPosition.y);
+
+        Runner.Tap("BtnPlay");
+        Runner.Wait(2.5f);
+        Assert.Equal(0f, CharacterStageDummy.Instance.m_body.transform.parent.localPosition.y);
+    }
+
+    [Fact]
     public void EnchantingRaisesTheLevelForItsPrice()
     {
         Static.s_goldCount = 1000;
@@ -254,16 +268,19 @@ public class TitleFeatureTests : GameTest
         Assert.True(Shown("SpinCloseButton"));
     }
 
-    [Fact]
-    public void TheGiftWheelWhenDueSpinsAfterAnAdAndRestartsTheCooldown()
+    // The wheel is shuffled as the spin starts: each draw puts that kind of prize in front.
+    [Theory]
+    [InlineData(1, "Gold")]
+    [InlineData(4, "Ball")]
+    [InlineData(5, "Cube")]
+    public void TheGiftWheelWhenDueSpinsAfterAnAdGrantsThePrizeShownAndRestartsTheCooldown(int seed, string kind)
     {
         Static.s_isInitializedGiftTimer = true;
         Static.s_giftTime = Static.NowTime() - 1;
         Boot();
         Assert.Equal("Available", Text("GiftTimerText"));
         Runner.Tap("GiftButton");
-        // The wheel is shuffled as the spin starts: this draw puts a gold prize in front.
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(seed);
         Runner.Tap("GiftAdButton");
 
         // Two hours from now (the game adds them as a float, to within a couple of minutes).
@@ -272,14 +289,17 @@ public class TitleFeatureTests : GameTest
         Assert.False(Shown("GiftResultPopup"));
         Runner.Wait(0.6f);
         Transform prize = Runner.Find("GiftResultItem").transform.GetChild(0);
-        Assert.Equal("GoldIcon", prize.GetChild(0).name);
-        int gold = int.Parse(prize.GetChild(1).GetComponent<Text>().text, NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+        Assert.Equal(kind + "Icon", prize.GetChild(0).name);
+        int amount = int.Parse(prize.GetChild(1).GetComponent<Text>().text, NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
         Runner.Tap("GiftGetButton");
         Runner.Wait(1.1f);
 
+        int gold = kind == "Gold" ? amount : 0;
         Assert.Equal(gold.ToString("N0", CultureInfo.InvariantCulture), Text("TextGold"));
         Restart();
         Assert.Equal(gold, Static.s_goldCount);
+        Assert.Equal(5 + (kind == "Ball" ? amount : 0), Static.s_lifeCount);
+        Assert.Equal(kind == "Cube" ? amount : 0, Static.s_cubeCount);
     }
 
     [Fact]

@@ -65,10 +65,10 @@ public class MultiListener : RealTimeMultiplayerListener {
 		JSONObject jOb = new JSONObject(str);
 
 		string messageType = jOb["MessageType"].str;
-		string Value = jOb["Value"].str;
+		string value = jOb["Value"].str;
 
 		if(messageType.CompareTo("CONNECTED") == 0) {
-			manager.CONNECTED(Value);
+			manager.CONNECTED(value);
 		}
 
 		// PLAY passes the whole "Value" object, not its string.
@@ -78,31 +78,31 @@ public class MultiListener : RealTimeMultiplayerListener {
 
 		// "win" and "lose" are the receiver's result.
 		if(messageType.CompareTo("GAMEOVER") == 0) {
-			if(Value.CompareTo("win") == 0) {
+			if(value.CompareTo("win") == 0) {
 				manager.ShowGameOver(true);
-			} else if(Value.CompareTo("lose") == 0) {
+			} else if(value.CompareTo("lose") == 0) {
 				manager.ShowGameOver(false);
 			}
 		}
 
 		if(messageType.CompareTo("REMATCH") == 0) {
-			manager.REMATCH(Value);
+			manager.REMATCH(value);
 		}
 
 		if(messageType.CompareTo("OPDAMAGED") == 0) {
-			manager.OPDAMAGED(Value);
+			manager.OPDAMAGED(value);
 		}
 
 		if(messageType.CompareTo("READY") == 0) {
-			manager.READY(jOb["OtherValue"], Value);
+			manager.READY(jOb["OtherValue"], value);
 		}
 
 		if(messageType.CompareTo("EMOTICON") == 0) {
-			manager.EMOTICON(Value);
+			manager.EMOTICON(value);
 		}
 
 		if(messageType.CompareTo("OPPROFILE") == 0) {
-			manager.OPPROFILE(jOb["OtherValue"], Value);
+			manager.OPPROFILE(jOb["OtherValue"], value);
 		}
 	}
 }

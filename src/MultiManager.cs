@@ -883,7 +883,7 @@ public class MultiManager : MonoBehaviour
         // for the next turn, and h is the shooter's health fill.
         Vector3 pos = new Vector3(float.Parse(playData["x"].str), float.Parse(playData["y"].str), float.Parse(playData["z"].str));
 
-        PlayOppnent(pos);
+        PlayOpponent(pos);
 
         if (playData["w"] != null && !playData["w"].IsNull)
         {
@@ -937,7 +937,7 @@ public class MultiManager : MonoBehaviour
         if (value == "YES")
         {
             // The opponent's boost count is rebuilt from this message. It drives the reward shown
-            // if they win (340). Fields that are missing or null count as not picked.
+            // if they win (ShowGameOver). Fields that are missing or null count as not picked.
             m_opSelectItemCount = 0;
             m_isOpReady = true;
 
@@ -1147,7 +1147,7 @@ public class MultiManager : MonoBehaviour
 
             if ((other["animReverse"] != null) && (!other["animReverse"].IsNull))
             {
-                bool animReverse = (bool)other["animReverse"].b;
+                bool animReverse = other["animReverse"].b;
 
                 if (m_myNum < opMyNum)
                 {
@@ -1208,7 +1208,7 @@ public class MultiManager : MonoBehaviour
 
             if ((other["animReverse"] != null) && (!other["animReverse"].IsNull))
             {
-                m_animReverse = (bool)other["animReverse"].b;
+                m_animReverse = other["animReverse"].b;
             }
             else
             {
@@ -1315,20 +1315,20 @@ public class MultiManager : MonoBehaviour
             // plusLine is the sum of the equipped head, body and stick levels. An item missing
             // from the owned lists adds 0. Example: levels 2 + 1 + 3 give 6.
             int plusLine = 0;
-            int index1 = Static.s_itemHead.FindIndex(x => x.m_index == Static.s_headIndex);
-            if (index1 >= 0)
+            int headItemIndex = Static.s_itemHead.FindIndex(x => x.m_index == Static.s_headIndex);
+            if (headItemIndex >= 0)
             {
-                plusLine += Static.s_itemHead[index1].m_level;
+                plusLine += Static.s_itemHead[headItemIndex].m_level;
             }
-            int index2 = Static.s_itemBody.FindIndex(x => x.m_index == Static.s_bodyIndex);
-            if (index2 >= 0)
+            int bodyItemIndex = Static.s_itemBody.FindIndex(x => x.m_index == Static.s_bodyIndex);
+            if (bodyItemIndex >= 0)
             {
-                plusLine += Static.s_itemBody[index2].m_level;
+                plusLine += Static.s_itemBody[bodyItemIndex].m_level;
             }
-            int index3 = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
-            if (index3 >= 0)
+            int stickItemIndex = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
+            if (stickItemIndex >= 0)
             {
-                plusLine += Static.s_itemStick[index3].m_level;
+                plusLine += Static.s_itemStick[stickItemIndex].m_level;
             }
             m_leftCharacter.m_plusLine = plusLine;
 
@@ -1353,20 +1353,20 @@ public class MultiManager : MonoBehaviour
             m_rightCharacter.SetFlagImage(m_myData.m_flag);
 
             int plusLine = 0;
-            int index1 = Static.s_itemHead.FindIndex(x => x.m_index == Static.s_headIndex);
-            if (index1 >= 0)
+            int headItemIndex = Static.s_itemHead.FindIndex(x => x.m_index == Static.s_headIndex);
+            if (headItemIndex >= 0)
             {
-                plusLine += Static.s_itemHead[index1].m_level;
+                plusLine += Static.s_itemHead[headItemIndex].m_level;
             }
-            int index2 = Static.s_itemBody.FindIndex(x => x.m_index == Static.s_bodyIndex);
-            if (index2 >= 0)
+            int bodyItemIndex = Static.s_itemBody.FindIndex(x => x.m_index == Static.s_bodyIndex);
+            if (bodyItemIndex >= 0)
             {
-                plusLine += Static.s_itemBody[index2].m_level;
+                plusLine += Static.s_itemBody[bodyItemIndex].m_level;
             }
-            int index3 = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
-            if (index3 >= 0)
+            int stickItemIndex = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
+            if (stickItemIndex >= 0)
             {
-                plusLine += Static.s_itemStick[index3].m_level;
+                plusLine += Static.s_itemStick[stickItemIndex].m_level;
             }
             m_rightCharacter.m_plusLine = plusLine;
 
@@ -1821,7 +1821,7 @@ public class MultiManager : MonoBehaviour
     /// turned on. When the shot ends, control passes to this side, and the colliders are flipped so
     /// this side's upcoming shot does not hit its own character.
     /// </summary>
-    void PlayOppnent(Vector3 pos)
+    void PlayOpponent(Vector3 pos)
     {
         if (!m_leftCharacter.isMyCharacter)
         {
@@ -1889,7 +1889,7 @@ public class MultiManager : MonoBehaviour
         else
         {
             // A refund happens only if this boost was really bought. A toggle forced off for lack
-            // of gold (1712) also arrives here, and the flag check keeps it from adding 50 that
+            // of gold (above) also arrives here, and the flag check keeps it from adding 50 that
             // was never spent.
             if (m_selectItem1)
             {

@@ -95,7 +95,7 @@ public class MultiShotAnimation : MonoBehaviour {
 		}
 
 		if (GameStartClip != null) {
-			StartCoroutine (PlayAnimationAcync (GameStartClip, ()=>{
+			StartCoroutine (PlayAnimationAsync (GameStartClip, ()=>{
 				}));
 		}
 	}
@@ -147,7 +147,7 @@ public class MultiShotAnimation : MonoBehaviour {
 	{
 		if (animation != null && GameClearClip != null && GameClearClip.Length > 0)
 		{
-			StartCoroutine(PlayAnimationAcync(GameClearClip[UnityEngine.Random.Range(0,GameClearClip.Length)], callback));
+			StartCoroutine(PlayAnimationAsync(GameClearClip[UnityEngine.Random.Range(0,GameClearClip.Length)], callback));
 		} 
 		else 
 		{
@@ -190,7 +190,7 @@ public class MultiShotAnimation : MonoBehaviour {
 	{
 		if (animation != null && DieClip != null)
 		{
-			StartCoroutine(PlayAnimationAcync(DieClip, callback));
+			StartCoroutine(PlayAnimationAsync(DieClip, callback));
 		} 
 		else 
 		{
@@ -237,7 +237,7 @@ public class MultiShotAnimation : MonoBehaviour {
 	/// Waits until nothing is playing on the Animation, so another clip started meanwhile delays
 	/// the callback.
 	/// </summary>
-	IEnumerator PlayAnimationAcync(AnimationClip clip, Action callback)
+	IEnumerator PlayAnimationAsync(AnimationClip clip, Action callback)
 	{
 		if (animation != null
 		    && clip != null)

@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public class MultiStatic : MonoBehaviour {
 
-	public static bool s_isFirtTurn = false;
+	public static bool s_isFirstTurn = false;
 
 	public static int s_winCount = 0;
 	

@@ -22,26 +22,24 @@ public class NearByListener: IMessageListener {
 		JSONObject jOb = new JSONObject(str);
 		
 		string messageType = jOb ["MessageType"].str;
-		string Value = jOb ["Value"].str;
+		string value = jOb ["Value"].str;
 
 		if(messageType.CompareTo ("CONNECTED") == 0) {
-			NearByManager.Instance.CONNECTED(Value);
+			NearByManager.Instance.CONNECTED(value);
 		}
 
 		// PLAY passes the whole "Value" object, not its string.
 		if(messageType.CompareTo ("PLAY") == 0) {
-			JSONObject jOb1 = jOb["Value"];
-
-			NearByManager.Instance.PLAY(jOb1);
+			NearByManager.Instance.PLAY(jOb["Value"]);
 		}
 
 		// Only this branch checks for a missing NearByManager; the others assume it exists.
 		if(messageType.CompareTo ("GAMEOVER") == 0) {
-			if(Value.CompareTo ("win") == 0){
+			if(value.CompareTo ("win") == 0){
 				if(NearByManager.Instance != null){
 					NearByManager.Instance.ShowGameOver(true);
 				}
-			}else if(Value.CompareTo ("lose") == 0){
+			}else if(value.CompareTo ("lose") == 0){
 				if(NearByManager.Instance != null){
 					NearByManager.Instance.ShowGameOver(false);
 				}
@@ -49,21 +47,19 @@ public class NearByListener: IMessageListener {
 		}
 
 		if(messageType.CompareTo ("REMATCH") == 0) {
-			NearByManager.Instance.REMATCH(Value);
+			NearByManager.Instance.REMATCH(value);
 		}
 
 		if(messageType.CompareTo ("OPDAMAGED") == 0) {
-			NearByManager.Instance.OPDAMAGED(Value);
+			NearByManager.Instance.OPDAMAGED(value);
 		}
 		// READY and OPPROFILE carry extra data in "OtherValue".
 		if(messageType.CompareTo ("READY") == 0) {
-			JSONObject jOb1 = jOb["OtherValue"];
-			NearByManager.Instance.READY(jOb1, Value);
+			NearByManager.Instance.READY(jOb["OtherValue"], value);
 		}
 
 		if(messageType.CompareTo ("OPPROFILE") == 0) {
-			JSONObject jOb1 = jOb["OtherValue"];
-			NearByManager.Instance.OPPROFILE(jOb1, Value);
+			NearByManager.Instance.OPPROFILE(jOb["OtherValue"], value);
 		}
 	}
 

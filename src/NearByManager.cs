@@ -71,7 +71,7 @@ public class NearByManager : MonoBehaviour
     bool m_isPause;
     int m_myNum;
     int m_mapNum;
-    bool m_isPaseToHome;
+    bool m_isPauseToHome;
 
     int m_sendMapNum;
     int m_sendAnimIndex;
@@ -463,11 +463,11 @@ public class NearByManager : MonoBehaviour
     public void PauseToHome()
     {
         // This is guarded so the loss is counted and reported only once.
-        if (m_isPaseToHome)
+        if (m_isPauseToHome)
         {
             return;
         }
-        m_isPaseToHome = true;
+        m_isPauseToHome = true;
         m_myData.m_lose++;
         MultiStatic.s_winCount = m_myData.m_win;
         MultiStatic.s_loseCount = m_myData.m_lose;
@@ -484,7 +484,7 @@ public class NearByManager : MonoBehaviour
     public void ParticipantLeft()
     {
         // A player who left on purpose is not credited with a win when the link then drops.
-        if (m_isPaseToHome)
+        if (m_isPauseToHome)
         {
             return;
         }
@@ -595,7 +595,7 @@ public class NearByManager : MonoBehaviour
     public void PLAY(JSONObject playData)
     {
         Vector3 v = new Vector3(float.Parse(playData["x"].str), float.Parse(playData["y"].str), float.Parse(playData["z"].str));
-        PlayOppnent(v);
+        PlayOpponent(v);
 
         // Wind is optional in a shot message. When it is present, it replaces the stored wind
         // value.
@@ -739,13 +739,13 @@ public class NearByManager : MonoBehaviour
             return;
         }
         Debug.Log("[holeinone]Get Op Data");
-        int num = (int)other["myNum"].n;
+        int opMyNum = (int)other["myNum"].n;
         Debug.Log("[holeinone]my num " + m_myNum);
-        Debug.Log("[holeinone]get num " + num);
+        Debug.Log("[holeinone]get num " + opMyNum);
         // Equal numbers cannot settle the order or whose settings win. The number is rolled again
         // and this profile is dropped, and the next profile from the opponent is compared with the
         // new number.
-        if (m_myNum == num)
+        if (m_myNum == opMyNum)
         {
             m_myNum = UnityEngine.Random.Range(0, 1000000);
             return;
@@ -760,7 +760,7 @@ public class NearByManager : MonoBehaviour
             {
                 Debug.Log("[holeinone]my map " + m_sendMapNum);
                 var opMapNum = (int)other["mapNum"].n;
-                if (m_myNum < num)
+                if (m_myNum < opMyNum)
                 {
                     m_mapNum = opMapNum;
                 }
@@ -778,7 +778,7 @@ public class NearByManager : MonoBehaviour
             {
                 Debug.Log("[holeinone]my anim index " + m_sendAnimIndex);
                 var opSendAnimIndex = (int)other["animIndex"].n;
-                if (m_myNum < num)
+                if (m_myNum < opMyNum)
                 {
                     m_stageAnimIndex = opSendAnimIndex;
                 }
@@ -796,7 +796,7 @@ public class NearByManager : MonoBehaviour
             {
                 Debug.Log("[holeinone]my reverse " + m_sendAnimReverse);
                 bool opAnimReverse = other["animReverse"].b;
-                if (m_myNum < num)
+                if (m_myNum < opMyNum)
                 {
                     m_animReverse = opAnimReverse;
                 }
@@ -814,7 +814,7 @@ public class NearByManager : MonoBehaviour
             {
                 Debug.Log("[holeinone]my wind " + m_sendWindValue);
                 var opSetWind = (int)other["windValue"].n;
-                if (m_myNum < num)
+                if (m_myNum < opMyNum)
                 {
                     m_setWind = opSetWind;
                 }
@@ -889,16 +889,16 @@ public class NearByManager : MonoBehaviour
         Debug.Log(string.Format("[holeinone]Prefab/Multi_map/Multi_map_{0:000}", m_mapNum));
         // The map number is zero-padded to three digits, so map 3 loads
         // "Prefab/Multi_map/Multi_map_003".
-        GameObject _loadStage = Resources.Load(string.Format("Prefab/Multi_map/Multi_map_{0:000}", m_mapNum), typeof(GameObject)) as GameObject;
+        GameObject readyStage = Resources.Load(string.Format("Prefab/Multi_map/Multi_map_{0:000}", m_mapNum), typeof(GameObject)) as GameObject;
         // When the chosen map prefab does not exist on this device, the handshake is marked done
         // to stop the CONNECTED resend loop, and the search starts over.
-        if (_loadStage == null)
+        if (readyStage == null)
         {
             m_isGetOpponentData = true;
             FindPlayer();
             return;
         }
-        m_loadStage = Instantiate<GameObject>(_loadStage);
+        m_loadStage = Instantiate<GameObject>(readyStage);
         if(m_loadStage != null)
         {
             if(m_loadStage.GetComponent<MultiSceneManager>().m_shooterL != null)
@@ -915,7 +915,7 @@ public class NearByManager : MonoBehaviour
         // The peer with the larger number shoots first and the other waits. For example, 700
         // against 500 means the 700 side starts, and both peers reach the same answer because each
         // compares the same two numbers from its own side.
-        bool isMyFirst = (m_myNum > num);
+        bool isMyFirst = (m_myNum > opMyNum);
         InitCharacter(isMyFirst);
 
         if (!other["winCount"].IsNull)
@@ -982,10 +982,10 @@ public class NearByManager : MonoBehaviour
             {
                 plusLine += Static.s_itemBody[bodyIndex].m_level;
             }
-            int stcikIndex = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
-            if (stcikIndex >= 0)
+            int stickItemIndex = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
+            if (stickItemIndex >= 0)
             {
-                plusLine += Static.s_itemStick[stcikIndex].m_level;
+                plusLine += Static.s_itemStick[stickItemIndex].m_level;
             }
             m_leftCharacter.m_plusLine = plusLine;
 
@@ -1022,10 +1022,10 @@ public class NearByManager : MonoBehaviour
             {
                 plusLine += Static.s_itemBody[bodyIndex].m_level;
             }
-            int stcikIndex = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
-            if (stcikIndex >= 0)
+            int stickItemIndex = Static.s_itemStick.FindIndex(x => x.m_index == Static.s_stickIndex);
+            if (stickItemIndex >= 0)
             {
-                plusLine += Static.s_itemStick[stcikIndex].m_level;
+                plusLine += Static.s_itemStick[stickItemIndex].m_level;
             }
             m_rightCharacter.m_plusLine = plusLine;
 
@@ -1391,7 +1391,7 @@ public class NearByManager : MonoBehaviour
         }
     }
 
-    void PlayOppnent(Vector3 pos)
+    void PlayOpponent(Vector3 pos)
     {
         if (!m_leftCharacter.isMyCharacter)
         {

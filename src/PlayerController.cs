@@ -410,10 +410,10 @@ public class PlayerController : MonoBehaviour
     /// Only the other character's ball in flight counts, and only while this collider is on. The ball
     /// stops, and the shot ends after m_afterHitTime so the damage clip can play.
     /// </summary>
-    void OnHitBy(GameObject obj)
+    void OnHitBy(GameObject hitObject)
     {
         PlayerController shooter = GetOther();
-        if (shooter == null || !shooter.m_isFlying || obj != shooter.m_ball.gameObject)
+        if (shooter == null || !shooter.m_isFlying || hitObject != shooter.m_ball.gameObject)
         {
             return;
         }

@@ -16,7 +16,7 @@ public class GameCenterController : MonoBehaviour {
     private List<IUserProfile> m_userProfiles = new List<IUserProfile>();
 
     private static GameCenterController _instance;
-    static Action<bool> ads;
+    static Action<bool> authCallback;
 
     /// <summary>
     /// Lazily finds an instance in the scene, or creates a new GameObject with one, so callers
@@ -63,13 +63,11 @@ public class GameCenterController : MonoBehaviour {
             PlayGamesPlatform.DebugLogEnabled = true;
             PlayGamesPlatform.Activate();
 
-            PlayGamesPlatform PlayPG = PlayGamesPlatform.Instance;
-
             // The static callback is built once and reused; it only records whether sign-in was
             // cancelled.
-            if (ads == null)
+            if (authCallback == null)
             {
-                ads = delegate(bool success) //An action for a callback
+                authCallback = delegate(bool success) //An action for a callback
                 {
                     if (success)
                     {
@@ -85,7 +83,7 @@ public class GameCenterController : MonoBehaviour {
                 };
             }
 
-            PlayPG.Authenticate(ads);
+            PlayGamesPlatform.Instance.Authenticate(authCallback);
 
 
             // result is invoked before the cancel flag is updated, so a caller reading that flag
@@ -160,7 +158,7 @@ public class GameCenterController : MonoBehaviour {
                 {
                     for (int i = 0; i < dataArray.Count; i++)
                     {
-                        GameObject newRank = GameObject.Instantiate(rankObject) as GameObject;
+                        GameObject newRank = GameObject.Instantiate(rankObject);
 
                         newRank.transform.SetParent(continueUI.m_ranksParent);
                         newRank.transform.localScale = Vector3.one;
@@ -245,7 +243,7 @@ public class GameCenterController : MonoBehaviour {
                 {
                     for (int i = 0; i < dataArray.Count; i++)
                     {
-                        GameObject newRank = GameObject.Instantiate(rankObject) as GameObject;
+                        GameObject newRank = GameObject.Instantiate(rankObject);
 
                         newRank.transform.SetParent(popRanking.m_ranksParent);
                         newRank.transform.localScale = Vector3.one;
@@ -279,14 +277,14 @@ public class GameCenterController : MonoBehaviour {
                         // Medal_01_leader to _03_leader.
                         if (i + 1 < 4)
                         {
-                            var job = Resources.Load(string.Format("Prefab/Infinite Medal_{0:00}_leader", (i + 1))) as GameObject;
-                            var jobR = GameObject.Instantiate<GameObject>(job);
+                            var medalPrefab = Resources.Load(string.Format("Prefab/Infinite Medal_{0:00}_leader", (i + 1))) as GameObject;
+                            var medal = GameObject.Instantiate<GameObject>(medalPrefab);
 
-                            jobR.transform.SetParent(rankList.m_medalPivot.transform);
+                            medal.transform.SetParent(rankList.m_medalPivot.transform);
 
-                            jobR.transform.localScale = Vector3.one;
-                            jobR.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-                            jobR.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 54);
+                            medal.transform.localScale = Vector3.one;
+                            medal.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+                            medal.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 54);
                         }
                     }
 
@@ -310,14 +308,14 @@ public class GameCenterController : MonoBehaviour {
                     // instead of the row index.
                     if (my_rank < 4)
                     {
-                        var job = Resources.Load(string.Format("Prefab/Infinite Medal_{0:00}_leader", my_rank)) as GameObject;
-                        var jobR = GameObject.Instantiate<GameObject>(job);
+                        var medalPrefab = Resources.Load(string.Format("Prefab/Infinite Medal_{0:00}_leader", my_rank)) as GameObject;
+                        var medal = GameObject.Instantiate<GameObject>(medalPrefab);
 
-                        jobR.transform.SetParent(popRanking.m_myRank.m_medalPivot.transform);
+                        medal.transform.SetParent(popRanking.m_myRank.m_medalPivot.transform);
 
-                        jobR.transform.localScale = Vector3.one;
-                        jobR.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-                        jobR.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 54);
+                        medal.transform.localScale = Vector3.one;
+                        medal.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+                        medal.GetComponent<RectTransform>().sizeDelta = new Vector2(40, 54);
                     }
                 }
 
@@ -354,7 +352,7 @@ public class GameCenterController : MonoBehaviour {
                 {
                     for (int i = 0; i < dataArray.Count; i++)
                     {
-                        GameObject newRank = GameObject.Instantiate(rankObject) as GameObject;
+                        GameObject newRank = GameObject.Instantiate(rankObject);
 
                         newRank.transform.SetParent(popRanking.m_ranksParent);
                         newRank.transform.localScale = Vector3.one;
@@ -402,14 +400,13 @@ public class GameCenterController : MonoBehaviour {
                 // less shows dashes.
                 if (myData[0] > 0)
                 {
-                    int num = myData[0];
-                    rank = num.ToString("N0");
+                    rank = myData[0].ToString("N0");
 
                     GradeImages.Instance.SetImage(popRanking.m_myRank.m_grade, myData[0], myData[3]);
                     score = myData[1].ToString("N0");
                     // Win rate comes from wins / (wins + losses), truncated; e.g. 7 wins and 3
                     // losses give 70%, and no games give 0%.
-                    rate = string.Format("{0}%", myData[1] + myData[2] > 0 ? (int)((float)myData[1] / (float)(myData[1] + myData[2]) * 100.0f) : 0);
+                    rate = string.Format("{0}%", myData[1] + myData[2] > 0 ? (int)((float)myData[1] / (myData[1] + myData[2]) * 100.0f) : 0);
                 }
 
                 popRanking.m_myRank.m_rank.text = rank;
@@ -445,20 +442,20 @@ public class GameCenterController : MonoBehaviour {
         m_pics.Clear();
         m_userProfiles.Clear();
 
-        PlayGamesPlatform.Instance.LoadScores(Define._leaderBoardId, GooglePlayGames.BasicApi.LeaderboardStart.TopScores, 50, GooglePlayGames.BasicApi.LeaderboardCollection.Public, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, (obj) =>
+        PlayGamesPlatform.Instance.LoadScores(Define._leaderBoardId, GooglePlayGames.BasicApi.LeaderboardStart.TopScores, 50, GooglePlayGames.BasicApi.LeaderboardCollection.Public, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, (scoreData) =>
             {
                 
-                if (obj.Scores.Length > 0)
+                if (scoreData.Scores.Length > 0)
                 {
                     List<string> userIDS = new List<string>();
                     List<int> ranks = new List<int>();
                     List<long> values = new List<long>();
 
-                    for (int i = 0; i < obj.Scores.Length; i++)
+                    for (int i = 0; i < scoreData.Scores.Length; i++)
                     {
-                        userIDS.Add(obj.Scores[i].userID);
-                        ranks.Add(obj.Scores[i].rank);
-                        values.Add(obj.Scores[i].value);
+                        userIDS.Add(scoreData.Scores[i].userID);
+                        ranks.Add(scoreData.Scores[i].rank);
+                        values.Add(scoreData.Scores[i].value);
                     }
 
                     // Profiles may come back in a different order, so each score, in the board's
@@ -476,18 +473,18 @@ public class GameCenterController : MonoBehaviour {
                                         {
                                             string rank = ranks[j].ToString();
                                             string userName = userProfiles[i].userName;
-                                            string s_score = values[j].ToString();
+                                            string storedScore = values[j].ToString();
 
                                             // The last three digits of a stored score are a
                                             // country index and the rest is the shown score; e.g.
                                             // 12345082 shows 12345 with s_countryCode[82].
-                                            if (s_score.Length > 3)
+                                            if (storedScore.Length > 3)
                                             {
-                                                string m_score = s_score.Substring(0, s_score.Length - 3);
-                                                string m_country = s_score.Substring(s_score.Length - 3, 3);
-                                                string m_countryCode = Static.s_countryCode[int.Parse(m_country)];
+                                                string shownScore = storedScore.Substring(0, storedScore.Length - 3);
+                                                string countryIndex = storedScore.Substring(storedScore.Length - 3, 3);
+                                                string countryCode = Static.s_countryCode[int.Parse(countryIndex)];
 
-                                                GameObject newRank = GameObject.Instantiate(rankObject) as GameObject;
+                                                GameObject newRank = GameObject.Instantiate(rankObject);
 
                                                 newRank.transform.SetParent(continueUI.m_ranksParent);
                                                 newRank.transform.localScale = Vector3.one;
@@ -507,8 +504,8 @@ public class GameCenterController : MonoBehaviour {
 
                                                 rankList.m_rank.text = string.Format("<color={0}>{1}</color>", hexColor, rank);
                                                 rankList.m_name.text = userName;
-                                                rankList.m_score.text = string.Format("<size=40><color={0}>{1}</color></size>\nRound", hexColor, m_score);
-                                                rankList.m_flag.sprite = Resources.Load<Sprite>(string.Format("Flags/{0}", m_countryCode));
+                                                rankList.m_score.text = string.Format("<size=40><color={0}>{1}</color></size>\nRound", hexColor, shownScore);
+                                                rankList.m_flag.sprite = Resources.Load<Sprite>(string.Format("Flags/{0}", countryCode));
 
                                                 // A profile and its picture are added together so
                                                 // the two lists stay index-aligned.
@@ -523,23 +520,23 @@ public class GameCenterController : MonoBehaviour {
 
                                 }
 
-                                if (obj.PlayerScore != null)
+                                if (scoreData.PlayerScore != null)
                                 {
 
-                                    string rank = obj.PlayerScore.rank.ToString();
+                                    string rank = scoreData.PlayerScore.rank.ToString();
                                     string userName = Social.localUser.userName;
-                                    string s_score = obj.PlayerScore.value.ToString();
+                                    string storedScore = scoreData.PlayerScore.value.ToString();
 
-                                    if (s_score.Length > 3)
+                                    if (storedScore.Length > 3)
                                     {
-                                        string m_score = s_score.Substring(0, s_score.Length - 3);
-                                        string m_country = s_score.Substring(s_score.Length - 3, 3);
-                                        string m_countryCode = Static.s_countryCode[int.Parse(m_country)];
+                                        string shownScore = storedScore.Substring(0, storedScore.Length - 3);
+                                        string countryIndex = storedScore.Substring(storedScore.Length - 3, 3);
+                                        string countryCode = Static.s_countryCode[int.Parse(countryIndex)];
 
                                         continueUI.m_myRank.m_rank.text = rank;
                                         continueUI.m_myRank.m_name.text = userName;
-                                        continueUI.m_myRank.m_score.text = string.Format("<size=40><color=#565656FF>{0}</color></size>\nRound", m_score);
-                                        continueUI.m_myRank.m_flag.sprite = Resources.Load<Sprite>(string.Format("Flags/{0}", m_countryCode));
+                                        continueUI.m_myRank.m_score.text = string.Format("<size=40><color=#565656FF>{0}</color></size>\nRound", shownScore);
+                                        continueUI.m_myRank.m_flag.sprite = Resources.Load<Sprite>(string.Format("Flags/{0}", countryCode));
 
                                         // The local player's photo is loaded the same way as the
                                         // other rows' photos.
@@ -588,7 +585,6 @@ public class GameCenterController : MonoBehaviour {
             {
                 if (m_userProfiles[i] != null)
                 {
-                    string userName = m_userProfiles[i].userName;
                     texture = m_userProfiles[i].image;
 
                     // isSetSprite makes each picture count once, so userCount reaches the list

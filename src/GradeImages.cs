@@ -75,7 +75,7 @@ public class GradeImages : DGSingleton<GradeImages>
 		}
 
 
-		GameObject obj = null;
+		GameObject prefab = null;
 
 		if (rank != 0)
 		{
@@ -85,7 +85,7 @@ public class GradeImages : DGSingleton<GradeImages>
 				{
 					if (m_gradeForRank[i] >= rank)
 					{
-						obj = Resources.Load(string.Format("Prefab/Grade_{0:00}", (i + 1))) as GameObject;
+						prefab = Resources.Load(string.Format("Prefab/Grade_{0:00}", (i + 1))) as GameObject;
 
 						isSet = true;
 						break;
@@ -100,7 +100,7 @@ public class GradeImages : DGSingleton<GradeImages>
 					{
 						// Prefab numbers are one-based, so grade index i+3 becomes Grade_{i+4},
 						// and the fallback is Grade_10.
-						obj = Resources.Load(string.Format("Prefab/Grade_{0:00}", (i + 4))) as GameObject;
+						prefab = Resources.Load(string.Format("Prefab/Grade_{0:00}", (i + 4))) as GameObject;
 
 						isSet = true;
 						break;
@@ -111,9 +111,9 @@ public class GradeImages : DGSingleton<GradeImages>
 
 		if (isSet == false)
 		{
-			obj = Resources.Load(string.Format("Prefab/Grade_{0:00}", 10)) as GameObject; // NONE
+			prefab = Resources.Load(string.Format("Prefab/Grade_{0:00}", 10)) as GameObject; // NONE
 		}
-		GameObject newRank = GameObject.Instantiate(obj) as GameObject;
+		GameObject newRank = GameObject.Instantiate(prefab);
 
 		newRank.transform.SetParent(parent);
 

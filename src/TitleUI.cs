@@ -45,8 +45,8 @@ public class TitleUI : MonoBehaviour
     float deltaTime = 0.0f;
     static Action onAuthCallback;
     static Action onNotAuthCallback;
-    static Action onFailedtAuthCallback;
-    static Action onIntenetUnAvailableCallback;
+    static Action onFailedAuthCallback;
+    static Action onInternetUnavailableCallback;
     static Action<IScore[]> recentMyScoreCallback;
 
     static Action<bool> loadScoreCallback;
@@ -163,9 +163,9 @@ public class TitleUI : MonoBehaviour
                             // medal rather than stacking a second one.
                             if (m_medalPivot.childCount > 0)
                             {
-                                for (int chilCount = m_medalPivot.childCount - 1; chilCount >= 0; chilCount--)
+                                for (int i = m_medalPivot.childCount - 1; i >= 0; i--)
                                 {
-                                    Destroy(m_medalPivot.GetChild(chilCount).gameObject);
+                                    Destroy(m_medalPivot.GetChild(i).gameObject);
                                 }
                             }
 
@@ -173,8 +173,8 @@ public class TitleUI : MonoBehaviour
                             // loads "Prefab/Infinite Medal_02".
                             if (resultArray[0] < 4)
                             {
-                                GameObject g = Resources.Load(string.Format("Prefab/Infinite Medal_{0:00}", resultArray[0])) as GameObject;
-                                GameObject medal = Instantiate(g);
+                                GameObject medalPrefab = Resources.Load(string.Format("Prefab/Infinite Medal_{0:00}", resultArray[0])) as GameObject;
+                                GameObject medal = Instantiate(medalPrefab);
                                 medal.transform.SetParent(m_medalPivot);
                                 medal.transform.localScale = Vector3.one;
                                 medal.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);

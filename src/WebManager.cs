@@ -85,36 +85,36 @@ public class WebManager : MonoBehaviour
 				// A non-null transport error means failure whatever the body holds.
 				if (response != null && response.error == null)
 				{
-					JSONObject Response = new JSONObject(response.text);
+					JSONObject json = new JSONObject(response.text);
 
-					if (Response != null && !Response.IsNull) {
-						if (!Response["result_packet"].IsNull) {
+					if (json != null && !json.IsNull) {
+						if (!json["result_packet"].IsNull) {
 							// Status 0 means success; any other value, or none, goes to error.
-							if (!Response["result_packet"]["status"].IsNull && Response["result_packet"]["status"].n == 0) {
+							if (!json["result_packet"]["status"].IsNull && json["result_packet"]["status"].n == 0) {
 								List<PlayerScoreData> resultList = new List<PlayerScoreData> ();
 								// A missing or non-array leaderboard_data still counts as success,
 								// with an empty list.
-								if (!Response ["leaderboard_data"].IsNull && Response ["leaderboard_data"].IsArray) {
-									for (int i = 0; i < Response ["leaderboard_data"].Count; i++) {
+								if (!json ["leaderboard_data"].IsNull && json ["leaderboard_data"].IsArray) {
+									for (int i = 0; i < json ["leaderboard_data"].Count; i++) {
 										PlayerScoreData data = new PlayerScoreData ();
-										data.id = Response ["leaderboard_data"] [i] ["gc_id"].str;
-										data.name = Response ["leaderboard_data"] [i] ["gc_name"].str;
-										data.countryCode = Response ["leaderboard_data"] [i] ["country_code"].str;
+										data.id = json ["leaderboard_data"] [i] ["gc_id"].str;
+										data.name = json ["leaderboard_data"] [i] ["gc_name"].str;
+										data.countryCode = json ["leaderboard_data"] [i] ["country_code"].str;
 										// Scores arrive as strings; int.Parse throws on a
 										// non-numeric value inside this callback.
-										data.score = int.Parse ( Response ["leaderboard_data"] [i] ["gc_score"].str);
+										data.score = int.Parse ( json ["leaderboard_data"] [i] ["gc_score"].str);
 										resultList.Add (data);
 									}
 								}
 
 								// A missing my_rank or my_score is reported as 0.
 								int myRank = 0;
-								if (!Response ["my_rank"].IsNull) {
-									myRank = int.Parse(Response ["my_rank"].str);
+								if (!json ["my_rank"].IsNull) {
+									myRank = int.Parse(json ["my_rank"].str);
 								}
 								int myScore = 0;
-								if (!Response ["my_score"].IsNull) {
-									myScore = int.Parse(Response ["my_score"].str);
+								if (!json ["my_score"].IsNull) {
+									myScore = int.Parse(json ["my_score"].str);
 								}
 								result (resultList, myRank, myScore);
 
@@ -151,11 +151,11 @@ public class WebManager : MonoBehaviour
 			{
 				if (response != null && response.error == null)
 				{
-					JSONObject Response = new JSONObject(response.text);
+					JSONObject json = new JSONObject(response.text);
 
-					if (Response != null && !Response.IsNull) {
-						if (!Response["result_packet"].IsNull) {
-							if (!Response["result_packet"]["status"].IsNull && Response["result_packet"]["status"].n == 0) {
+					if (json != null && !json.IsNull) {
+						if (!json["result_packet"].IsNull) {
+							if (!json["result_packet"]["status"].IsNull && json["result_packet"]["status"].n == 0) {
 								int myRank = 0;
 								int myScore = 0;
 								int myPvpRank = 0;
@@ -163,33 +163,33 @@ public class WebManager : MonoBehaviour
 								int myPvpLose = 0;
 								int myPvpPercent = 0;
 								List<int> resultList = new List<int> ();
-								if (!Response ["my_rank"].IsNull) {
-									myRank = int.Parse(Response ["my_rank"].str);
+								if (!json ["my_rank"].IsNull) {
+									myRank = int.Parse(json ["my_rank"].str);
 								}
 								resultList.Add (myRank);
 
-								if (!Response ["my_score"].IsNull) {
-									myScore = int.Parse(Response ["my_score"].str);
+								if (!json ["my_score"].IsNull) {
+									myScore = int.Parse(json ["my_score"].str);
 								}
 								resultList.Add (myScore);
 
-								if (!Response ["my_pvp_rank"].IsNull) {
-									myPvpRank = int.Parse(Response ["my_pvp_rank"].str);
+								if (!json ["my_pvp_rank"].IsNull) {
+									myPvpRank = int.Parse(json ["my_pvp_rank"].str);
 								}
 								resultList.Add (myPvpRank);
 
-								if (!Response ["my_pvp_win"].IsNull) {
-									myPvpWin = int.Parse(Response ["my_pvp_win"].str);
+								if (!json ["my_pvp_win"].IsNull) {
+									myPvpWin = int.Parse(json ["my_pvp_win"].str);
 								}
 								resultList.Add (myPvpWin);
 
-								if (!Response ["my_pvp_lose"].IsNull) {
-									myPvpLose = int.Parse(Response ["my_pvp_lose"].str);
+								if (!json ["my_pvp_lose"].IsNull) {
+									myPvpLose = int.Parse(json ["my_pvp_lose"].str);
 								}
 								resultList.Add (myPvpLose);
 
-								if (!Response ["my_pvp_percent"].IsNull) {
-									myPvpPercent = int.Parse(Response ["my_pvp_percent"].str);
+								if (!json ["my_pvp_percent"].IsNull) {
+									myPvpPercent = int.Parse(json ["my_pvp_percent"].str);
 								}
 								resultList.Add (myPvpPercent);
 
@@ -226,19 +226,19 @@ public class WebManager : MonoBehaviour
 			{
 				if (response != null && response.error == null)
 				{
-					JSONObject Response = new JSONObject(response.text);
+					JSONObject json = new JSONObject(response.text);
 
-					if (Response != null && !Response.IsNull) {
-						if (!Response["result_packet"].IsNull) {
-							if (!Response["result_packet"]["status"].IsNull && Response["result_packet"]["status"].n == 0) {
+					if (json != null && !json.IsNull) {
+						if (!json["result_packet"].IsNull) {
+							if (!json["result_packet"]["status"].IsNull && json["result_packet"]["status"].n == 0) {
 								int myRank = 0;
-								if (!Response ["my_rank"].IsNull) {
-									myRank = int.Parse(Response ["my_rank"].str);
+								if (!json ["my_rank"].IsNull) {
+									myRank = int.Parse(json ["my_rank"].str);
 								}
 
 								int myPercent = 0;
-								if (!Response ["my_percent"].IsNull) {
-									myPercent = int.Parse(Response ["my_percent"].str);
+								if (!json ["my_percent"].IsNull) {
+									myPercent = int.Parse(json ["my_percent"].str);
 								}
 								result (myRank, myPercent);
 							} else {
@@ -275,56 +275,56 @@ public class WebManager : MonoBehaviour
 			{
 				if (response != null && response.error == null)
 				{
-					JSONObject Response = new JSONObject(response.text);
+					JSONObject json = new JSONObject(response.text);
 
-					if (Response != null && !Response.IsNull) {
-						if (!Response["result_packet"].IsNull) {
-							if (!Response["result_packet"]["status"].IsNull && Response["result_packet"]["status"].n == 0) {
+					if (json != null && !json.IsNull) {
+						if (!json["result_packet"].IsNull) {
+							if (!json["result_packet"]["status"].IsNull && json["result_packet"]["status"].n == 0) {
 								List<PlayerScoreData> resultList = new List<PlayerScoreData> ();
-								if (!Response ["leaderboard_data"].IsNull && Response ["leaderboard_data"].IsArray) {
-									for (int i = 0; i < Response ["leaderboard_data"].Count; i++) {
+								if (!json ["leaderboard_data"].IsNull && json ["leaderboard_data"].IsArray) {
+									for (int i = 0; i < json ["leaderboard_data"].Count; i++) {
 										PlayerScoreData data = new PlayerScoreData ();
-										data.id = Response ["leaderboard_data"] [i] ["gc_id"].str;
-										data.name = Response ["leaderboard_data"] [i] ["gc_name"].str;
-										data.countryCode = Response ["leaderboard_data"] [i] ["country_code"].str;
+										data.id = json ["leaderboard_data"] [i] ["gc_id"].str;
+										data.name = json ["leaderboard_data"] [i] ["gc_name"].str;
+										data.countryCode = json ["leaderboard_data"] [i] ["country_code"].str;
 										// Every row must carry all these numeric fields as
 										// strings, or int.Parse throws.
-										data.score = int.Parse ( Response ["leaderboard_data"] [i] ["gc_score"].str);
-										data.win = int.Parse ( Response ["leaderboard_data"] [i] ["gc_win"].str);
-										data.lose = int.Parse ( Response ["leaderboard_data"] [i] ["gc_lose"].str);
-										data.winRate = int.Parse ( Response ["leaderboard_data"] [i] ["gc_win_rate"].str);
-										data.percent = int.Parse ( Response ["leaderboard_data"] [i] ["percent"].str);
+										data.score = int.Parse ( json ["leaderboard_data"] [i] ["gc_score"].str);
+										data.win = int.Parse ( json ["leaderboard_data"] [i] ["gc_win"].str);
+										data.lose = int.Parse ( json ["leaderboard_data"] [i] ["gc_lose"].str);
+										data.winRate = int.Parse ( json ["leaderboard_data"] [i] ["gc_win_rate"].str);
+										data.percent = int.Parse ( json ["leaderboard_data"] [i] ["percent"].str);
 										resultList.Add (data);
 									}
 								}
 
-								List<int> my = new List<int>();
+								List<int> myData = new List<int>();
 
 								int myRank = 0;
-								if (!Response ["my_rank"].IsNull) {
-									myRank = int.Parse(Response ["my_rank"].str);
+								if (!json ["my_rank"].IsNull) {
+									myRank = int.Parse(json ["my_rank"].str);
 								}
-								my.Add (myRank);
+								myData.Add (myRank);
 
 								int myWin = 0;
-								if (!Response ["my_win"].IsNull) {
-									myWin = int.Parse(Response ["my_win"].str);
+								if (!json ["my_win"].IsNull) {
+									myWin = int.Parse(json ["my_win"].str);
 								}
-								my.Add (myWin);
+								myData.Add (myWin);
 
 								int myLose = 0;
-								if (!Response ["my_lose"].IsNull) {
-									myLose = int.Parse(Response ["my_lose"].str);
+								if (!json ["my_lose"].IsNull) {
+									myLose = int.Parse(json ["my_lose"].str);
 								}
-								my.Add (myLose);
+								myData.Add (myLose);
 
 								int myPercent = 0;
-								if (!Response ["my_percent"].IsNull) {
-									myPercent = int.Parse(Response ["my_percent"].str);
+								if (!json ["my_percent"].IsNull) {
+									myPercent = int.Parse(json ["my_percent"].str);
 								}
-								my.Add (myPercent);
+								myData.Add (myPercent);
 
-								result (resultList, my);
+								result (resultList, myData);
 
 							} else {
 								error();

@@ -26,7 +26,7 @@ public class ButtonInit : MonoBehaviour
         m_textMedal.text = "<color=#FF6363FF>0</color>/20";
 
         // 업적에 대한 맵을 기준으로 입수한 메달 정보 확인.
-        int countMax = 0;
+        int medalCount = 0;
         // Row m_index covers map entries m_index*20 to m_index*20+19; for example row 2 reads
         // entries 40 to 59.
         for (int i = m_index * 20; i < (m_index * 20) + 20; i++)
@@ -35,21 +35,21 @@ public class ButtonInit : MonoBehaviour
             // Only a medal index above 1 counts as collected.
             if (medalIndex > 1)
             {
-                countMax++;
+                medalCount++;
             }
         }
 
         // 게이지 설정.
-        m_imageCool.fillAmount = countMax / 20f;
-        // The fill is countMax / 20, so 15 medals give 0.75. With no medals the text keeps its red
+        m_imageCool.fillAmount = medalCount / 20f;
+        // The fill is medalCount / 20, so 15 medals give 0.75. With no medals the text keeps its red
         // zero default.
-        if (countMax > 0)
+        if (medalCount > 0)
         {
-            m_textMedal.text = string.Format("<color=#FF6363FF>{0}</color>/20", countMax);
+            m_textMedal.text = string.Format("<color=#FF6363FF>{0}</color>/20", medalCount);
         }
 
         // 입수한 메달이 20개인 경우 보상버튼 노출.
-        if (countMax == 20)
+        if (medalCount == 20)
         {
             // The title guide dot is lit only while this reward is still unclaimed.
             if (!Static.s_achieveData[m_index])

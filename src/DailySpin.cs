@@ -25,7 +25,7 @@ public class DailySpin : MonoBehaviour
     public Sprite[] m_itemImages;
 
     public PopSpinResult m_popSpinResult;
-    bool isStoped;
+    bool isStopped;
 
     private void Start()
     {
@@ -64,7 +64,7 @@ public class DailySpin : MonoBehaviour
                 m_buttonClose.gameObject.SetActive(false);
             }
 
-            isStoped = false;
+            isStopped = false;
 
             if (m_sectorsParent)
             {
@@ -106,32 +106,32 @@ public class DailySpin : MonoBehaviour
         m_buttonStop.enabled = false;
         m_buttonStop.GetComponent<Image>().raycastTarget = false;
 
-        // The wheel turns to randRotate * 30 degrees, so 4 gives 120. Child randRotate is taken as
+        // The wheel turns to sectorIndex * 30 degrees, so 4 gives 120. Child sectorIndex is taken as
         // the winner, so the sector children are ordered in 30-degree steps.
-        int randRotate = UnityEngine.Random.Range(0, 12); // 12 sections
-        m_wheeler.localRotation = Quaternion.Euler(new Vector3(0, 0, randRotate * 30));
+        int sectorIndex = UnityEngine.Random.Range(0, 12); // 12 sections
+        m_wheeler.localRotation = Quaternion.Euler(new Vector3(0, 0, sectorIndex * 30));
 
         // stop and show animation
         m_animator.Play("Wheeler_start_Stop", () => 
         {
             // Only the first run of this callback per spin shows a result; OnSpin clears the flag.
-            if (isStoped)
+            if (isStopped)
             {
                 return;
             }
 
-            m_sectorsParent.GetChild(randRotate).DOScale(new Vector3(1.1f, 1.1f, 1f), 0.2f).SetEase(Ease.OutBounce)
+            m_sectorsParent.GetChild(sectorIndex).DOScale(new Vector3(1.1f, 1.1f, 1f), 0.2f).SetEase(Ease.OutBounce)
             .OnComplete(() => 
             {
                 // The spin and close buttons return only after the winning sector has bounced.
                 m_button.enabled = true;
                 m_buttonClose.gameObject.SetActive(true);
-                m_popSpinResult.SetPopData(m_sectorsParent.GetChild(randRotate).GetComponent<Sector>().m_GoldCount,
-                    m_sectorsParent.GetChild(randRotate).GetComponent<Sector>().m_CubeCount,
-                    m_sectorsParent.GetChild(randRotate).GetComponent<Sector>().m_BallCount);
+                m_popSpinResult.SetPopData(m_sectorsParent.GetChild(sectorIndex).GetComponent<Sector>().m_GoldCount,
+                    m_sectorsParent.GetChild(sectorIndex).GetComponent<Sector>().m_CubeCount,
+                    m_sectorsParent.GetChild(sectorIndex).GetComponent<Sector>().m_BallCount);
             });
 
-            isStoped = true;
+            isStopped = true;
         });
     }
 }

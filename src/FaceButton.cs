@@ -13,7 +13,6 @@ public class FaceButton : MonoBehaviour {
 	{
 		if (m_children.Count > 0) {
 			for (int i = 0; i < m_children.Count; i++) {
-				Vector3 origin = m_children [i].localPosition;
 				// Same collapsed layout as the closed branch of OnMoveFace: child 2 sits at (11,
 				// 4.5, 1.16).
 				m_children [i].localPosition = new Vector3 (11f, 2.5f + i, 0.58f * i);
@@ -34,12 +33,10 @@ public class FaceButton : MonoBehaviour {
 	{
 		if (isOpen) {
 			for (int i = 0; i < m_children.Count; i++) {
-				Vector3 origin = m_children [i].localPosition;
 				m_children [i].DOLocalMove (new Vector3 (11f, 2.5f + 4.5f*i, 2.65f * i), 0.3f);
 			}
 		} else {
 			for (int i = 0; i < m_children.Count; i++) {
-				Vector3 origin = m_children [i].localPosition;
 				m_children [i].DOLocalMove (new Vector3 (11f, 2.5f + i, 0.58f * i), 0.3f);
 			}
 		}

@@ -29,7 +29,6 @@ public class GiftSpin : MonoBehaviour {
 	public int[] m_giftBall;
 	public int[] m_giftGold;
 	public int[] m_giftCube;
-    static System.Action tg;
 
 	private Vector2 m_originGridPos;
 	private List<SpinList> m_spinList = new List<SpinList>();
@@ -60,16 +59,13 @@ public class GiftSpin : MonoBehaviour {
 		m_spinList.Clear ();
 
 		for (int i = 0; i < m_giftBall.Length; i++) {
-			SpinList list = new SpinList(ListType.Ball, m_giftBall[i]);
-			m_spinList.Add (list);
+			m_spinList.Add (new SpinList(ListType.Ball, m_giftBall[i]));
 		}
 		for (int i = 0; i < m_giftGold.Length; i++) {
-			SpinList list = new SpinList(ListType.Gold, m_giftGold[i]);
-			m_spinList.Add (list);
+			m_spinList.Add (new SpinList(ListType.Gold, m_giftGold[i]));
 		}
 		for (int i = 0; i < m_giftCube.Length; i++) {
-			SpinList list = new SpinList(ListType.Cube, m_giftCube[i]);
-			m_spinList.Add (list);
+			m_spinList.Add (new SpinList(ListType.Cube, m_giftCube[i]));
 		}
 
 		// Entries are added as balls, gold, then cubes, and the shuffle gives a new order on every
@@ -82,17 +78,17 @@ public class GiftSpin : MonoBehaviour {
 		for (int i = 0; i < m_spinList.Count; i++) {
 			GameObject item = null;
 			if (m_spinList [i].type == ListType.Ball) {
-				GameObject itemBall = GameObject.Instantiate (m_itemObject [0]) as GameObject;
+				GameObject itemBall = GameObject.Instantiate (m_itemObject [0]);
 				itemBall.transform.GetChild (1).GetComponent<Text> ().text = "+" + m_spinList [i].value.ToString ("N0");
 				item = itemBall;
 			}
 			if (m_spinList [i].type == ListType.Gold) {
-				GameObject itemGold = GameObject.Instantiate (m_itemObject [1]) as GameObject;
+				GameObject itemGold = GameObject.Instantiate (m_itemObject [1]);
 				itemGold.transform.GetChild (1).GetComponent<Text> ().text = "+" + m_spinList [i].value.ToString ("N0");
 				item = itemGold;
 			}
 			if (m_spinList [i].type == ListType.Cube) {
-				GameObject itemDia = GameObject.Instantiate (m_itemObject [2]) as GameObject;
+				GameObject itemDia = GameObject.Instantiate (m_itemObject [2]);
 				itemDia.transform.GetChild (1).GetComponent<Text> ().text = "+" + m_spinList [i].value.ToString ("N0");
 				item = itemDia;
 			}
@@ -144,17 +140,17 @@ public class GiftSpin : MonoBehaviour {
 							// The prize is always the fourth entry from the end, so the three gift
 							// arrays together need at least four values.
 							if (m_spinList [m_spinList.Count - 4].type == ListType.Ball) {
-								GameObject itemBall = GameObject.Instantiate (m_itemObject [0]) as GameObject;
+								GameObject itemBall = GameObject.Instantiate (m_itemObject [0]);
 								itemBall.transform.GetChild (1).GetComponent<Text> ().text = "+" + m_spinList [m_spinList.Count - 4].value.ToString ("N0");
 								item = itemBall;
 							}
 							if (m_spinList [m_spinList.Count - 4].type == ListType.Gold) {
-								GameObject itemGold = GameObject.Instantiate (m_itemObject [1]) as GameObject;
+								GameObject itemGold = GameObject.Instantiate (m_itemObject [1]);
 								itemGold.transform.GetChild (1).GetComponent<Text> ().text = "+" + m_spinList [m_spinList.Count - 4].value.ToString ("N0");
 								item = itemGold;
 							}
 							if (m_spinList [m_spinList.Count - 4].type == ListType.Cube) {
-								GameObject itemDia = GameObject.Instantiate (m_itemObject [2]) as GameObject;
+								GameObject itemDia = GameObject.Instantiate (m_itemObject [2]);
 								itemDia.transform.GetChild (1).GetComponent<Text> ().text = "+" + m_spinList [m_spinList.Count - 4].value.ToString ("N0");
 								item = itemDia;
 							}

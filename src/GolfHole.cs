@@ -36,7 +36,7 @@ public class GolfHole : MonoBehaviour
                 int holeIn = 0;
                 for (int i = 0; i < holeManager.holeList.Count; i++)
                 {
-                    if (holeManager.holeList[i].hole.GetHolin())
+                    if (holeManager.holeList[i].hole.GetHoleIn())
                         holeIn++;
                 }
 
@@ -48,12 +48,12 @@ public class GolfHole : MonoBehaviour
                 if (GameManager.Instance != null)
                 {
                     int coinValue = GameManager.Instance.selectedStage / 10 + 1;
-                    int temp = Static.s_mapData[GameManager.Instance.selectedStage].GetPlayCount();
+                    int playCount = Static.s_mapData[GameManager.Instance.selectedStage].GetPlayCount();
 
                     // Reward shrinks with replays and unused shots; e.g. stage 25 gives coinValue
                     // 3, with 1 prior play and 2 shots left that is 15 - 3 - 6 = 6, and any
                     // negative result is floored at 0.
-                    int goldCount = coinValue * 5 - temp * coinValue;
+                    int goldCount = coinValue * 5 - playCount * coinValue;
                     goldCount -= (StageManager.Instance.hitMaxCount - StageManager.Instance.GetHitCount()) * coinValue;
                     if (goldCount <= 0)
                         goldCount = 0;
@@ -188,7 +188,7 @@ public class GolfHole : MonoBehaviour
         action();
     }
 
-    public bool GetHolin()
+    public bool GetHoleIn()
     {
         return isHoleIn;
     }

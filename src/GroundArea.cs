@@ -12,7 +12,7 @@ public class GroundArea : MonoBehaviour
 
     private bool isPrefab;
     private bool isParticleSystem;
-    private GameObject collisiionObject;
+    private GameObject collisionObject;
 
     void Awake()
     {
@@ -28,7 +28,7 @@ public class GroundArea : MonoBehaviour
     {
         isPrefab = false;
         isParticleSystem = false;
-        collisiionObject = null;
+        collisionObject = null;
     }
 
     void OnCollisionEnter(Collision c)
@@ -39,7 +39,7 @@ public class GroundArea : MonoBehaviour
             {
                 // Remembers the object that caused the prefab effect, so only its exit re-arms the
                 // effect.
-                collisiionObject = c.gameObject;
+                collisionObject = c.gameObject;
                 Instantiate(particlePrefab, c.contacts[i].point, Quaternion.identity);
                 isPrefab = true;
             }
@@ -57,7 +57,7 @@ public class GroundArea : MonoBehaviour
 
     void OnCollisionExit(Collision c)
     {
-        if (isPrefab && c.gameObject == collisiionObject)
+        if (isPrefab && c.gameObject == collisionObject)
         {
             isPrefab = false;
         }

@@ -131,7 +131,7 @@ public class HoleManager : MonoBehaviour
                     pos = holeList[i].hole.transform.position;
                     pos.y += 3.0f;
 
-                    if (!holeList[i].hole.GetHolin())
+                    if (!holeList[i].hole.GetHoleIn())
                     {
                         Vector3 viewPort = Camera.main.WorldToViewportPoint(pos);
                         // A marker shows only for an unscored hole whose point 3 units above it is
@@ -242,10 +242,10 @@ public class HoleManager : MonoBehaviour
                 windParticle.startSpeed = wind * windMultiply;
 
                 // Emission rate is (|wind| - 1) * 3, with a wind of 1 mapped to 1 instead of 0.
-                float value = (Mathf.Abs(wind)-1) * 3.0f;
-                if (value == 0)
-                    value = 1;
-                ParticleSystemExtension.SetEmissionRate(windParticle, value);
+                float emissionRate = (Mathf.Abs(wind)-1) * 3.0f;
+                if (emissionRate == 0)
+                    emissionRate = 1;
+                ParticleSystemExtension.SetEmissionRate(windParticle, emissionRate);
                 windParticle.gameObject.SetActive(true);
             }
         }

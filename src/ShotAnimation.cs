@@ -83,7 +83,7 @@ public class ShotAnimation : MonoBehaviour
 
         if (GameStartClip != null)
         {
-            StartCoroutine(PlayAnimationAcync(GameStartClip, () =>
+            StartCoroutine(PlayAnimationAsync(GameStartClip, () =>
             {
                 if (StageManager.Instance != null)
                 {
@@ -145,7 +145,7 @@ public class ShotAnimation : MonoBehaviour
         if (animation != null && GameClearClip != null && GameClearClip.Length > 0)
         {
             // Picks one clear clip at random and runs callback after it ends.
-            StartCoroutine(PlayAnimationAcync(GameClearClip[Random.Range(0, GameClearClip.Length)], callback));
+            StartCoroutine(PlayAnimationAsync(GameClearClip[Random.Range(0, GameClearClip.Length)], callback));
         }
         else
         {
@@ -189,7 +189,7 @@ public class ShotAnimation : MonoBehaviour
         }
     }
 
-    IEnumerator PlayAnimationAcync(AnimationClip clip, System.Action callback)
+    IEnumerator PlayAnimationAsync(AnimationClip clip, System.Action callback)
     {
         if (animation != null && clip != null)
         {

@@ -55,7 +55,7 @@ public class ShotUI : MonoBehaviour
     {
         if (prefab != null)
         {
-            GameObject gObject = Instantiate(prefab) as GameObject;
+            GameObject gObject = Instantiate(prefab);
             // Parenting under this object places the effect on the UI canvas.
             gObject.transform.SetParent(transform);
             RectTransform rectTransform = gObject.GetComponent<RectTransform>();

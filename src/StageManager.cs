@@ -310,13 +310,13 @@ public class StageManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A hole earns its flag; flag is the number of holes scored so far.
+    /// A hole earns its flag; scoredCount is the number of holes scored so far.
     /// </summary>
-    public void CheckFlag(int flag)
+    public void CheckFlag(int scoredCount)
     {
-        if (ui.stageFlags != null && flag > 0 && flag <= ui.stageFlags.Length && ui.flagImages != null && ui.flagImages.Length > 1)
+        if (ui.stageFlags != null && scoredCount > 0 && scoredCount <= ui.stageFlags.Length && ui.flagImages != null && ui.flagImages.Length > 1)
         {
-            ui.stageFlags[flag - 1].sprite = ui.flagImages[1];
+            ui.stageFlags[scoredCount - 1].sprite = ui.flagImages[1];
         }
     }
 

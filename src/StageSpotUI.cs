@@ -17,7 +17,7 @@ public class StageSpotUI : MonoBehaviour
     /// <summary>
     /// 터치가 계속됨...
     /// </summary>
-    private bool m_isTouceOver;
+    private bool m_isTouchOver;
 
     /// <summary>
     /// 게임 오브젝트가 활성화된 경우 호출.
@@ -77,7 +77,7 @@ public class StageSpotUI : MonoBehaviour
             return;
         }
 
-        m_isTouceOver = true;
+        m_isTouchOver = true;
     }
 
     /// <summary>
@@ -93,7 +93,7 @@ public class StageSpotUI : MonoBehaviour
         }
 
         // 터치가 끝났을 때 라이프가 1개 이상 남아 있다면 게임 시작.
-        if (m_isTouceOver)
+        if (m_isTouchOver)
         {
             if (Static.s_lifeCount > 0)
             {
@@ -217,6 +217,6 @@ public class StageSpotUI : MonoBehaviour
 
         // Starting a drag cancels the pending tap so swiping across the map does not launch a
         // stage.
-        m_isTouceOver = false;
+        m_isTouchOver = false;
     }
 }

@@ -21,7 +21,7 @@ public class StickyArea : MonoBehaviour
     private bool isSticky;
     private bool isOnce;
     private Rigidbody target;
-    private float deltaTime;
+    private float elapsedTime;
     private new Collider collider;
 
     private void Awake()
@@ -42,7 +42,7 @@ public class StickyArea : MonoBehaviour
         isOnce = false;
         isSticky = false;
         target = null;
-        deltaTime = 0f;
+        elapsedTime = 0f;
     }
 
     private void Start ()
@@ -54,10 +54,10 @@ public class StickyArea : MonoBehaviour
     {
         if (isSticky)
         {
-            deltaTime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             // A target is only released once per catch; target is nulled below so this branch
             // cannot repeat.
-            if (deltaTime >= stickTime && target != null)
+            if (elapsedTime >= stickTime && target != null)
             {
                 if (!isGameOver)
                 {
@@ -67,7 +67,7 @@ public class StickyArea : MonoBehaviour
                 {
                     GameOver();
                 }
-                deltaTime = 0;
+                elapsedTime = 0;
                 target = null;
                 isSticky = false;
             }

@@ -12,7 +12,7 @@ public class VideoAds : MonoBehaviour {
 				_instance = FindObjectOfType<VideoAds> ();
 				if (!_instance) {
 					var go = new GameObject (typeof(VideoAds).ToString ());
-					_instance = (VideoAds)go.AddComponent<VideoAds> ();
+					_instance = go.AddComponent<VideoAds> ();
 				}
 			}
 			return _instance;

@@ -43,9 +43,9 @@ public class WaterArea : MonoBehaviour
         // Every body that enters must have a Rigidbody. Each physics step inside divides x and y
         // velocity, and z is left untouched. With 1.1, ten steps leave about 39% of the speed. A
         // value of 1 means no slowdown.
-        var velocity1 = c.GetComponent<Rigidbody>().velocity;
-        velocity1.x = velocity1.x / resistVelocity.x;
-        velocity1.y = velocity1.y / resistVelocity.y;
-        c.GetComponent<Rigidbody>().velocity = velocity1;
+        var velocity = c.GetComponent<Rigidbody>().velocity;
+        velocity.x = velocity.x / resistVelocity.x;
+        velocity.y = velocity.y / resistVelocity.y;
+        c.GetComponent<Rigidbody>().velocity = velocity;
     }
 }
